@@ -1,0 +1,674 @@
+namespace BelsaTra.Program
+{
+    using System;
+    using System.Threading;
+    using System.Windows.Forms;
+    using BelsaTra.App;
+    using BelsaTra.App.Options;
+    using SolidFramework;
+    using SolidFramework.Converters;
+    using SolidFramework.Converters.Plumbing;
+    using SolidFramework.Forms;
+    using SolidFramework.Pdf;
+    using SolidFramework.Pdf.Plumbing;
+    using SolidFramework.Pdf.Transformers;
+    using Microsoft.Office.Interop.Word;
+    using Model = SolidFramework.Model;
+
+    public class SolidProcess
+    {
+        public Converter Converter { get; set; }
+
+        public PdfTransformer Transformer { get; set; }
+
+        public ConverterType ConverterType { get; set; }
+
+        public OptionsStorage Options { get; set; }
+
+        private ProgressForm progressDialog;
+
+        public Form Owner { get; set; }
+
+        public string Path { get; set; }
+
+        public bool Overwrite { get; set; }
+
+        public string Producer { get; set; }
+
+        public PdfDocument PdfDocument { get; set; }
+
+        public ITransformationResult TransformationResult { get; set; }
+
+        public ProgressForm Progress
+        {
+            get { return this.progressDialog; }
+        }
+
+        static SolidProcess currentProcess = null;
+
+        private string OpenPassword { get; set; }
+
+        public SolidProcess(Converter converter, Form owner)
+        {
+            System.Windows.Forms.Application.DoEvents();
+            this.Converter = converter;
+            this.Owner = owner;
+            this.progressDialog = new ProgressForm();
+        }
+
+        public SolidProcess(PdfTransformer transformer, Form owner)
+        {
+            System.Windows.Forms.Application.DoEvents();
+            this.Transformer = transformer;
+            this.Owner = owner;
+            this.progressDialog = new ProgressForm();
+        }
+
+        public SolidProcess(Form owner)
+        {
+            System.Windows.Forms.Application.DoEvents();
+            this.Owner = owner;
+            this.progressDialog = new ProgressForm();
+        }
+
+        public void Finished()
+        {
+            ProgressForm progressFinished = null;
+            lock (this)
+            {
+                progressFinished = this.progressDialog;
+                this.progressDialog = null;
+
+                // End processing, close dialog
+                if (progressFinished != null)
+                {
+                    progressFinished.Finished();
+                }
+            }
+        }
+
+        private void ShowProgress(Form owner)
+        {
+            ProgressForm progressDock;
+            lock (this)
+            {
+                if (this.progressDialog == null)
+                {
+                    this.progressDialog = new ProgressForm();
+                }
+
+                progressDock = this.progressDialog;
+            }
+
+            var form = owner as MainForm;
+            if (form != null)
+            {
+                Control dockControl = null;
+                if (form.PdfViewer.Model != null)
+                {
+                    dockControl = form.PdfViewer;
+                }
+                else if (form.ThumbnailsView.Model != null)
+                {
+                    dockControl = form.ThumbnailsView;
+                }
+
+                progressDock.DockControl = dockControl;
+            }
+
+            progressDock.ShowDialog(this.Owner);
+        }
+
+
+        public void SetProgress(int _progressFiles)
+        {
+            lock (this)
+            {
+                if (this.progressDialog == null)
+                {
+                    this.progressDialog = new ProgressForm();
+                }
+
+                this.progressDialog.SetProgress(_progressFiles);
+            }
+
+        }
+
+
+        private void ConverterPostProcess(string actualPath)
+        {
+            if (Thread.CurrentThread.GetApartmentState() != ApartmentState.STA)
+            {
+                throw new System.InvalidOperationException();
+            }
+
+            var wordVersion = SolidEnvironment.WordVersion;
+            if ((wordVersion != null) && (wordVersion.FileMajorPart > 12))
+            {
+                var pdfToWord = this.Converter as PdfToWordConverter;
+                if (pdfToWord == null)
+                {
+                    return;
+                }
+
+                if (pdfToWord.OutputType != WordDocumentType.DocX)
+                {
+                    return;
+                }
+
+                Microsoft.Office.Interop.Word.Application wordApplication = null;
+                WdAlertLevel oldAlertLevel = WdAlertLevel.wdAlertsNone;
+                if (!string.IsNullOrEmpty(actualPath))
+                {
+                    if (pdfToWord.Results.Count > 1)
+                    {
+                        throw new System.InvalidOperationException();
+                    }
+                }
+
+                try
+                {
+                    wordApplication = (Microsoft.Office.Interop.Word.Application)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("000209FF-0000-0000-C000-000000000046")));
+                    oldAlertLevel = wordApplication.DisplayAlerts;
+                    wordApplication.DisplayAlerts = WdAlertLevel.wdAlertsNone;
+                    foreach (var result in pdfToWord.Results)
+                    {
+                        if (result.Status == ConversionStatus.Succeeded)
+                        {
+                            if (result.Paths.Count != 1)
+                            {
+                                throw new System.InvalidOperationException();
+                            }
+
+                            var path = result.Paths[0];
+                            if (!string.IsNullOrEmpty(actualPath))
+                            {
+                                path = actualPath;
+                            }
+
+                            object filename = path;
+                            object missing107 = global::System.Type.Missing;
+                            object missing108 = global::System.Type.Missing;
+                            object missing109 = false;
+                            object missing110 = global::System.Type.Missing;
+                            object missing111 = global::System.Type.Missing;
+                            object missing112 = global::System.Type.Missing;
+                            object missing113 = global::System.Type.Missing;
+                            object missing114 = global::System.Type.Missing;
+                            object missing115 = global::System.Type.Missing;
+                            object missing116 = global::System.Type.Missing;
+                            object missing117 = false;
+                            object missing118 = global::System.Type.Missing;
+                            object missing119 = global::System.Type.Missing;
+                            object missing120 = global::System.Type.Missing;
+                            object missing121 = global::System.Type.Missing;
+                            object missing122 = global::System.Type.Missing;
+
+                            var document = wordApplication.Documents.Open(ref filename, ref missing107, ref missing108, ref missing109, ref missing110, ref missing111, ref missing112, ref missing113, ref missing114, ref missing115, ref missing116, ref missing117, ref missing118, ref missing119, ref missing120, ref missing121);
+                            missing122 = path;
+                            object noFormat = global::Microsoft.Office.Interop.Word.WdSaveFormat.wdFormatXMLDocument;
+                            object missing123 = global::System.Type.Missing;
+                            object missing124 = global::System.Type.Missing;
+                            object missing125 = global::System.Type.Missing;
+                            object missing126 = global::System.Type.Missing;
+                            object missing127 = global::System.Type.Missing;
+                            object missing128 = global::System.Type.Missing;
+                            object missing129 = global::System.Type.Missing;
+                            object missing130 = global::System.Type.Missing;
+                            object missing131 = global::System.Type.Missing;
+                            object missing132 = global::System.Type.Missing;
+                            object missing133 = global::System.Type.Missing;
+                            object missing134 = global::System.Type.Missing;
+                            object missing135 = global::System.Type.Missing;
+                            object missing136 = global::System.Type.Missing;
+                            object missing137 = global::Microsoft.Office.Interop.Word.WdCompatibilityMode.wdCurrent;
+
+                            document.SaveAs2(ref missing122, ref noFormat, ref missing123, ref missing124, ref missing125, ref missing126, ref missing127, ref missing128, ref missing129, ref missing130, ref missing131, ref missing132, ref missing133, ref missing134, ref missing135, ref missing136, ref missing137);
+                            object saveOption = WdSaveOptions.wdDoNotSaveChanges;
+                            object missing138 = global::System.Type.Missing;
+                            object missing139 = global::System.Type.Missing;
+                            ((_Document)document).Close(ref saveOption, ref missing138, ref missing139);
+                            System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
+                        }
+                    }
+                }
+                finally
+                {
+                    if (wordApplication != null)
+                    {
+                        if (wordApplication.Documents.Count > 0)
+                        {
+                            object saveOption = WdSaveOptions.wdDoNotSaveChanges;
+                            object missing135 = Type.Missing;
+                            object missing136 = Type.Missing;
+                            var enumerator = wordApplication.Documents.GetEnumerator();
+                            while (enumerator.MoveNext())
+                            {
+                                var item = (_Document)enumerator.Current;
+                                (item as _Document).Close(ref saveOption, ref missing135, ref missing136);
+                                System.Runtime.InteropServices.Marshal.ReleaseComObject(item);
+                            }
+                        }
+
+                        wordApplication.DisplayAlerts = oldAlertLevel;
+
+                        // Opening a document sets the template saved state to false. Word will ask if we want to save the normal template upon close. Preventing this is not possible, so we'll use a better workaround: set saved state to true.
+                        wordApplication.NormalTemplate.Saved = true;
+                        object missing137 = Type.Missing;
+                        object missing138 = Type.Missing;
+                        object missing139 = Type.Missing;
+                        ((_Application)wordApplication).Quit(ref missing137, ref missing138, ref missing139);
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(wordApplication);
+                        wordApplication = null;
+                    }
+                }
+            }
+        }
+
+        private static void DoConvertTo(object arguments)
+        {
+            var p = arguments as SolidProcess;
+            currentProcess = p;
+            using (ThreadLock t = new ThreadLock())
+            {
+                p.Converter.Progress += new EventHandler<ProgressEventArgs>(Converter_Progress);
+                p.Converter.ConvertTo(p.Path, p.Overwrite);
+                p.ConverterPostProcess(p.Path);
+                p.Converter.Progress -= new EventHandler<ProgressEventArgs>(Converter_Progress);
+            }
+
+            p.Finished();
+        }
+
+        static void Converter_Progress(object sender, ProgressEventArgs e)
+        {
+            currentProcess.SetProgress(e.Progress);
+        }
+
+        private static void DoTransform(object arguments)
+        {
+            var p = arguments as SolidProcess;
+            using (new ThreadLock())
+            {
+                if (p.Transformer != null)
+                {
+                    p.TransformationResult = PdfTransformer.Transform(p.PdfDocument, p.Transformer);
+                }
+            }
+
+            p.Finished();
+        }
+
+        private static void DoApplyOptions(object arguments)
+        {
+            var p = arguments as SolidProcess;
+            using (new ThreadLock())
+            {
+                using (var document = new PdfDocument(p.Path))
+                {
+                    if (!string.IsNullOrEmpty(p.OpenPassword))
+                    {
+                        document.Open(p.OpenPassword);
+                    }
+                    else
+                    {
+                        document.Open();
+                    }
+
+                    var catalog = document.Catalog as Catalog;
+                    catalog.OpenAction = null;
+                    catalog.PageLayout = PageLayout.SinglePage;
+                    catalog.PageMode = PageMode.UseNone;
+                    catalog.RemoveViewerPreferences();
+
+                    PdfPasswordSecurityHandler passwordSecurityHandler = null;
+
+                    if (OptionsStorage.Current.ViewMagnificationPercent != 100.0f || OptionsStorage.Current.ViewMagnification != Model.Pdf.Pages.Plumbing.PageMagnification.Default)
+                    {
+                        // Zoom
+                        // 2 0 R /XYZ null null 1.25
+                        // 2 0 R /Fit
+                        // 2 0 R /FitH null
+                        // 2 0 R /FitV null
+                        // 2 0 R /FitBH null
+                        var pdfArray = new PdfArray(document);
+                        var pageCollection = document.GetPages();
+                        var pageReference = new PdfReference(document);
+                        pageReference.ObjectId = pageCollection[0].OriginalReference.ObjectId;
+                        pageReference.GenerationId = pageCollection[0].OriginalReference.GenerationId;
+                        pdfArray.Add(pageReference);
+                        var viewerPreference = new PdfName(document);
+                        pdfArray.Add(viewerPreference);
+                        PdfItem topToken = null;
+                        PdfItem leftToken = null;
+                        PdfItem zoomToken = null;
+                        switch (OptionsStorage.Current.ViewMagnification)
+                        {
+                            case Model.Pdf.Pages.Plumbing.PageMagnification.Default:
+                                viewerPreference.Value = "XYZ";
+                                topToken = new PdfNull(document);
+                                leftToken = new PdfNull(document);
+                                zoomToken = new PdfNull(document);
+                                break;
+                            case Model.Pdf.Pages.Plumbing.PageMagnification.ZoomView:
+                                viewerPreference.Value = "XYZ";
+                                topToken = new PdfNumber(document);
+                                (topToken as PdfNumber).Value = -32768;
+                                leftToken = new PdfNumber(document);
+                                (leftToken as PdfNumber).Value = -32768;
+                                zoomToken = new PdfNumber(document);
+                                (zoomToken as PdfNumber).Value = OptionsStorage.Current.ViewMagnificationPercent / 100d;
+                                break;
+                            case Model.Pdf.Pages.Plumbing.PageMagnification.FullPage:
+                                viewerPreference.Value = "Fit";
+                                break;
+                            case Model.Pdf.Pages.Plumbing.PageMagnification.FitWidth:
+                                viewerPreference.Value = "FitH";
+                                topToken = new PdfNumber(document);
+                                (topToken as PdfNumber).Value = -32768;
+                                break;
+                            case Model.Pdf.Pages.Plumbing.PageMagnification.FitHeight:
+                                viewerPreference.Value = "FitV";
+                                leftToken = new PdfNumber(document);
+                                (leftToken as PdfNumber).Value = -32768;
+                                break;
+                            case Model.Pdf.Pages.Plumbing.PageMagnification.FitBox:
+                                viewerPreference.Value = "FitBH";
+                                topToken = new PdfNumber(document);
+                                (topToken as PdfNumber).Value = -32768;
+                                break;
+                            default:
+                                break;
+                        }
+
+                        if (leftToken != null)
+                        {
+                            pdfArray.Add(leftToken);
+                        }
+
+                        if (topToken != null)
+                        {
+                            pdfArray.Add(topToken);
+                        }
+
+                        if (zoomToken != null)
+                        {
+                            pdfArray.Add(zoomToken);
+                        }
+
+                        // Assign catalog OpenAction
+                        catalog.OpenAction = pdfArray;
+                    }
+
+                    if (OptionsStorage.Current.ViewHideToolbars || OptionsStorage.Current.ViewHideMenubar || OptionsStorage.Current.ViewHideControls || OptionsStorage.Current.ViewWindowResize || OptionsStorage.Current.ViewWindowCenter || OptionsStorage.Current.ViewWindowShow != Model.Pdf.Pages.Plumbing.WindowShow.Disabled || OptionsStorage.Current.ViewWindowFullScreen)
+                    {
+                        var viewerPreferences = new PdfDictionary(document);
+
+                        if (OptionsStorage.Current.ViewHideToolbars)
+                        {
+                            var hideToolBar = new PdfBoolean(document);
+                            hideToolBar.Value = true;
+                            viewerPreferences["HideToolbar"] = hideToolBar;
+                        }
+
+                        if (OptionsStorage.Current.ViewHideMenubar)
+                        {
+                            var hideMenuBar = new PdfBoolean(document);
+                            hideMenuBar.Value = true;
+                            viewerPreferences["HideMenubar"] = hideMenuBar;
+                        }
+
+                        if (OptionsStorage.Current.ViewHideControls)
+                        {
+                            var hideActionPane = new PdfBoolean(document);
+                            hideActionPane.Value = true;
+                            viewerPreferences["HideWindowUI"] = hideActionPane;
+                        }
+
+                        if (OptionsStorage.Current.ViewWindowResize)
+                        {
+                            var fitWindow = new PdfBoolean(document);
+                            fitWindow.Value = true;
+                            viewerPreferences["FitWindow"] = fitWindow;
+                        }
+
+                        if (OptionsStorage.Current.ViewWindowCenter)
+                        {
+                            var centerWindow = new PdfBoolean(document);
+                            centerWindow.Value = true;
+                            viewerPreferences["CenterWindow"] = centerWindow;
+                        }
+
+                        if (OptionsStorage.Current.ViewWindowShow != Model.Pdf.Pages.Plumbing.WindowShow.Disabled)
+                        {
+                            var displayTitle = new PdfBoolean(document);
+                            displayTitle.Value = true;
+                            viewerPreferences["DisplayDocTitle"] = displayTitle;
+                        }
+
+                        if (OptionsStorage.Current.ViewWindowFullScreen)
+                        {
+                            var windowFullScreen = new PdfName(document);
+                            switch (OptionsStorage.Current.ViewNavigationTab)
+                            {
+                                case Model.Pdf.Pages.Plumbing.NavigationTab.None:
+                                    windowFullScreen.Value = "UseNone";
+                                    break;
+                                case Model.Pdf.Pages.Plumbing.NavigationTab.Bookmarks:
+                                    windowFullScreen.Value = "UseOutlines";
+                                    break;
+                                case Model.Pdf.Pages.Plumbing.NavigationTab.Thumbnails:
+                                    windowFullScreen.Value = "UseThumbs";
+                                    break;
+                                case Model.Pdf.Pages.Plumbing.NavigationTab.Layers:
+                                    windowFullScreen.Value = "UseOC";
+                                    break;
+                                case Model.Pdf.Pages.Plumbing.NavigationTab.Attachments:
+                                    windowFullScreen.Value = "UseAttachments";
+                                    break;
+                                default:
+                                    break;
+                            }
+
+                            viewerPreferences["NonFullScreenPageMode"] = windowFullScreen;
+                        }
+
+                        document.CatalogDictionary["ViewerPreferences"] = viewerPreferences;
+                    }
+
+                    if (OptionsStorage.Current.ViewWindowFullScreen)
+                    {
+                        catalog.PageMode = PageMode.UseFullScreen;
+                    }
+                    else
+                    {
+                        switch (OptionsStorage.Current.ViewNavigationTab)
+                        {
+                            case Model.Pdf.Pages.Plumbing.NavigationTab.None:
+                                catalog.PageMode = PageMode.UseNone;
+                                break;
+                            case Model.Pdf.Pages.Plumbing.NavigationTab.Bookmarks:
+                                catalog.PageMode = PageMode.UseOutlines;
+                                break;
+                            case Model.Pdf.Pages.Plumbing.NavigationTab.Thumbnails:
+                                catalog.PageMode = PageMode.UseThumbnails;
+                                break;
+                            case Model.Pdf.Pages.Plumbing.NavigationTab.Layers:
+                                catalog.PageMode = PageMode.UseLayers;
+                                break;
+                            case Model.Pdf.Pages.Plumbing.NavigationTab.Attachments:
+                                catalog.PageMode = PageMode.UseAttachments;
+                                break;
+                            default:
+                                break;
+                        }
+                    }
+
+                    switch (OptionsStorage.Current.ViewPageLayout)
+                    {
+                        case Model.Pdf.Pages.Plumbing.PageLayout.SinglePage:
+                            catalog.PageLayout = PageLayout.SinglePage;
+                            break;
+                        case Model.Pdf.Pages.Plumbing.PageLayout.Continuous:
+                            catalog.PageLayout = PageLayout.OneColumn;
+                            break;
+                        case Model.Pdf.Pages.Plumbing.PageLayout.CoverPage:
+                            catalog.PageLayout = PageLayout.TwoPageRight;
+                            break;
+                        case Model.Pdf.Pages.Plumbing.PageLayout.Facing:
+                            catalog.PageLayout = PageLayout.TwoPageLeft;
+                            break;
+                        case Model.Pdf.Pages.Plumbing.PageLayout.ContinuousFacing:
+                            catalog.PageLayout = PageLayout.TwoColumnLeft;
+                            break;
+                        case Model.Pdf.Pages.Plumbing.PageLayout.ContinuousCoverPage:
+                            catalog.PageLayout = PageLayout.TwoColumnRight;
+                            break;
+                        default:
+                            break;
+                    }
+
+                    passwordSecurityHandler = null;
+                    if (OptionsStorage.Current.SecurityUsingDocumentPassword || OptionsStorage.Current.SecurityUsingPermissionsPassword)
+                    {
+                        if (OptionsStorage.Current.SecurityEncryptionAlgorithm != EncryptionAlgorithm.None)
+                        {
+                            passwordSecurityHandler = new PdfPasswordSecurityHandler();
+                            if (OptionsStorage.Current.SecurityUsingDocumentPassword)
+                            {
+                                passwordSecurityHandler.OpenPassword = Security.GetUnsecuredString(OptionsStorage.Current.DocumentPassword);
+                                passwordSecurityHandler.OwnerPassword = passwordSecurityHandler.OpenPassword;
+                                passwordSecurityHandler.Permissions = AccessPermissions.PermissionsRevision3;
+                            }
+
+                            if (OptionsStorage.Current.SecurityUsingPermissionsPassword)
+                            {
+                                passwordSecurityHandler.OwnerPassword = Security.GetUnsecuredString(OptionsStorage.Current.PermissionsPassword);
+                                passwordSecurityHandler.Permissions = 0;
+                                if (passwordSecurityHandler.OpenPassword == null)
+                                {
+                                    passwordSecurityHandler.OpenPassword = passwordSecurityHandler.OwnerPassword;
+                                }
+                            }
+
+                            passwordSecurityHandler.EncryptionAlgorithm = OptionsStorage.Current.SecurityEncryptionAlgorithm;
+                            if (OptionsStorage.Current.SecurityUsingPermissionsPassword)
+                            {
+                                switch (OptionsStorage.Current.SecurityPrintingAllowed)
+                                {
+                                    case RestrictedPrinting.LowResolution:
+                                        passwordSecurityHandler.Permissions |= AccessPermissions.Printing;
+                                        break;
+                                    case RestrictedPrinting.HighResolution:
+                                        passwordSecurityHandler.Permissions |= AccessPermissions.Printing | AccessPermissions.FaithfulPrinting;
+                                        break;
+                                    case RestrictedPrinting.Disabled:
+                                        break;
+                                    default:
+                                        break;
+                                }
+
+                                switch (OptionsStorage.Current.SecurityChangesAllowed)
+                                {
+                                    case RestrictedChangesAllowed.PageTemplatingInsertRotateDelete:
+                                        passwordSecurityHandler.Permissions |= AccessPermissions.InsertDeleteRotateDocument;
+                                        break;
+                                    case RestrictedChangesAllowed.OnlyFillFormFields:
+                                        passwordSecurityHandler.Permissions |= AccessPermissions.FillForms;
+                                        break;
+                                    case RestrictedChangesAllowed.CommentingDigitalSigningFillingInFormFields:
+                                        passwordSecurityHandler.Permissions |= AccessPermissions.FillForms | AccessPermissions.CommentingDigitalSigningFillingInFormFields;
+                                        break;
+                                    case RestrictedChangesAllowed.AnythingExceptExtractingPagesForFullPageRefinements:
+                                        passwordSecurityHandler.Permissions |= AccessPermissions.ModifyContents | AccessPermissions.FillForms | AccessPermissions.CommentingDigitalSigningFillingInFormFields;
+                                        break;
+                                    case RestrictedChangesAllowed.Disabled:
+                                        break;
+                                    default:
+                                        break;
+                                }
+
+                                if (OptionsStorage.Current.SecurityEnableCopying)
+                                {
+                                    // Extracting and selecting text
+                                    passwordSecurityHandler.Permissions |= AccessPermissions.ExtractTextGraphics;
+                                }
+
+                                if (OptionsStorage.Current.SecurityEnableReader)
+                                {
+                                    passwordSecurityHandler.Permissions |= AccessPermissions.ViewerHintBitEnable;
+                                }
+                            }
+                        }
+                    }
+
+                    var date = new PdfDate(DateTime.Now);
+
+                    if (!string.IsNullOrEmpty(p.Producer))
+                    {
+                        document.Info.Producer = p.Producer;
+                        document.Info.CreationDate = date;
+                    }
+
+                    document.Info.ModificationDate = date;
+
+                    document.Dirty = true;
+
+                    if (passwordSecurityHandler == null)
+                    {
+                        document.Save();
+                    }
+                    else
+                    {
+                        try
+                        {
+                            document.SaveProtected(passwordSecurityHandler);
+                        }
+                        catch (Exception)
+                        {
+                            throw new System.InvalidOperationException();
+                        }
+                    }
+
+                    document.Dispose();
+                }
+            }
+
+            p.Finished();
+        }
+
+        public void ConvertTo(string path, bool overwrite)
+        {
+            this.Path = path;
+            this.Overwrite = overwrite;
+            var thread = new Thread(DoConvertTo);
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Name = "SolidProcess DoConvertTo";
+            thread.Start(this);
+            this.ShowProgress(this.Owner);
+        }
+
+        public void Transform(PdfDocument document)
+        {
+            this.PdfDocument = document;
+            var thread = new Thread(DoTransform);
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Name = "SolidProcess DoTransform";
+            thread.Start(this);
+            this.ShowProgress(this.Owner);
+        }
+
+        internal void ApplyOptions(string path, OptionsStorage optionsStorage, string producer, string reopenPassword)
+        {
+            this.Path = path;
+            this.Options = optionsStorage;
+            this.Producer = producer;
+            this.OpenPassword = reopenPassword;
+            var thread = new Thread(DoApplyOptions);
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Name = "SolidProcess DoApplyOptions";
+            thread.Start(this);
+            this.ShowProgress(this.Owner);
+        }
+    }
+}
