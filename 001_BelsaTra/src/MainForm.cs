@@ -16,7 +16,6 @@ using SolidFramework.Converters.Plumbing;
 using SolidFramework.Forms;
 using SolidFramework.Imaging;
 using SolidFramework.Model.Pdf.Pages;
-using SolidFramework.Model.Pdf.Pages.Plumbing;
 using SolidFramework.Pdf;
 using SolidFramework.Pdf.Plumbing;
 using SolidFramework.Plumbing;
@@ -384,7 +383,7 @@ namespace BelsaTra.Program {
 		}
 		#endregion
 
-		private bool GetNeedOwnerForConversion(bool isSelectedArea) {
+		private bool GetNeedOwnerForConversion(bool isSelectedArea = false) {
 			bool passwordNeeded = false;
 			if (pdfViewer1.Model.ReadOnlyInfo.AuthenticationMode == AuthenticationModeType.Owner) {
 				if (isSelectedArea) {

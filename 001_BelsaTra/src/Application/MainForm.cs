@@ -7,14 +7,13 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Globalization;
 
-using Syncfusion.Windows.Forms;
 using Syncfusion.Windows.Forms.Tools;
 
 using SolidFramework;
 using SolidFramework.Forms;
 using SolidFramework.Imaging;
 using SolidFramework.Converters;
-using SolidFramework.Model;
+using HtmlSplittingUsing = SolidFramework.Converters.HtmlNavigation;
 using SolidFramework.Model.Pdf.Pages;
 using SolidFramework.Model.Pdf.Pages.Operations;
 using SolidFramework.Plumbing;

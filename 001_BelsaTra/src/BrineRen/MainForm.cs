@@ -192,7 +192,7 @@ namespace BelsaTra.Program
 
 					if (!batchMode)
 					{
-						Application.DoEvents();
+						System.Windows.Forms.Application.DoEvents();
 
 						var message = string.Empty;
 						var checkboxText = string.Empty;

@@ -1,5 +1,4 @@
 using System;
-using Syncfusion.Windows.Forms.Tools;
 using BelsaTra.App;
 using BelsaTra.App.Options;
 using SolidFramework.Forms;
@@ -569,7 +568,7 @@ namespace BelsaTra.Program
             extractProgress.ShowDialog(this);
             while (thread.IsAlive)
             {
-                Application.DoEvents();
+                System.Windows.Forms.Application.DoEvents();
                 System.Threading.Thread.Sleep(10);
             }
             if (extractProgress.Cancelled)

@@ -1,5 +1,4 @@
 using BelsaTra.App;
-using BelsaTra.Plumbing;
 
 namespace BelsaTra.Program
 {

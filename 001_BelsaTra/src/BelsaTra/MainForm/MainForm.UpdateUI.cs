@@ -6,26 +6,19 @@ using System.Windows.Forms;
 using BelsaTra.App;
 using BelsaTra.App.Options;
 
-using Syncfusion;
 using Syncfusion.Windows.Forms.Tools;
-using Syncfusion.Windows.Forms.PdfViewer;
 
-using global = BelsaTra.Resources.Resources;
-using BelsaTra.Properties;
-using BelsaTra.Connectors;
+using global = BelsaTra.Program.global;
 
 using SolidFramework;
-using SolidFramework.IO;
 using SolidFramework.Pdf;
 using SolidFramework.Plumbing;
 using SolidFramework.Converters;
 using SolidFramework.Converters.Plumbing;
 using SolidFramework.Imaging.Plumbing;
-using SolidFramework.Model.Pdf;
 using SolidFramework.Model.Pdf.Pages;
-using SolidFramework.Model.Pdf.Pages.Plumbing;
 
-using SolidFramework.O2.Implementation.DT100;
+using CryptAccessPermissions = SolidFramework.Pdf.AccessPermissions;
 
 #if DEBUG
 using System.Windows.Forms.Design;

@@ -9,23 +9,14 @@ using System.Windows.Forms;
 
 using BelsaTra.App;
 using BelsaTra.App.Options;
-using BelsaTra.Model;
 
 using SolidFramework;
-using SolidFramework.Conversion;
 using SolidFramework.Forms;
 using SolidFramework.Imaging;
-using SolidFramework.Imaging.Processing;
-using SolidFramework.Model;
-using SolidFramework.Scan;
-using SolidFramework.Scan.Plumbing;
 using SolidFramework.Pdf;
 using SolidFramework.Plumbing;
-using SolidFramework.Model.Pdf;
 using SolidFramework.Model.Pdf.Pages;
 using SolidFramework.Converters.Plumbing;
-using Syncfusion.Windows.Forms.Tools;
-using BelsaTra.App.Viewer;
 
 
 /////////////////////////////////////////////////////////////////////////
@@ -299,7 +290,7 @@ namespace BelsaTra.Program
         }
 
         /////////////////////////////////////////////////////////////////////////
-        private DialogResult OpenPDFFiles(bool multiple)
+        private DialogResult OpenPDFFiles(bool multiple = true)
         {
             DisableCommands();
             SolidOpenFileDialog openFileDialog = new SolidOpenFileDialog(this);
@@ -933,7 +924,7 @@ namespace BelsaTra.Program
                 {
                     if (result.Count == 1 && result.ContainsValue(ConversionStatus.FAILED_VALIDATION) == true)
                     {
-                        string message = string.Format(global::BelsaTra.App.@global.FailedToSaveAs, Path.GetFileName(path), BelsaTra.App.Options.OptionsStorage.Current.PdfAValidationMode.ToString());
+                        string message = string.Format(global::BelsaTra.Program.@global.FailedToSaveAs, Path.GetFileName(path), BelsaTra.App.Options.OptionsStorage.Current.PdfAValidationMode.ToString());
                         SolidMessageBox.Show(this, message, app.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     }
                     else

@@ -7,15 +7,16 @@ using System.IO;
 using System.Text;
 using System.Windows.Forms;
 using BelsaTra.App.Options;
+using Resources = BelsaTra.Program.global;
 using SolidFramework;
 using SolidFramework.Converters;
 using SolidFramework.Converters.Plumbing;
+using HtmlSplittingUsing = SolidFramework.Converters.HtmlNavigation;
 using SolidFramework.Forms;
 using SolidFramework.Pdf.Reports;
 using SolidFramework.Plumbing;
 using SolidFramework.Services;
 using SolidFramework.Services.Plumbing;
-using SyncfusionWin = Syncfusion.Windows.Forms;
 
 
 namespace BelsaTra.Program {

@@ -1,4 +1,3 @@
-using SolidFramework.Imaging.Plumbing;
 
 namespace BelsaTra.Program
 {

@@ -6,24 +6,17 @@ using System.Windows.Forms;
 
 using BelsaTra.App;
 using BelsaTra.App.Options;
+using DialogText = BelsaTra.Program.global;
 using SolidFramework;
 using SolidFramework.Converters;
-using SolidFramework.Converters.Word;
-using SolidFramework.Converters.Excel;
-using SolidFramework.Converters.Images;
-using SolidFramework.Converters.PowerPoint;
 using SolidFramework.Imaging;
 using SolidFramework.Imaging.Plumbing;
-using SolidFramework.Model.Pdf;
 using SolidFramework.Model.Pdf.Pages;
 using SolidFramework.Forms;
 using SolidFramework.Pdf;
-using SolidFramework.Pdf.Operators;
-using SolidFramework.Pdf.Structure;
 using SolidFramework.Plumbing;
 using SolidFramework.Ocr;
 
-using BelsaTra.Terms;
 
 using Syncfusion.Windows.Forms.Tools;
 
@@ -82,7 +75,7 @@ namespace BelsaTra.Program
                 BelsaTra.App.Support supportInfo = new Support(ref app, false, this.capabilities);
                 
                 while (!supportInfo.SupportLoaded)
-                    Application.DoEvents();
+                    System.Windows.Forms.Application.DoEvents();
                  
                 string [] supportStrings = supportInfo.SupportText.ToString().Split(new char [] { '\n' });
                 StringBuilder supportBuilder = new StringBuilder();

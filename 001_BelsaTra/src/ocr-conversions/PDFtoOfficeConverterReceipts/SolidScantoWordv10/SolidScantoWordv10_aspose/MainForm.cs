@@ -5,30 +5,21 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Runtime.Serialization.Formatters.Binary;
 using Syncfusion.Windows.Forms.Tools;
-using Syncfusion.Windows.Forms.Grid;
-using Syncfusion.Windows.Forms;
 using System.Diagnostics;
 using System.Globalization;
-using SolidFramework.Platform;
-using SolidFramework.Windows.Plumbing;
 using SolidFramework.Converters;
 using SolidFramework.Converters.Plumbing;
 
 namespace BelsaTra.Program
 {
     using SolidFramework;
-    using SolidFramework.Controls;
     using SolidFramework.Forms;
-    using SolidFramework.IO;
-    using SolidFramework.Model.Attachments;
-    using SolidFramework.Model.Pdf.Actions;
-    using SolidFramework.Model.Pdf.Annotations;
     using SolidFramework.Model.Pdf.Pages;
     using SolidFramework.Pdf;
     using SolidFramework.Plumbing;
-    using SolidFramework.Windows.Forms;
     using BelsaTra.App;
     using BelsaTra.App.Options;
+    using Strings = BelsaTra.Program.global;
     using SolidFramework.Imaging;
     using SolidFramework.Imaging.Plumbing;
 

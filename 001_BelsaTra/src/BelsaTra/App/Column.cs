@@ -1,0 +1,8 @@
+namespace BelsaTra.App
+{
+    public enum Column
+    {
+        Name,
+        Status,
+    }
+}
