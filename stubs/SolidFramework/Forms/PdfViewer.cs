@@ -85,7 +85,13 @@ namespace SolidFramework.Forms
             leftSplit.Panel1.Controls.Add(FileList);
             leftSplit.Panel1.Controls.Add(FileListToolBar);
             Thumbnails = new Thumbnails { Name = "Thumbnails", Dock = DockStyle.Fill };
-            Thumbnails.SelectedIndexChanged += (s, e) => { if (Thumbnails.SelectedIndices.Count > 0) CurrentPage = Thumbnails.SelectedIndices[0]; };
+            Thumbnails.SelectedIndexChanged += (s, e) =>
+            {
+                if (Thumbnails.SelectedIndices.Count > 0 && model != null && model.PageSelections.Count > 0)
+                    ClearSelections();
+                if (Thumbnails.SelectedIndices.Count > 0 && Thumbnails.SelectedIndices[0] != currentPage)
+                    CurrentPage = Thumbnails.SelectedIndices[0];
+            };
             leftSplit.Panel2.Controls.Add(Thumbnails);
             split.Panel1.Controls.Add(leftSplit);
             pageArea.Controls.Add(pageBox);
@@ -305,6 +311,7 @@ namespace SolidFramework.Forms
             PointF a = Unrotate(marquee.Left / zoom, marquee.Top / zoom), b = Unrotate(marquee.Right / zoom, marquee.Bottom / zoom);
             float left = Math.Min(a.X, b.X), top = Math.Min(a.Y, b.Y), right = Math.Max(a.X, b.X), bottom = Math.Max(a.Y, b.Y);
             var selection = new PageSelection(page, new RectangleF(left, h - bottom, right - left, bottom - top));
+            Thumbnails.ClearSelections();
             model.PageSelections.Clear();
             model.PageSelections.Add(selection);
             pageBox.Invalidate();

@@ -38,10 +38,10 @@ namespace SolidFramework.Forms
             Item("toolStripMenuItemCopy", "Copy", Copy);
             Item("toolStripMenuItemCut", "Cut", Cut);
             Item("toolStripMenuItemPaste", "Paste", Paste);
-            RemoveMenuItem = Item("toolStripMenuItemRemove", "Delete", () => model.GetOperation(ModelOperation.Delete).Execute());
+            RemoveMenuItem = Item("toolStripMenuItemRemove", "Delete", () => { if (CanCut()) model.GetOperation(ModelOperation.Delete).Execute(); });
             SelectAllMenuItem = Item("toolStripMenuItemSelectAll", "Select All", SelectAll);
-            RotateLeftMenuItem = Item("toolStripMenuItemRotateLeft", "Rotate Left", () => model.GetOperation(ModelOperation.Rotate).Execute(270));
-            RotateRightMenuItem = Item("toolStripMenuItemRotateRight", "Rotate Right", () => model.GetOperation(ModelOperation.Rotate).Execute(90));
+            RotateLeftMenuItem = Item("toolStripMenuItemRotateLeft", "Rotate Left", () => { if (CanCut()) model.GetOperation(ModelOperation.Rotate).Execute(270); });
+            RotateRightMenuItem = Item("toolStripMenuItemRotateRight", "Rotate Right", () => { if (CanCut()) model.GetOperation(ModelOperation.Rotate).Execute(90); });
             menu.Items.Add(new ToolStripSeparator());
             Item("toolStripMenuItemLargeIcon", "Large Icons", () => ThumbnailSize = 256);
             Item("toolStripMenuItemMediumIcon", "Medium Icons", () => ThumbnailSize = 150);
@@ -55,7 +55,9 @@ namespace SolidFramework.Forms
                 menu.Items["toolStripMenuItemPaste"].Enabled = CanPaste();
                 RemoveMenuItem.Enabled = RotateLeftMenuItem.Enabled = RotateRightMenuItem.Enabled = editable && selected;
             };
+            menu.Closed += (s, e) => { foreach (ToolStripItem item in menu.Items) item.Enabled = true; };
             ContextMenuStrip = menu;
+            AllowDrop = true;
         }
 
         public ToolStripMenuItem RemoveMenuItem { get; private set; }
@@ -138,6 +140,35 @@ namespace SolidFramework.Forms
                 model.Selection = selection;
             }
             base.OnSelectedIndexChanged(e);
+        }
+
+        // Dragging thumbnails moves their pages before the page dropped on.
+        protected override void OnItemDrag(ItemDragEventArgs e)
+        {
+            base.OnItemDrag(e);
+            if (CanCut())
+            {
+                var moved = new PagesArray();
+                moved.AddRange(model.Selection);
+                DoDragDrop(moved, DragDropEffects.Move);
+            }
+        }
+
+        protected override void OnDragOver(DragEventArgs e)
+        {
+            base.OnDragOver(e);
+            if (e.Data.GetDataPresent(typeof(PagesArray)))
+                e.Effect = DragDropEffects.Move;
+        }
+
+        protected override void OnDragDrop(DragEventArgs e)
+        {
+            base.OnDragDrop(e);
+            if (model == null || !(e.Data.GetData(typeof(PagesArray)) is PagesArray moved))
+                return;
+            Point point = PointToClient(new Point(e.X, e.Y));
+            ListViewItem target = GetItemAt(point.X, point.Y);
+            model.MovePages(moved, target == null ? model.PageCount : target.Index);
         }
 
         public new void SelectAll()

@@ -257,11 +257,11 @@ namespace SolidFramework.Model.Pdf.Pages
 
         internal static int ClipboardCount { get { return clipboard.Count; } }
 
-        public string Title { get { return title; } }
-        public string Author { get { return author; } }
-        public string Subject { get { return subject; } }
-        public string Keywords { get { return keywords; } }
-        public string Version { get { return version; } }
+        internal string Title { get { return title; } }
+        internal string Author { get { return author; } }
+        internal string Subject { get { return subject; } }
+        internal string Keywords { get { return keywords; } }
+        internal string Version { get { return version; } }
 
         public PageRange SelectedPageRange
         {
@@ -285,6 +285,7 @@ namespace SolidFramework.Model.Pdf.Pages
             var source = Load(path, password, info);
             pages = source.Pages(false);
             ReadOnlyInfo = info;
+            ReadOnly = info.AuthenticationMode == AuthenticationModeType.Owner && (info.AccessPermissions & AccessPermissions.Insert) == 0;
             OriginalPath = path;
             IsUntitled = false;
             modified = false;
@@ -496,7 +497,7 @@ namespace SolidFramework.Model.Pdf.Pages
             Change("Rotate Pages", () => indexes.ForEach(i => pages[i].Rotation = NormalizeRotation(pages[i].Rotation + angle)));
         }
 
-        public void MovePages(List<int> indexes, int position)
+        internal void MovePages(List<int> indexes, int position)
         {
             var moved = indexes.OrderBy(i => i).Select(i => pages[i]).ToList();
             Change("Move Pages", () =>
@@ -582,13 +583,13 @@ namespace SolidFramework.Model.Pdf.Pages
             return Selection.Concat(PageSelections.Select(s => s.Page.CurrentIndex)).Any(i => i >= 0 && i < pages.Count && pages[i].Scanned);
         }
 
-        public string GetPageText(int index)
+        internal string GetPageText(int index)
         {
             return PageText.Text(pages[index].Src.Page(pages[index].Index));
         }
 
         // The stand-in renderer's picture of the page, turned by the page's rotation.
-        public Bitmap RenderPage(int index, float dpi)
+        internal Bitmap RenderPage(int index, float dpi)
         {
             PageRef p = pages[index];
             Bitmap bitmap = PageText.Render(p.Src.Page(p.Index), dpi);
@@ -597,7 +598,7 @@ namespace SolidFramework.Model.Pdf.Pages
             return bitmap;
         }
 
-        public Sharp.PdfDocument Build(bool selectedOnly)
+        internal Sharp.PdfDocument Build(bool selectedOnly)
         {
             var doc = new Sharp.PdfDocument();
             doc.Info.Title = title;

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using BelsaTra.App;
 using BelsaTra.App.Options;
 using SolidFramework;
-using SolidFramework.Converters;
 using SolidFramework.Converters.Plumbing;
 using SolidFramework.Forms;
 using SolidFramework.Imaging;
