@@ -1,7 +1,8 @@
-// Stand-in for Syncfusion's Windows Forms tools: the plain button, the localization hook and the super tooltip.
+// Stand-in for Syncfusion's Windows Forms tools: the plain button, the localization hook, the super tooltip and the ribbon form.
 using System.ComponentModel;
 using System.Drawing;
 using System.Globalization;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace Syncfusion.Windows.Forms
@@ -50,13 +51,15 @@ namespace Syncfusion.Windows.Forms.Tools
     {
         public Image HelpButtonImage { get; set; }
 
-        // The title bar's help button lives at the right end of the ribbon's header.
+        // The title bar's help button lives at the right end of the ribbon's header; the ribbon is part of the frame,
+        // so it docks before the controls that fill the rest of the window.
         protected override void OnLoad(System.EventArgs e)
         {
             foreach (Control control in Controls)
             {
                 (control as RibbonControlAdv)?.ShowHelpButton(HelpButton, HelpButtonImage, () => OnHelpButtonClicked(new CancelEventArgs()));
             }
+            Controls.OfType<RibbonControlAdv>().FirstOrDefault()?.SendToBack();
             base.OnLoad(e);
         }
     }

@@ -327,11 +327,11 @@ namespace Syncfusion.Windows.Forms.Tools
             EventHandler copy = (s, e) =>
             {
                 quick.Image = source.Image;
+                quick.DisplayStyle = source.Image == null ? ToolStripItemDisplayStyle.Text : ToolStripItemDisplayStyle.Image;
                 quick.Text = source.Text;
                 quick.ToolTipText = source.ToolTipText;
                 quick.Enabled = source.Enabled;
             };
-            quick.DisplayStyle = ToolStripItemDisplayStyle.Image;
             quick.AutoToolTip = false;
             copy(null, null);
             source.EnabledChanged += copy;

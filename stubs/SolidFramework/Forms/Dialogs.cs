@@ -421,7 +421,6 @@ namespace SolidFramework.Forms
     {
         Description,
         PDFDocument,
-        Security,
     }
 
     // Title, author, subject, keywords, pages, version and security of a document.

@@ -197,6 +197,7 @@ namespace SolidFramework.Forms
                     model.CreatorOptionsRequest += Model_CreatorOptionsRequest;
                     model.OwnerForm = OwnerForm ?? FindForm();
                     model.PopupTitle = PopupTitle;
+                    Visible = true;
                 }
                 Thumbnails.Model = model;
                 currentPage = 0;

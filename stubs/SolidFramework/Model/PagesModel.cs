@@ -737,8 +737,6 @@ namespace SolidFramework.Model.Pdf.Pages.Plumbing
     public enum WindowShow
     {
         Disabled,
-        Maximized,
-        FullScreen,
     }
 
     public enum NavigationTab

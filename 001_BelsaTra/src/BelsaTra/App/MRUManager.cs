@@ -5,7 +5,7 @@ namespace BelsaTra.App
 {
     public class MRUManager
     {
-        public const int MaxEntries = 20;
+        private const int MaxEntries = 20;
 
         public bool Opened(string path, List<string> list)
         {
