@@ -25,7 +25,7 @@ namespace BelsaTra.Tests
             Idle();
         }
 
-        public static string Temp = Path.Combine(Path.GetTempPath(), "belsatra-tests");
+        public static string Temp = Path.Combine(Path.GetTempPath(), "belsatra-tests-" + System.Diagnostics.Process.GetCurrentProcess().Id);
 
         static UI()
         {
