@@ -231,10 +231,9 @@ namespace SolidFramework.Services
             string htm = Output(".htm", name);
             var html = new StringBuilder("<!DOCTYPE html>\n<html><head><meta charset=\"utf-8\"><title>" + Writers.X(name) + "</title></head><body>\n");
             int count = 0;
-            Action<Image> add = image =>
+            Action<Image> add = original =>
             {
-                if (WidthLimit > 0 && image.Width > WidthLimit)
-                    image = new Bitmap(image, WidthLimit, Math.Max(1, image.Height * WidthLimit / image.Width));
+                Image image = WidthLimit > 0 && original.Width > WidthLimit ? new Bitmap(original, WidthLimit, Math.Max(1, original.Height * WidthLimit / original.Width)) : original;
                 string file = "image" + ++count + Writers.Extension(ImageType);
                 if (Images == HtmlImages.Inline)
                 {
@@ -249,6 +248,8 @@ namespace SolidFramework.Services
                     Writers.SaveImage(image, Output("", file), ImageType);
                     html.AppendFormat("<img src=\"{0}_files/{1}\"/>\n", Uri.EscapeDataString(name), file);
                 }
+                if (image != original)
+                    image.Dispose();
             };
             if (ImageWatermarkPath != null)
             {
@@ -340,7 +341,10 @@ namespace SolidFramework.Services
                     foreach (var page in document.GetPages())
                     {
                         if (!page.GetWords().Any())
-                            ocr[page.Number] = PageText.Ocr(PageText.Render(page, 300), OcrLanguage).Split('\n').Where(l => l.Trim().Length > 0).ToList();
+                        {
+                            using (Bitmap image = PageText.Render(page, 300))
+                                ocr[page.Number] = PageText.Ocr(image, OcrLanguage).Split('\n').Where(l => l.Trim().Length > 0).ToList();
+                        }
                         Report(0.8 * page.Number / document.NumberOfPages);
                     }
                 }

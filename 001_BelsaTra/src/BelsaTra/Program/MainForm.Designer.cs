@@ -19,7 +19,7 @@ namespace BelsaTra.Program
         Scan,
         Image,
         Pdf,
-        OfficeType_AppUI = Pdf,
+        OfficeType_AppUI = None,
         OfficeType_Server = Scan
     }
 
