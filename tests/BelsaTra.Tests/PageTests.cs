@@ -1,7 +1,12 @@
+using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Text;
 using System.Windows.Forms;
 using DocumentFormat.OpenXml.Packaging;
+using BelsaTra.App;
 using SolidFramework.Forms;
 using Xunit;
 
@@ -13,6 +18,42 @@ namespace BelsaTra.Tests
         public PageTests()
         {
             Directory.CreateDirectory(UI.Temp);
+        }
+
+        // The pages changed: closing asks to save them; No.
+        static void CloseWithoutSaving(UI ui)
+        {
+            ui.Form.BeginInvoke(new Action(ui.Form.Close));
+            var box = UI.WaitFor<SolidMessageBox>();
+            var no = (Button)box.Controls.Find("buttonNo", true)[0];
+            UI.Assert(() => box.IsDisposed || !(bool)box.Invoke(new Func<bool>(() => { no.PerformClick(); return box.Visible; })), "the question stayed");
+            ui.WaitForExit();
+        }
+
+        static string TextOfDocx(string path)
+        {
+            using (var document = WordprocessingDocument.Open(path, false))
+            {
+                return document.MainDocumentPart.Document.Body.InnerText;
+            }
+        }
+
+        // Opens a context menu as a right click does (the program adds its items as it opens), then clicks the named item.
+        static void MenuClick(UI ui, ContextMenuStrip menu, Control owner, string itemName)
+        {
+            ui.Do(() =>
+            {
+                menu.Show(owner, new Point(20, 20));
+                ToolStripItem item = menu.Items[itemName];
+                Assert.True(item != null && item.Enabled, itemName);
+                item.PerformClick();
+                menu.Close();
+            });
+        }
+
+        static void Choose<T>(T dialog, string name, Action<T, Control> choose) where T : Form
+        {
+            dialog.Invoke(new Action(() => choose(dialog, dialog.Controls.Find(name, true)[0])));
         }
 
         // Job 8: Insert PDF at the selected page and Insert Image at the end; Convert then holds every page's text.
@@ -35,18 +76,109 @@ namespace BelsaTra.Tests
                 UI.Answer<SolidOpenFileDialog>("textBoxFileName", image);
                 ui.Idle();
                 Assert.Equal(4, ui.Get(() => viewer.Thumbnails.Items.Count));
-                ui.Click("ToolStripConvertButton");
+                ui.ClickButton("ToolStripConvertButton");
                 UI.Answer<SolidSaveFileDialog>("textBoxFileName", docx);
                 UI.Assert(() => File.Exists(docx), "no .docx was written");
                 ui.Idle();
+                CloseWithoutSaving(ui);
             }
-            string text;
-            using (var document = WordprocessingDocument.Open(docx, false))
-            {
-                text = document.MainDocumentPart.Document.Body.InnerText;
-            }
+            string text = TextOfDocx(docx);
             int[] at = new[] { "Alpha", "Gamma", "Beta", "DELTA" }.Select(word => text.IndexOf(word)).ToArray();
             Assert.True(at.All(i => i >= 0) && at.SequenceEqual(at.OrderBy(i => i)), text);
+        }
+
+        // Job 8: the thumbnails' menu inserts another PDF before a chosen page, deletes a page range and converts the selected page.
+        [Fact]
+        public void ThumbnailsMenuInsertsDeletesAndConvertsSelectedPages()
+        {
+            string pdf = Samples.Pdf("menu-main.pdf", "Alpha first", "Beta second", "Omega third");
+            string other = Samples.Pdf("menu-other.pdf", "Gamma inserted");
+            string docx = Path.Combine(UI.Temp, "menu-selected.docx");
+            using (var ui = new UI(pdf))
+            {
+                var viewer = ui.Field<PdfViewer>("pdfViewer1");
+                MenuClick(ui, viewer.ThumbnailsContextMenu, viewer.Thumbnails, "myInsertPagesMenuItem");
+                UI.Answer<SolidOpenFileDialog>("textBoxFileName", other);
+                var inserter = UI.WaitFor<InsertPagesDialog>();
+                Choose(inserter, "BeforeRadioButton", (d, c) => ((RadioButton)c).Checked = true);
+                Choose(inserter, "PageComboBox", (d, c) => ((ComboBox)c).SelectedIndex = 1);
+                Choose(inserter, "OKButton", (d, c) => ((Button)c).PerformClick());
+                ui.Idle();
+                MenuClick(ui, viewer.ThumbnailsContextMenu, viewer.Thumbnails, "myDeletePagesMenuItem");
+                UI.Answer<PageRangeForm>("textBoxPageRange", "3-4");
+                ui.Idle();
+                Assert.Equal(2, ui.Get(() => viewer.Thumbnails.Items.Count));
+                ui.Do(() => viewer.Thumbnails.Items[1].Selected = true);
+                MenuClick(ui, viewer.ThumbnailsContextMenu, viewer.Thumbnails, "myConvertStripMenuItem");
+                UI.Answer<SolidSaveFileDialog>("textBoxFileName", docx);
+                UI.Assert(() => File.Exists(docx), "no .docx was written");
+                ui.Idle();
+                CloseWithoutSaving(ui);
+            }
+            string text = TextOfDocx(docx);
+            Assert.True(text.Contains("Gamma inserted") && !text.Contains("Alpha") && !text.Contains("Beta") && !text.Contains("Omega"), text);
+        }
+
+        // Job 9: Copy puts the selected page, then the page's context menu Copy puts a dragged area, on the clipboard in each format.
+        [Fact]
+        public void CopyPutsSelectedPageAndAreaOnClipboard()
+        {
+            string pdf = Samples.Pdf("copy-main.pdf", "Alpha first", "Beta second");
+            string clip = Path.Combine(UI.Temp, "clipboard");
+            Directory.CreateDirectory(clip);
+            Environment.SetEnvironmentVariable("CLIPBOARD_STANDIN_DIR", clip);
+            string Format(string name) => Path.Combine(clip, name);
+            using (var ui = new UI(pdf))
+            {
+                var viewer = ui.Field<PdfViewer>("pdfViewer1");
+                ui.Do(() => viewer.Thumbnails.Items[1].Selected = true);
+                ui.Click("ToolStripButtonCopy");
+                UI.Assert(() => File.Exists(Format("Rich Text Format")), "the pages did not reach the clipboard");
+                ui.Idle();
+                Assert.Contains("Beta second", Encoding.Unicode.GetString(File.ReadAllBytes(Format("CF_UNICODETEXT"))));
+                Assert.Contains("Beta second", File.ReadAllText(Format("Rich Text Format")));
+                using (var image = new Bitmap(Format("CF_BITMAP")))
+                {
+                    Assert.True(image.Width > 1000 && image.Height > image.Width);
+                }
+
+                var pageBox = typeof(PdfViewer).GetField("pageBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(viewer);
+                void Mouse(string handler, int x, int y) => typeof(Control).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(pageBox, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
+                ui.Do(() =>
+                {
+                    Mouse("OnMouseDown", 60, 40);
+                    Mouse("OnMouseUp", 300, 75);
+                });
+                MenuClick(ui, viewer.PageViewContextMenu, (Control)pageBox, "myCopyStripMenuItem");
+                UI.Assert(() => File.Exists(Format("HTML Format")), "the area did not reach the clipboard");
+                ui.Idle();
+                Assert.Contains("Beta second", File.ReadAllText(Format("HTML Format")));
+                Assert.Contains("Beta second", Encoding.Unicode.GetString(File.ReadAllBytes(Format("CF_UNICODETEXT"))));
+                using (var image = new Bitmap(Format("CF_BITMAP")))
+                {
+                    Assert.True(image.Width > image.Height);
+                }
+            }
+        }
+
+        // A file that is neither a PDF nor an image: the program says the type is not supported and the pages stay.
+        [Fact]
+        public void InsertingUnsupportedFileSaysSo()
+        {
+            string pdf = Samples.Pdf("unsupported-main.pdf", "Alpha first");
+            string notes = Path.Combine(UI.Temp, "notes.xyz");
+            File.WriteAllText(notes, "not an image");
+            using (var ui = new UI(pdf))
+            {
+                ui.Click("ToolStripButtonInsertImage");
+                UI.Answer<SolidOpenFileDialog>("textBoxFileName", notes);
+                var box = UI.WaitFor<SolidMessageBox>();
+                Assert.Equal("This file type is not supported.", box.Invoke(new Func<string>(() => box.Controls.Find("labelContent", true)[0].Text)));
+                UI.Answer<SolidMessageBox>();
+                ui.Idle();
+                Assert.Equal(1, ui.Get(() => ui.Field<PdfViewer>("pdfViewer1").Thumbnails.Items.Count));
+            }
         }
     }
 }

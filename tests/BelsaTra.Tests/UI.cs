@@ -20,6 +20,7 @@ namespace BelsaTra.Tests
             Directory.CreateDirectory(Temp);
             thread = new Thread(() => typeof(MainForm).Assembly.EntryPoint.Invoke(null, new object[] { args }));
             thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
             thread.Start();
             Form = WaitFor<MainForm>(f => f.Visible);
             Idle();
@@ -35,11 +36,15 @@ namespace BelsaTra.Tests
 
         public void Dispose()
         {
-            if (thread.IsAlive)
+            // Closes what is open, dialogs first, as often as the program asks something more on its way out.
+            Assert(() =>
             {
-                Form.BeginInvoke(new Action(Form.Close));
-            }
-            Assert(() => thread.Join(30000), "the program did not end");
+                foreach (Form open in Application.OpenForms.Cast<Form>().Reverse().ToArray())
+                {
+                    open.BeginInvoke(new Action(open.Close));
+                }
+                return thread.Join(500);
+            }, "the program did not end", 30);
         }
 
         // A field of the main window (its controls are private, as the designer makes them).
@@ -106,6 +111,19 @@ namespace BelsaTra.Tests
                 }
                 Thread.Sleep(100);
             }
+        }
+
+        // Waits until the program ends by itself (as it does once its work is done in /scan and /pdf modes).
+        public void WaitForExit()
+        {
+            Assert(() => thread.Join(100), "the program did not end");
+        }
+
+        // Clicks the button part of a split button, e.g. Convert (PerformClick does not reach its ButtonClick); returns at once.
+        public void ClickButton(string splitButtonName)
+        {
+            var button = Field<ToolStripSplitButton>(splitButtonName);
+            Form.BeginInvoke(new Action(button.PerformButtonClick));
         }
     }
 }

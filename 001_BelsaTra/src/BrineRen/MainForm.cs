@@ -156,6 +156,8 @@ namespace BelsaTra.Program
 				case ConverterType.ScanToImageConverter:
 				case ConverterType.PDFtoText:
 				case ConverterType.PDFtoHTML:
+				case ConverterType.ExtractData:
+				case ConverterType.ExtractImages:
 				{
 					var jm = new SolidJobManager(this, pdfViewer1.FileList, converterType, batchMode);
 					var wordDocType = BelsaTra.App.Options.OptionsStorage.Current.WordDocType;

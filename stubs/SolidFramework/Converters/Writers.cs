@@ -60,8 +60,14 @@ namespace SolidFramework.Converters.Plumbing
             return Picture(prefix, "rIdW", path);
         }
 
-        // Word: the watermark picture first, then a paragraph per line and a page break between pages.
-        internal static void Docx(string path, List<List<List<string>>> pages, string watermark)
+        // Whether line k of a page is a table row: tables are detected and it has two or more cells.
+        private static bool Row(List<List<string>> page, int k, bool tables)
+        {
+            return tables && k >= 0 && k < page.Count && page[k].Count > 1;
+        }
+
+        // Word: the watermark picture first, then a paragraph per line (a table per run of rows) and a page break between pages.
+        internal static void Docx(string path, List<List<List<string>>> pages, string watermark, bool tables)
         {
             using (var document = WordprocessingDocument.Create(path, DocumentFormat.OpenXml.WordprocessingDocumentType.Document))
             {
@@ -77,15 +83,26 @@ namespace SolidFramework.Converters.Plumbing
                 {
                     if (i > 0)
                         body.Append("<w:p><w:r><w:br w:type=\"page\"/></w:r></w:p>");
-                    foreach (var line in pages[i])
-                        body.Append("<w:p><w:r><w:t xml:space=\"preserve\">" + X(string.Join(" ", line)) + "</w:t></w:r></w:p>");
+                    for (int k = 0; k < pages[i].Count; k++)
+                    {
+                        if (!Row(pages[i], k, tables))
+                        {
+                            body.Append("<w:p><w:r><w:t xml:space=\"preserve\">" + X(string.Join(" ", pages[i][k])) + "</w:t></w:r></w:p>");
+                            continue;
+                        }
+                        if (!Row(pages[i], k - 1, tables))
+                            body.Append("<w:tbl><w:tblPr><w:tblW w:w=\"0\" w:type=\"auto\"/></w:tblPr><w:tblGrid/>");
+                        body.Append("<w:tr>" + string.Concat(pages[i][k].Select(c => "<w:tc><w:p><w:r><w:t xml:space=\"preserve\">" + X(c) + "</w:t></w:r></w:p></w:tc>")) + "</w:tr>");
+                        if (!Row(pages[i], k + 1, tables))
+                            body.Append("</w:tbl>");
+                    }
                 }
                 Feed(main, "<w:document xmlns:w=\"http://schemas.openxmlformats.org/wordprocessingml/2006/main\" " +
                     "xmlns:wp=\"http://schemas.openxmlformats.org/drawingml/2006/wordprocessingDrawing\" " + A + "><w:body>" + body + "</w:body></w:document>");
             }
         }
 
-        internal static void Rtf(string path, List<List<List<string>>> pages, string watermark)
+        internal static void Rtf(string path, List<List<List<string>>> pages, string watermark, bool tables)
         {
             var rtf = new StringBuilder(@"{\rtf1\ansi\ansicpg1252\deff0{\fonttbl{\f0 Arial;}}\f0\fs22 ");
             if (watermark != null)
@@ -98,11 +115,14 @@ namespace SolidFramework.Converters.Plumbing
             {
                 if (i > 0)
                     rtf.Append(@"\page ");
-                foreach (var line in pages[i])
+                for (int k = 0; k < pages[i].Count; k++)
                 {
-                    foreach (char c in string.Join(" ", line))
-                        rtf.Append(c == '\\' || c == '{' || c == '}' ? "\\" + c : c > 127 ? @"\u" + (short)c + "?" : c.ToString());
-                    rtf.Append("\\par\r\n");
+                    bool row = Row(pages[i], k, tables);
+                    if (row)
+                        rtf.Append(@"\trowd").Append(string.Concat(pages[i][k].Select((c, n) => @"\cellx" + 2000 * (n + 1)))).Append(@"\intbl ");
+                    foreach (char c in string.Join(row ? "\\cell " : " ", pages[i][k].Select(t => t.Replace("\\", "\\\\").Replace("{", "\\{").Replace("}", "\\}"))))
+                        rtf.Append(c > 127 ? @"\u" + (short)c + "?" : c.ToString());
+                    rtf.Append(row ? "\\cell\\row\r\n" : "\\par\r\n");
                 }
             }
             File.WriteAllText(path, rtf.Append('}').ToString(), Encoding.ASCII);

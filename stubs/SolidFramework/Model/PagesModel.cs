@@ -480,16 +480,27 @@ namespace SolidFramework.Model.Pdf.Pages
             InsertPages(position, list, "Insert Pages");
         }
 
+        // The selected pages stay selected: their indexes move past the inserted pages.
         internal void InsertPages(int position, List<PageRef> list, string name)
         {
-            Change(name, () => pages.InsertRange(Math.Max(0, Math.Min(position, pages.Count)), list.Select(p => p.Clone())));
+            int at = Math.Max(0, Math.Min(position, pages.Count));
+            Change(name, () =>
+            {
+                pages.InsertRange(at, list.Select(p => p.Clone()));
+                var selection = new PagesArray();
+                selection.AddRange(Selection.Select(i => i >= at ? i + list.Count : i));
+                Selection = selection;
+            });
         }
 
         internal void DeletePages(List<int> indexes)
         {
             var gone = indexes.Where(i => i >= 0 && i < pages.Count).Select(i => pages[i]).ToList();
-            Change("Delete Pages", () => pages.RemoveAll(gone.Contains));
-            Selection = new PagesArray();
+            Change("Delete Pages", () =>
+            {
+                pages.RemoveAll(gone.Contains);
+                Selection = new PagesArray();
+            });
         }
 
         internal void RotatePages(List<int> indexes, int angle)

@@ -66,8 +66,10 @@ namespace SolidFramework.Pdf
                         using (var ms = new MemoryStream(data))
                         using (var img = Image.FromStream(ms))
                         {
+                            // The image's corners as the page shows them (turned with the page's rotation).
                             var b = image.Bounds;
-                            g.DrawImage(img, (float)(b.Left * k), (float)((page.Height - b.Top) * k), (float)(b.Width * k), (float)(b.Height * k));
+                            PointF At(UglyToad.PdfPig.Core.PdfPoint p) => new PointF((float)(p.X * k), (float)((page.Height - p.Y) * k));
+                            g.DrawImage(img, new[] { At(b.TopLeft), At(b.TopRight), At(b.BottomLeft) });
                         }
                     }
                     catch (Exception)

@@ -85,7 +85,9 @@ namespace SolidFramework.Pdf
             {
                 if (AuthenticationMode != AuthenticationModeType.Owner)
                     return AccessPermissions.All;
-                int p = Sharp.SecurityHandler.Elements.GetInteger("/P");
+                // /P is a signed 32-bit value, which some writers store unsigned (e.g. 4294967292).
+                var value = Sharp.SecurityHandler.Elements["/P"] as PdfSharp.Pdf.PdfLongInteger;
+                int p = value != null ? unchecked((int)value.Value) : Sharp.SecurityHandler.Elements.GetInteger("/P");
                 return (AccessPermissions)p & AccessPermissions.All;
             }
         }

@@ -34,9 +34,9 @@ namespace SolidFramework.Services
         {
             var pages = ReadText();
             if (OutputType == WordDocumentType.Rtf)
-                Writers.Rtf(Output(".rtf"), pages, ImageWatermarkPath);
+                Writers.Rtf(Output(".rtf"), pages, ImageWatermarkPath, DetectTables);
             else
-                Writers.Docx(Output(".docx"), pages, ImageWatermarkPath);
+                Writers.Docx(Output(".docx"), pages, ImageWatermarkPath, DetectTables);
             return JobStatus.Success;
         }
     }

@@ -68,7 +68,9 @@ namespace BelsaTra.App.Options
                 {
                     continue;
                 }
-                var page = new TabPage(Words(panel.Key.ToString().Replace("OptionsPanel", string.Empty).Replace("Options", string.Empty))) { Name = panel.Key.ToString(), Tag = panel.Key };
+                // the first declared name: the enum's other names for the same panel would make ToString ambiguous
+                string name = typeof(OptionPanels).GetFields(BindingFlags.Public | BindingFlags.Static).First(f => f.GetValue(null).Equals(panel.Key)).Name;
+                var page = new TabPage(Words(name.Replace("OptionsPanel", string.Empty).Replace("Options", string.Empty))) { Name = name, Tag = panel.Key };
                 var table = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 2, AutoScroll = true, Padding = new Padding(6) };
                 foreach (string setting in panel.Value)
                 {

@@ -63,7 +63,8 @@ namespace BelsaTra.App.Options
         public string OcrLanguageID { get; set; } = "en";
         public bool PromptForOptions { get; set; }
         public bool PromptForPageRange { get; set; }
-        public bool LaunchAssociated { get; set; } = true;
+        // Off by default: no program here opens a converted file (Process.Start of a document throws under Mono).
+        public bool LaunchAssociated { get; set; }
         public bool OverwriteFile { get; set; }
         public List<string> TargetFolderList { get; set; } = new List<string>();
         public int CurrentSelectedFolder { get; set; } = -1;

@@ -368,7 +368,7 @@ namespace BelsaTra.Program
                 foreach (String filePath in this.loadFiles)
                 {
                     string extension = Path.GetExtension(filePath).ToLower(CultureInfo.InvariantCulture);
-                    if (droppableTypes.Contains(extension))
+                    if (droppableTypes.Contains(extension) || extension == ".sdam")
                     {
                         if (!string.IsNullOrEmpty(filePath))
                         {
