@@ -29,9 +29,10 @@ namespace BelsaTra.Tests
         [Fact]
         public void OptionsDialogKeepsAndSavesAChangedSetting()
         {
+            Directory.CreateDirectory(UI.Temp);
+            bool prompt = OptionsStorage.Current.PromptForPageRange;
             using (var ui = new UI())
             {
-                bool prompt = ui.Get(() => OptionsStorage.Current.PromptForPageRange);
                 ui.Click("MenuPanelButtonOptions");
                 OptionsForm dialog = UI.WaitFor<OptionsForm>();
                 dialog.Invoke(new Action(() => ((CheckBox)dialog.Controls.Find("PromptForPageRange", true)[0]).Checked = !prompt));
@@ -43,6 +44,9 @@ namespace BelsaTra.Tests
                     Assert.Equal(!prompt, ((OptionsStorage)new XmlSerializer(typeof(OptionsStorage)).Deserialize(file)).PromptForPageRange);
                 }
             }
+            // the next tests run with the options as they were
+            OptionsStorage.Current.PromptForPageRange = prompt;
+            OptionsStorage.Current.Save();
         }
 
         // Job 12: F1 opens About; logging switched on there writes the support information and the actions' lines; off stops it.
@@ -54,6 +58,7 @@ namespace BelsaTra.Tests
             string log = Logging.Instance.LogPath;
             string clip = Directory.CreateDirectory(Path.Combine(UI.Temp, "clipboard-log")).FullName;
             File.Delete(log);
+            string clipboardDir = Environment.GetEnvironmentVariable("CLIPBOARD_STANDIN_DIR");
             Environment.SetEnvironmentVariable("CLIPBOARD_STANDIN_DIR", clip);
             using (var ui = new UI(pdf))
             {
@@ -78,6 +83,7 @@ namespace BelsaTra.Tests
                 Copy();
                 Assert.Equal(length, new FileInfo(log).Length);
             }
+            Environment.SetEnvironmentVariable("CLIPBOARD_STANDIN_DIR", clipboardDir);
         }
 
         // Job 13: Office menu Unlock; the licence check refuses the key, the program stays a trial with its Unlock buttons.
@@ -89,8 +95,7 @@ namespace BelsaTra.Tests
                 ui.Click("MainPanelButtonUnlock");
                 UI.Answer<UserInput>("KeyTextBox", "ABCDE-12345-FGHIJ-67890");
                 UserInput dialog = UI.WaitFor<UserInput>();
-                UI.Assert(() => (string)dialog.Invoke(new Func<string>(() => dialog.Controls.Find("StatusLabel", true)[0].Text)) != string.Empty, "no answer to the key");
-                Assert.Contains("not accepted", (string)dialog.Invoke(new Func<string>(() => dialog.Controls.Find("StatusLabel", true)[0].Text)));
+                UI.Assert(() => ((string)dialog.Invoke(new Func<string>(() => dialog.Controls.Find("StatusLabel", true)[0].Text))).Contains("not accepted"), "the key was not refused");
                 dialog.Invoke(new Action(() => ((IButtonControl)dialog.CancelButton).PerformClick()));
                 ui.Idle();
                 Assert.True(ui.Get(() => ui.Field<ToolStripItem>("MainPanelButtonUnlock").Available && ui.Field<Control>("startupControl").Controls.Find("StartButtonUnlock", true)[0].Visible));
@@ -102,7 +107,9 @@ namespace BelsaTra.Tests
         [Fact]
         public void MacroOnTheCommandLineRunsItsSteps()
         {
+            Directory.CreateDirectory(UI.Temp);
             string folder = Path.Combine(UI.Temp, "macro-output");
+            int selected = OptionsStorage.Current.CurrentSelectedFolder;
             string macro = Path.Combine(UI.Temp, "options.sdam");
             File.WriteAllText(macro, "# set the output folder\nMenuPanelButtonOptions\nOutputFolder=" + folder + "\nOKButton\n");
             using (var ui = new UI(macro))
@@ -111,6 +118,9 @@ namespace BelsaTra.Tests
                 ui.Idle();
             }
             Assert.Contains(folder, File.ReadAllText(UserFile("options.xml")));
+            OptionsStorage.Current.TargetFolderList.Remove(folder);
+            OptionsStorage.Current.CurrentSelectedFolder = selected;
+            OptionsStorage.Current.Save();
         }
     }
 }

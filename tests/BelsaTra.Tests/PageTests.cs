@@ -7,7 +7,9 @@ using System.Text;
 using System.Windows.Forms;
 using DocumentFormat.OpenXml.Packaging;
 using BelsaTra.App;
+using BelsaTra.App.Options;
 using SolidFramework.Forms;
+using Syncfusion.Windows.Forms.Tools;
 using Xunit;
 
 namespace BelsaTra.Tests
@@ -28,6 +30,19 @@ namespace BelsaTra.Tests
             var no = (Button)box.Controls.Find("buttonNo", true)[0];
             UI.Assert(() => box.IsDisposed || !(bool)box.Invoke(new Func<bool>(() => { no.PerformClick(); return box.Visible; })), "the question stayed");
             ui.WaitForExit();
+        }
+
+        // The options persist between runs: PDF to Word, no prompts, no launching of Word (Mono cannot open a document).
+        static void ToWord(UI ui)
+        {
+            ui.Do(() =>
+            {
+                OptionsStorage.Current.LaunchAssociated = false;
+                ui.Field<ToolStripCheckBox>("ToolStripCheckBoxPromptPageRange").Checked = false;
+                ui.Field<ToolStripCheckBox>("ToolStripCheckBoxPromptOptions").Checked = false;
+            });
+            ui.Click("ToolStripConvertMenuItemPDFtoWord");
+            ui.Idle();
         }
 
         static string TextOfDocx(string path)
@@ -67,6 +82,7 @@ namespace BelsaTra.Tests
             using (var ui = new UI(pdf))
             {
                 var viewer = ui.Field<PdfViewer>("pdfViewer1");
+                ToWord(ui);
                 ui.Do(() => viewer.Thumbnails.Items[1].Selected = true);
                 ui.Click("ToolStripInsertPDF");
                 UI.Answer<SolidOpenFileDialog>("textBoxFileName", other);
@@ -97,6 +113,7 @@ namespace BelsaTra.Tests
             using (var ui = new UI(pdf))
             {
                 var viewer = ui.Field<PdfViewer>("pdfViewer1");
+                ToWord(ui);
                 MenuClick(ui, viewer.ThumbnailsContextMenu, viewer.Thumbnails, "myInsertPagesMenuItem");
                 UI.Answer<SolidOpenFileDialog>("textBoxFileName", other);
                 var inserter = UI.WaitFor<InsertPagesDialog>();

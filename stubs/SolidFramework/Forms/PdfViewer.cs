@@ -130,6 +130,12 @@ namespace SolidFramework.Forms
             PageViewContextMenu.Items.Add("Zoom In", null, (s, e) => SetZoom(zoom * 1.25f)).Name = "ZoomInMenuItem";
             PageViewContextMenu.Items.Add("Zoom Out", null, (s, e) => SetZoom(zoom / 1.25f)).Name = "ZoomOutMenuItem";
             pageBox.ContextMenuStrip = PageViewContextMenu;
+            // As on Windows, the closed menu's shortcut keys do nothing, the page never having the focus (Mono would still run them).
+            PageViewContextMenu.Closed += (s, e) => BeginInvoke(new Action(() =>
+            {
+                foreach (var item in PageViewContextMenu.Items.OfType<ToolStripMenuItem>().Where(i => i.ShortcutKeys != Keys.None))
+                    item.Enabled = false;
+            }));
             pageBox.MouseDown += PageBox_MouseDown;
             pageBox.MouseMove += (s, e) => { if (dragStart.HasValue) { marquee = Rect(dragStart.Value, e.Location); pageBox.Invalidate(); } };
             pageBox.MouseUp += PageBox_MouseUp;

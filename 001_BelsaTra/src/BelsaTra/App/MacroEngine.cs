@@ -18,14 +18,12 @@ namespace BelsaTra.App
         private static MacroEngine instance;
         private readonly Queue<string> steps = new Queue<string>();
         private readonly Timer timer = new Timer { Interval = 200 };
-        private readonly Control invoker = new Control();
         private Form currentForm;
         private List<Component> extra = new List<Component>();
         private int attempt;
 
         private MacroEngine()
         {
-            invoker.CreateControl();
             timer.Tick += (s, e) => Step();
         }
 
@@ -96,7 +94,7 @@ namespace BelsaTra.App
             {
                 // run outside the tick: the click may open a modal dialog, in whose message loop the next steps then run
                 string value = split < 0 ? null : step.Substring(split + 1).Trim();
-                invoker.BeginInvoke(new MethodInvoker(() => Run(target, value)));
+                currentForm.BeginInvoke(new MethodInvoker(() => Run(target, value)));
             }
         }
 

@@ -70,8 +70,8 @@ namespace BelsaTra.App.Options
                 }
                 // the first declared name: the enum's other names for the same panel would make ToString ambiguous
                 string name = typeof(OptionPanels).GetFields(BindingFlags.Public | BindingFlags.Static).First(f => f.GetValue(null).Equals(panel.Key)).Name;
-                var page = new TabPage(Words(name.Replace("OptionsPanel", string.Empty).Replace("Options", string.Empty))) { Name = name, Tag = panel.Key };
-                var table = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 2, AutoScroll = true, Padding = new Padding(6) };
+                var page = new TabPage(Words(name.Replace("OptionsPanel", string.Empty).Replace("Options", string.Empty))) { Name = name, Tag = panel.Key, AutoScroll = true };
+                var table = new TableLayoutPanel { Dock = DockStyle.Top, AutoSize = true, ColumnCount = 2, Padding = new Padding(6) };
                 foreach (string setting in panel.Value)
                 {
                     if (editors.ContainsKey(setting))
