@@ -42,7 +42,7 @@ namespace BelsaTra.Tests
             dialog.Invoke(new Action(() => ((Button)dialog.Controls.Find(button, true)[0]).PerformClick()));
         }
 
-        // Start Scan brings the pages in, at the end or before the selected page (one the scanner turned is turned back);
+        // Start Scan, then Scan with options, bring the pages in, at the end or before the selected page (one the scanner turned is turned back);
         // Save to Word reads them by OCR into the document and ends the program.
         [Fact]
         public void ScanToWordWritesTheScannedTextIntoTheDocument()
@@ -56,11 +56,12 @@ namespace BelsaTra.Tests
             string docx = Path.Combine(UI.Temp, "scan.docx");
             using (var ui = new UI("/scan", docx))
             {
-                ui.Click("toolStripSplitButtonStartScan");
+                ui.ClickButton("toolStripSplitButtonStartScan");
                 UI.Assert(() => PageCount(ui) == 2, "the scanned pages did not come in");
                 ui.Idle();
                 ui.Do(() => ui.Field<Thumbnails>("thumbnailsView").Items[1].Selected = true);
-                ui.Click("toolStripSplitButtonStartScan");
+                ui.Click("scanWithOptionsToolStripMenuItem");
+                Press(UI.WaitFor<Form>(f => f.Controls.Find("comboBoxScanner", false).Length == 1), "buttonOK");
                 UI.Assert(() => PageCount(ui) == 4, "the scanned pages did not come in at the selected page");
                 ui.Idle();
                 ui.ClickButton("toolStripSavetoWord");
@@ -83,7 +84,7 @@ namespace BelsaTra.Tests
             using (var ui = new UI("/scan", docx))
             {
                 ui.Do(() => ui.Field<ToolStripComboBox>("toolStripScannersComboBox").SelectedIndex = 1);
-                ui.Click("toolStripSplitButtonStartScan");
+                ui.ClickButton("toolStripSplitButtonStartScan");
                 var box = UI.WaitFor<SolidMessageBox>();
                 Assert.Contains("The scanner delivered no image.", box.Content);
                 Press(box, "buttonOK");
@@ -105,7 +106,7 @@ namespace BelsaTra.Tests
             string docx = Path.Combine(UI.Temp, "unsaved.docx");
             using (var ui = new UI("/scan", docx))
             {
-                ui.Click("toolStripSplitButtonStartScan");
+                ui.ClickButton("toolStripSplitButtonStartScan");
                 UI.Assert(() => PageCount(ui) == 1, "the scanned page did not come in");
                 ui.Idle();
                 ui.Click("toolStripButtonCancel");

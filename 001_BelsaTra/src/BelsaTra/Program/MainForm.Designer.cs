@@ -240,7 +240,7 @@ namespace BelsaTra.Program
         private Syncfusion.Windows.Forms.Tools.ToolStripPanelItem toolStripPanelItemScanCombos;
         private System.Windows.Forms.ToolStripComboBox toolStripScannersComboBox;
         private System.Windows.Forms.ToolStripComboBox ToolStripComboBoxScanScanOCR;
-        private System.Windows.Forms.ToolStripButton toolStripSplitButtonStartScan;
+        private System.Windows.Forms.ToolStripSplitButton toolStripSplitButtonStartScan;
         private Syncfusion.Windows.Forms.Tools.ToolStripEx ToolStripScanConvert;
         private System.Windows.Forms.ToolStripSplitButton toolStripSavetoWord;
         private System.Windows.Forms.ToolStripMenuItem saveToolStripMenuItem;

@@ -107,7 +107,7 @@ namespace BelsaTra.Program
             this.toolStripPanelItemScanCombos = new Syncfusion.Windows.Forms.Tools.ToolStripPanelItem();
             this.toolStripScannersComboBox = new System.Windows.Forms.ToolStripComboBox();
             this.ToolStripComboBoxScanScanOCR = new System.Windows.Forms.ToolStripComboBox();
-            this.toolStripSplitButtonStartScan = new System.Windows.Forms.ToolStripButton();
+            this.toolStripSplitButtonStartScan = new System.Windows.Forms.ToolStripSplitButton();
             this.ToolStripScanConvert = new Syncfusion.Windows.Forms.Tools.ToolStripEx();
             this.toolStripSavetoWord = new System.Windows.Forms.ToolStripSplitButton();
             this.saveToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -978,9 +978,12 @@ namespace BelsaTra.Program
             // toolStripSplitButtonStartScan
             // 
             this.toolStripSplitButtonStartScan.AutoToolTip = false;
+            this.toolStripSplitButtonStartScan.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.scanToolStripMenuItem,
+            this.scanWithOptionsToolStripMenuItem});
             resources.ApplyResources(this.toolStripSplitButtonStartScan, "toolStripSplitButtonStartScan");
             this.toolStripSplitButtonStartScan.Name = "toolStripSplitButtonStartScan";
-            this.toolStripSplitButtonStartScan.Click += new System.EventHandler(this.toolStripSplitButtonStartScan_ButtonClick);
+            this.toolStripSplitButtonStartScan.ButtonClick += new System.EventHandler(this.toolStripSplitButtonStartScan_ButtonClick);
             // 
             // ToolStripScanConvert
             // 
