@@ -29,12 +29,12 @@ namespace BelsaTra.Program
                 else if (arg == "/pdf" && i + 2 < args.Length)
                 {
                     calledType = OfficeCalledType.Pdf;
-                    loadFiles.Add(args[++i]);
+                    loadFiles.Add(System.IO.Path.GetFullPath(args[++i]));
                     officeFileName = args[++i];
                 }
                 else if (arg != "/r")
                 {
-                    loadFiles.Add(args[i]);
+                    loadFiles.Add(System.IO.Path.GetFullPath(args[i]));
                 }
             }
 
