@@ -94,7 +94,7 @@ namespace BelsaTra.Program
             {
                 if (this.progressDialog == null)
                 {
-                    this.progressDialog = new ProgressForm();
+                    return; // the work finished before its dialog showed
                 }
 
                 progressDock = this.progressDialog;
