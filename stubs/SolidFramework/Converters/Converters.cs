@@ -67,7 +67,7 @@ namespace SolidFramework.Converters
                     job.SourcePath = source;
                     job.Password = Password;
                     job.TextWatermark = TextWatermark;
-                    job.Progressed = done => Progress?.Invoke(this, new ProgressEventArgs((int)(done * 100), 100, Path.GetFileName(source)));
+                    job.Progressed = done => Progress?.Invoke(this, new ProgressEventArgs((int)(done * 100), 100));
                     job.Execute();
                     if (job.Status == JobStatus.Password)
                         result.Status = ConversionStatus.PasswordRequired;

@@ -341,6 +341,7 @@ namespace SolidFramework.Forms
         private readonly Timer timer = new Timer { Interval = 100 };
         private JobProcessor processor;
         private bool finished;
+        private readonly System.Threading.Thread thread = System.Threading.Thread.CurrentThread;
 
         public ProgressForm()
         {
@@ -408,12 +409,13 @@ namespace SolidFramework.Forms
             Ui(() => { if (Visible) { DialogResult = DialogResult.OK; Close(); } });
         }
 
+        // Runs on the dialog's own thread; from another thread only once the window exists (Shown sees a finish before that).
         private void Ui(Action action)
         {
-            if (IsHandleCreated && InvokeRequired)
-                BeginInvoke(action);
-            else if (!InvokeRequired)
+            if (System.Threading.Thread.CurrentThread == thread)
                 action();
+            else if (IsHandleCreated)
+                BeginInvoke(action);
         }
     }
 

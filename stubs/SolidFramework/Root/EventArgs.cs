@@ -5,18 +5,15 @@ namespace SolidFramework
 {
     public class ProgressEventArgs : EventArgs
     {
-        public ProgressEventArgs(int progress, int maxProgress, string statusDescription)
+        public ProgressEventArgs(int progress, int maxProgress)
         {
             Progress = progress;
             MaxProgress = maxProgress;
-            StatusDescription = statusDescription;
         }
 
         public int Progress { get; private set; }
 
         public int MaxProgress { get; private set; }
-
-        public string StatusDescription { get; private set; }
     }
 
     public enum WarningType
