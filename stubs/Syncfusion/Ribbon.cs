@@ -117,6 +117,15 @@ namespace Syncfusion.Windows.Forms.Tools
 
         protected override Size DefaultSize => new Size(600, 25 + ToolStripEx.GroupHeight + 4);
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                OfficeMenu.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         public void BeginInit()
         {
         }

@@ -1,4 +1,6 @@
+using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Xml.Serialization;
 using System.Windows.Forms;
 using BelsaTra.App.Options;
@@ -10,20 +12,31 @@ namespace BelsaTra.Tests
     [Collection("UI")]
     public class StartTests
     {
-        // Job 1: the window shows the ribbon and the start page; closing it keeps the options.
+        // Job 1: the window shows the ribbon and the start page, whose recent files are those just closed;
+        // leaving from the Office menu keeps the options and leaves nothing of the window behind.
         [Fact]
         public void StartShowsRibbonAndStartPageAndExitKeepsOptions()
         {
             bool prompt;
-            using (var ui = new UI())
+            Directory.CreateDirectory(UI.Temp);
+            string[] pdfs = { Samples.Pdf("start1.pdf", "Start one"), Samples.Pdf("start2.pdf", "Start two") };
+            RibbonControlAdv ribbon;
+            using (var ui = new UI(pdfs))
             {
-                var ribbon = ui.Field<RibbonControlAdv>("ribbonControlAdv1");
+                ribbon = ui.Field<RibbonControlAdv>("ribbonControlAdv1");
                 Assert.True(ui.Get(() => ui.Field<ToolStripTabItem>("ToolStripTabItemHome").Visible));
-                Assert.True(ui.Get(() => ui.Field<Control>("startupControl").Visible));
                 prompt = ui.Get(() => OptionsStorage.Current.PromptForPageRange);
                 ui.Do(() => ui.Field<ToolStripCheckBox>("ToolStripCheckBoxPromptPageRange").Checked = !prompt);
+                UI.Assert(() => ui.Get(() => ui.Field<SolidFramework.Forms.PdfViewer>("pdfViewer1").FileList.Items.Count) == 2, "the files did not open");
+                ui.Click("MenuPanelButtonCloseAll");
+                ui.Idle();
+                Assert.True(ui.Get(() => ui.Field<Control>("startupControl").Visible));
+                var recent = ui.Get(() => new[] { 1, 2 }.Select(n => ui.Field<Control>("startupControl").Controls.Find("StartButtonRecent" + n, true).Single().Tag).ToArray());
+                Assert.Equal(pdfs.OrderBy(p => p), recent.Cast<string>().OrderBy(p => p));
+                ui.Do(() => ribbon.OfficeMenu.Show(ui.Form, Point.Empty));
                 ui.Click("MenuPanelButtonExit");
             }
+            Assert.True(ribbon.OfficeMenu.IsDisposed);
             string saved = Path.Combine(BelsaTra.App.Application.Instance.UserPath, "options.xml");
             using (var file = File.OpenRead(saved))
             {

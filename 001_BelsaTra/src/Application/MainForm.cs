@@ -816,7 +816,7 @@ namespace BelsaTra.Program
 
             if (bShouldRestart)
             {
-                string fileName = Process.GetCurrentProcess().MainModule.FileName;
+                string fileName = System.Windows.Forms.Application.ExecutablePath;
                 if (!fileName.Contains(".vshost"))
                 {
                     Process p = new Process();

@@ -38,6 +38,7 @@ namespace BelsaTra.Program
                 }
             }
 
+            System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(BelsaTra.App.Options.OptionsStorage.Current.LanguageCode);
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             Application.Run(new MainForm(calledType, officeFileName, loadFiles.Count > 0 ? loadFiles.ToArray() : null));

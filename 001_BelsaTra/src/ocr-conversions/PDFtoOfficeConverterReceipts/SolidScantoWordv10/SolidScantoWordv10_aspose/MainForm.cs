@@ -482,6 +482,7 @@ namespace BelsaTra.Program
 
         private void ShowStartPage()
         {
+            this.startupControl.Relayout();
         }
 
         private Dictionary<string, ConversionStatus> PostProcessPDF(string path, ConversionStatus status, bool createPDFAAlways, ValidationMode validationMode)
