@@ -16,6 +16,7 @@ using SolidFramework.Converters.Plumbing;
 using SolidFramework.Forms;
 using SolidFramework.Imaging;
 using SolidFramework.Model.Pdf.Pages;
+using SolidFramework.Model.Pdf.Pages.Plumbing;
 using SolidFramework.Pdf;
 using SolidFramework.Pdf.Plumbing;
 using SolidFramework.Plumbing;

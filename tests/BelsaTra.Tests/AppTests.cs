@@ -103,19 +103,26 @@ namespace BelsaTra.Tests
             }
         }
 
-        // Job 14: a .sdam named on the command line runs its steps on the window's commands: Options, a setting, OK.
+        // Job 14: a .sdam named on the command line runs its steps on the window's commands: Options, a setting, OK,
+        // then Convert of the file named beside it and its Save dialog.
         [Fact]
         public void MacroOnTheCommandLineRunsItsSteps()
         {
             Directory.CreateDirectory(UI.Temp);
             string folder = Path.Combine(UI.Temp, "macro-output");
+            string docx = Path.Combine(UI.Temp, "macro.docx");
             int selected = OptionsStorage.Current.CurrentSelectedFolder;
             string macro = Path.Combine(UI.Temp, "options.sdam");
-            File.WriteAllText(macro, "# set the output folder\nMenuPanelButtonOptions\nOutputFolder=" + folder + "\nOKButton\n");
-            using (var ui = new UI(macro))
+            File.WriteAllText(macro, "# set the output folder\nMenuPanelButtonOptions\nOutputFolder=" + folder + "\nOKButton\n"
+                + "# convert\nToolStripConvertButton\ntextBoxFileName=" + docx + "\nbuttonOK\n");
+            using (var ui = new UI(Samples.Pdf("macro.pdf", "Made by a macro"), macro))
             {
-                UI.Assert(() => ui.Get(() => OptionsStorage.Current.TargetFolderList.Count > 0 && OptionsStorage.Current.TargetFolderList[0] == folder), "the macro did not run");
+                UI.Assert(() => File.Exists(docx), "the macro's Convert wrote nothing");
                 ui.Idle();
+            }
+            using (var document = DocumentFormat.OpenXml.Packaging.WordprocessingDocument.Open(docx, false))
+            {
+                Assert.Contains("Made by a macro", document.MainDocumentPart.Document.Body.InnerText);
             }
             Assert.Contains(folder, File.ReadAllText(UserFile("options.xml")));
             OptionsStorage.Current.TargetFolderList.Remove(folder);

@@ -7,6 +7,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Globalization;
 
+using Syncfusion.Windows.Forms;
 using Syncfusion.Windows.Forms.Tools;
 
 using SolidFramework;
@@ -474,7 +475,7 @@ namespace BelsaTra.Program
 
                 if (accept)
                 {
-                    e.Effect = printCheck ? DragDropEffects.Copy : DragDropEffects.Move;
+                    e.Effect = printCheck || (e.AllowedEffect & DragDropEffects.Move) == 0 ? DragDropEffects.Copy : DragDropEffects.Move;
                     return;
                 }
             }

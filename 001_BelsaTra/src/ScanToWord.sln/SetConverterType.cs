@@ -1,4 +1,5 @@
 using System;
+using Syncfusion.Windows.Forms.Tools;
 using BelsaTra.App;
 using BelsaTra.App.Options;
 using SolidFramework.Forms;

@@ -115,6 +115,10 @@ namespace BelsaTra.App
                     ((Control)target).Text = value;
                 }
             }
+            else if (target is ToolStripSplitButton)
+            {
+                ((ToolStripSplitButton)target).PerformButtonClick();
+            }
             else if (target is ToolStripItem)
             {
                 ((ToolStripItem)target).PerformClick();

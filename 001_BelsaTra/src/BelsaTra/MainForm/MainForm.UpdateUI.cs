@@ -17,6 +17,7 @@ using SolidFramework.Converters;
 using SolidFramework.Converters.Plumbing;
 using SolidFramework.Imaging.Plumbing;
 using SolidFramework.Model.Pdf.Pages;
+using SolidFramework.Model.Pdf.Pages.Plumbing;
 
 using CryptAccessPermissions = SolidFramework.Pdf.AccessPermissions;
 

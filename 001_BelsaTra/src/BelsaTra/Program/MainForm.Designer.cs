@@ -99,13 +99,22 @@ namespace BelsaTra.Program
         private void MainForm_ShortcutKeyDown(object sender, KeyEventArgs e)
         {
             ToolStripItem item;
-            if (disableCount > 0 || !shortcuts.TryGetValue(e.KeyData, out item) || item == null || !item.Enabled || !item.Available)
+            if (disableCount > 0 || FocusedControl(this) is TextBoxBase || !shortcuts.TryGetValue(e.KeyData, out item) || item == null || !item.Enabled || !item.Available)
                 return;
             e.Handled = e.SuppressKeyPress = true;
             if (item is ToolStripSplitButton)
                 ((ToolStripSplitButton)item).PerformButtonClick();
             else
                 item.PerformClick();
+        }
+
+        // The control that has the keyboard focus: a text box keeps its own keys.
+        private static Control FocusedControl(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+                if (child.ContainsFocus)
+                    return FocusedControl(child);
+            return parent;
         }
         #endregion
 

@@ -1,9 +1,12 @@
 using System;
 using System.Windows.Forms;
 //Syncfusion
+using Syncfusion.Windows.Forms;
 using Syncfusion.Windows.Forms.Tools;
 //SolidFramework
 using SolidFramework;
+using SolidFramework.Forms;
+using SolidFramework.Model.Pdf.Pages;
 using BelsaTra.Program.Properties;
 using System.Collections.Generic;
 

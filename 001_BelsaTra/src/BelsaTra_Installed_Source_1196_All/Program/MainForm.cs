@@ -17,6 +17,7 @@ using SolidFramework.Pdf;
 using SolidFramework.Plumbing;
 using SolidFramework.Model.Pdf.Pages;
 using SolidFramework.Converters.Plumbing;
+using Syncfusion.Windows.Forms.Tools;
 
 
 /////////////////////////////////////////////////////////////////////////

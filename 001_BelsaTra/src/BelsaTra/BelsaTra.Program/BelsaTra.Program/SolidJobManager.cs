@@ -17,6 +17,7 @@ using SolidFramework.Pdf.Reports;
 using SolidFramework.Plumbing;
 using SolidFramework.Services;
 using SolidFramework.Services.Plumbing;
+using SyncfusionWin = Syncfusion.Windows.Forms;
 
 
 namespace BelsaTra.Program {

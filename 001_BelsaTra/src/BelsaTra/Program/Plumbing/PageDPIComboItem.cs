@@ -1,3 +1,4 @@
+using SolidFramework.Imaging.Plumbing;
 
 namespace BelsaTra.Program
 {

@@ -12,6 +12,7 @@ using System.Security.Principal;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Windows.Forms;
+using Syncfusion.Windows.Forms;
 using Syncfusion.Windows.Forms.Tools;
 using SolidFramework;
 using SolidFramework.Converters;

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Runtime.Serialization.Formatters.Binary;
 using Syncfusion.Windows.Forms.Tools;
+using Syncfusion.Windows.Forms;
 using System.Diagnostics;
 using System.Globalization;
 using SolidFramework.Converters;
