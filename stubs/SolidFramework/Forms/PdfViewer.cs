@@ -122,6 +122,8 @@ namespace SolidFramework.Forms
 
             searchBar.Items.Add(new ToolStripLabel("Find:"));
             searchBar.Items.Add(searchText);
+            // The tool bar sizes the box as its text box asks: an empty one would be 1 pixel wide.
+            searchText.TextBox.MinimumSize = new Size(200, 0);
             searchText.KeyDown += (s, e) => { if (e.KeyCode == Keys.Enter) Find(); };
             searchBar.Items.Add(new ToolStripButton("Find Next", null, (s, e) => Find()) { Name = "FindNextButton" });
             searchBar.Items.Add(searchStatus);
