@@ -136,16 +136,18 @@ namespace BelsaTra.Tests
             Assert.True(text.Contains("Gamma inserted") && !text.Contains("Alpha") && !text.Contains("Beta") && !text.Contains("Omega"), text);
         }
 
-        // Job 9: Copy puts the selected page, then the page's context menu Copy puts a dragged area, on the clipboard in each format.
+        // Job 9: Copy puts the selected page, then the page's context menu Copy puts a dragged area, on the clipboard in each format;
+        // the page of a scan saved as PDF is read by OCR.
         [Fact]
         public void CopyPutsSelectedPageAndAreaOnClipboard()
         {
             string pdf = Samples.Pdf("copy-main.pdf", "Alpha first", "Beta second");
+            string scan = Samples.ImagePdf("copy-scan.pdf", "SCANNED WORDS");
             string clip = Path.Combine(UI.Temp, "clipboard");
             Directory.CreateDirectory(clip);
             Environment.SetEnvironmentVariable("CLIPBOARD_STANDIN_DIR", clip);
             string Format(string name) => Path.Combine(clip, name);
-            using (var ui = new UI(pdf))
+            using (var ui = new UI(pdf, scan))
             {
                 var viewer = ui.Field<PdfViewer>("pdfViewer1");
                 ui.Do(() => viewer.Thumbnails.Items[1].Selected = true);
@@ -172,10 +174,23 @@ namespace BelsaTra.Tests
                 ui.Idle();
                 Assert.Contains("Beta second", File.ReadAllText(Format("HTML Format")));
                 Assert.Contains("Beta second", Encoding.Unicode.GetString(File.ReadAllBytes(Format("CF_UNICODETEXT"))));
+                // The area is 40 to 75 points from the page's top; the line's letters stand about 53 to 62 points from it.
                 using (var image = new Bitmap(Format("CF_BITMAP")))
                 {
                     Assert.True(image.Width > image.Height);
+                    var dark = Enumerable.Range(0, image.Height).Where(y => Enumerable.Range(0, image.Width).Any(x => image.GetPixel(x, y).GetBrightness() < 0.5f))
+                        .Select(y => 40 + 35.0 * y / image.Height).ToArray();
+                    Assert.True(dark.Length > 0 && dark.Min() > 50 && dark.Max() < 65, "the picture is not the area: " + string.Join(" ", dark));
                 }
+
+                ui.Do(() => viewer.FileList.Items[1].Selected = true);
+                UI.Assert(() => ui.Get(() => viewer.OriginalPath) == scan, "the scan did not show");
+                ui.Do(() => viewer.Thumbnails.Items[0].Selected = true);
+                Array.ForEach(Directory.GetFiles(clip), File.Delete);
+                ui.Click("ToolStripButtonCopy");
+                UI.Assert(() => File.Exists(Format("CF_BITMAP")), "the scanned page did not reach the clipboard");
+                ui.Idle();
+                Assert.Contains("SCANNED WORDS", Encoding.Unicode.GetString(File.ReadAllBytes(Format("CF_UNICODETEXT"))));
             }
         }
 

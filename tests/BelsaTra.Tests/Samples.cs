@@ -54,6 +54,21 @@ namespace BelsaTra.Tests
             return path;
         }
 
+        // A scan saved as PDF: a page holding only the image of the text.
+        public static string ImagePdf(string name, string text)
+        {
+            string path = Path.Combine(UI.Temp, name);
+            var document = new PdfSharp.Pdf.PdfDocument();
+            var page = document.AddPage();
+            using (var graphics = PdfSharp.Drawing.XGraphics.FromPdfPage(page))
+            using (var image = PdfSharp.Drawing.XImage.FromFile(Image(Path.ChangeExtension(name, ".png"), text)))
+            {
+                graphics.DrawImage(image, 0, 0, page.Width.Point, page.Width.Point * image.PixelHeight / image.PixelWidth);
+            }
+            document.Save(path);
+            return path;
+        }
+
         public static string Write(string name, byte[] bytes)
         {
             string path = Path.Combine(UI.Temp, name);

@@ -272,9 +272,7 @@ namespace SolidFramework.Forms
             if (PageCount == 0)
                 return;
             IPageHolder page = model.GetPageHolder(currentPage);
-            bool turned = page.Rotation % 180 != 0;
-            float w = turned ? page.Height : page.Width, h = turned ? page.Width : page.Height;
-            float byWidth = (pageArea.ClientSize.Width - 24) / w, byHeight = (pageArea.ClientSize.Height - 24) / h;
+            float byWidth = (pageArea.ClientSize.Width - 24) / page.Width, byHeight = (pageArea.ClientSize.Height - 24) / page.Height;
             SetZoom(widthOnly ? byWidth : Math.Min(byWidth, byHeight));
         }
 
@@ -292,7 +290,7 @@ namespace SolidFramework.Forms
             model.PageSelections.Clear();
         }
 
-        // A dragged rectangle becomes the model's area selection, in PDF points of the unrotated page (origin bottom left).
+        // A dragged rectangle becomes the model's area selection, in points of the page as shown (origin top left).
         private void PageBox_MouseUp(object sender, MouseEventArgs e)
         {
             if (!dragStart.HasValue)
@@ -305,21 +303,7 @@ namespace SolidFramework.Forms
                 pageBox.Invalidate();
                 return;
             }
-            IPageHolder page = model.GetPageHolder(currentPage);
-            float w = page.Width, h = page.Height;
-            PointF Unrotate(float dx, float dy)
-            {
-                switch (page.Rotation)
-                {
-                    case 90: return new PointF(dy, h - dx);
-                    case 180: return new PointF(w - dx, h - dy);
-                    case 270: return new PointF(w - dy, dx);
-                    default: return new PointF(dx, dy);
-                }
-            }
-            PointF a = Unrotate(marquee.Left / zoom, marquee.Top / zoom), b = Unrotate(marquee.Right / zoom, marquee.Bottom / zoom);
-            float left = Math.Min(a.X, b.X), top = Math.Min(a.Y, b.Y), right = Math.Max(a.X, b.X), bottom = Math.Max(a.Y, b.Y);
-            var selection = new PageSelection(page, new RectangleF(left, h - bottom, right - left, bottom - top));
+            var selection = new PageSelection(model.GetPageHolder(currentPage), new RectangleF(marquee.X / zoom, marquee.Y / zoom, marquee.Width / zoom, marquee.Height / zoom));
             Thumbnails.ClearSelections();
             model.PageSelections.Clear();
             model.PageSelections.Add(selection);

@@ -98,9 +98,10 @@ namespace SolidFramework.Model.Pdf.Pages
             Ref = page;
         }
 
-        public float Width { get { return (float)Ref.W; } }
+        // The page as shown: turned by its rotation.
+        public float Width { get { return (float)(Ref.Rotation % 180 == 0 ? Ref.W : Ref.H); } }
 
-        public float Height { get { return (float)Ref.H; } }
+        public float Height { get { return (float)(Ref.Rotation % 180 == 0 ? Ref.H : Ref.W); } }
 
         public RectangleF PdfVisibleBox { get { return new RectangleF((float)Ref.X, (float)Ref.Y, (float)Ref.W, (float)Ref.H); } }
 
@@ -128,7 +129,7 @@ namespace SolidFramework.Model.Pdf.Pages
 
         public IPageHolder Page { get; private set; }
 
-        // In PDF points of the unrotated page, origin at its bottom left.
+        // In points of the page as shown (turned by its rotation), origin at its top left.
         public RectangleF Area { get; private set; }
     }
 
@@ -589,9 +590,14 @@ namespace SolidFramework.Model.Pdf.Pages
             return pages.Any(p => p.Scanned);
         }
 
+        // Pages from image files, and PDF pages that hold images and no text.
         public bool HasSelectedScannedPages()
         {
-            return Selection.Concat(PageSelections.Select(s => s.Page.CurrentIndex)).Any(i => i >= 0 && i < pages.Count && pages[i].Scanned);
+            return Selection.Concat(PageSelections.Select(s => s.Page.CurrentIndex)).Where(i => i >= 0 && i < pages.Count).Any(i =>
+            {
+                UglyToad.PdfPig.Content.Page page = pages[i].Src.Page(pages[i].Index);
+                return pages[i].Scanned || (!page.GetWords().Any() && page.GetImages().Any());
+            });
         }
 
         internal string GetPageText(int index)

@@ -137,8 +137,21 @@ namespace SolidFramework.Services.Plumbing
 
         private static bool Inside(Page page, SelectedArea area, Word word)
         {
-            double x = word.BoundingBox.Centroid.X, y = page.Height - word.BoundingBox.Centroid.Y;
-            return x >= area.Location.X && x <= area.Location.X + area.Width && y >= area.Location.Y && y <= area.Location.Y + area.Height;
+            return Shown(page, area).Contains((float)word.BoundingBox.Centroid.X, (float)(page.Height - word.BoundingBox.Centroid.Y));
+        }
+
+        // A selected area (PDF points of the unturned page, origin bottom left) on the page as PdfPig gives it
+        // (turned by its rotation), origin top left.
+        internal static RectangleF Shown(Page page, SelectedArea area)
+        {
+            float x = area.Location.X, y = area.Location.Y, w = (float)page.Width, h = (float)page.Height;
+            switch (page.Rotation.Value)
+            {
+                case 90: return new RectangleF(y, x, area.Height, area.Width);
+                case 180: return new RectangleF(w - x - area.Width, y, area.Width, area.Height);
+                case 270: return new RectangleF(w - y - area.Height, h - x - area.Width, area.Height, area.Width);
+                default: return new RectangleF(x, h - y - area.Height, area.Width, area.Height);
+            }
         }
 
         private static List<string> Cells(List<Word> words)
@@ -163,8 +176,8 @@ namespace SolidFramework.Services.Plumbing
             using (Bitmap image = PageText.Render(page, dpi))
             {
                 var parts = areas.Count == 0 ? new List<Rectangle> { new Rectangle(0, 0, image.Width, image.Height) }
-                    : areas.Select(a => Rectangle.Intersect(new Rectangle(0, 0, image.Width, image.Height),
-                        new Rectangle((int)(a.Location.X * dpi / 72), (int)(a.Location.Y * dpi / 72), (int)(a.Width * dpi / 72), (int)(a.Height * dpi / 72)))).ToList();
+                    : areas.Select(a => Shown(page, a)).Select(a => Rectangle.Intersect(new Rectangle(0, 0, image.Width, image.Height),
+                        new Rectangle((int)(a.X * dpi / 72), (int)(a.Y * dpi / 72), (int)(a.Width * dpi / 72), (int)(a.Height * dpi / 72)))).ToList();
                 foreach (Rectangle part in parts.Where(r => r.Width > 0 && r.Height > 0))
                 {
                     using (Bitmap piece = image.Clone(part, image.PixelFormat))
