@@ -54,7 +54,7 @@ namespace BelsaTra.Tests
         }
 
         // Opens a context menu as a right click does (the program adds its items as it opens), then clicks the named item.
-        static void MenuClick(UI ui, ContextMenuStrip menu, Control owner, string itemName)
+        internal static void MenuClick(UI ui, ContextMenuStrip menu, Control owner, string itemName)
         {
             ui.Do(() =>
             {
@@ -103,17 +103,16 @@ namespace BelsaTra.Tests
             Assert.True(at.All(i => i >= 0) && at.SequenceEqual(at.OrderBy(i => i)), text);
         }
 
-        // Job 8: the thumbnails' menu inserts another PDF before a chosen page, deletes a page range and converts the selected page.
+        // Job 8: the thumbnails' menu inserts another PDF before a chosen page and deletes a page range.
         [Fact]
-        public void ThumbnailsMenuInsertsDeletesAndConvertsSelectedPages()
+        public void ThumbnailsMenuInsertsAndDeletesPages()
         {
             string pdf = Samples.Pdf("menu-main.pdf", "Alpha first", "Beta second", "Omega third");
             string other = Samples.Pdf("menu-other.pdf", "Gamma inserted");
-            string docx = Path.Combine(UI.Temp, "menu-selected.docx");
+            string copy = Path.Combine(UI.Temp, "menu-copy.pdf");
             using (var ui = new UI(pdf))
             {
                 var viewer = ui.Field<PdfViewer>("pdfViewer1");
-                ToWord(ui);
                 MenuClick(ui, viewer.ThumbnailsContextMenu, viewer.Thumbnails, "myInsertPagesMenuItem");
                 UI.Answer<SolidOpenFileDialog>("textBoxFileName", other);
                 var inserter = UI.WaitFor<InsertPagesDialog>();
@@ -125,15 +124,11 @@ namespace BelsaTra.Tests
                 UI.Answer<PageRangeForm>("textBoxPageRange", "3-4");
                 ui.Idle();
                 Assert.Equal(2, ui.Get(() => viewer.Thumbnails.Items.Count));
-                ui.Do(() => viewer.Thumbnails.Items[1].Selected = true);
-                MenuClick(ui, viewer.ThumbnailsContextMenu, viewer.Thumbnails, "myConvertStripMenuItem");
-                UI.Answer<SolidSaveFileDialog>("textBoxFileName", docx);
-                UI.Assert(() => File.Exists(docx), "no .docx was written");
-                ui.Idle();
+                ui.Do(() => viewer.Model.Save(copy, false, true));
                 CloseWithoutSaving(ui);
             }
-            string text = TextOfDocx(docx);
-            Assert.True(text.Contains("Gamma inserted") && !text.Contains("Alpha") && !text.Contains("Beta") && !text.Contains("Omega"), text);
+            string text = Samples.TextOf(copy);
+            Assert.True(text.IndexOf("Alpha first") < text.IndexOf("Gamma inserted") && !text.Contains("Beta") && !text.Contains("Omega"), text);
         }
 
         // Job 9: Copy puts the selected page, then the page's context menu Copy puts a dragged area, on the clipboard in each format;

@@ -367,11 +367,14 @@ namespace SolidFramework.Forms
             return item.Index;
         }
 
-        private void MarkBad(int index, string status)
+        // Marks a file-list row bad and, unless Silent, tells the user why the file cannot be used.
+        private void MarkBad(int index, string status, Exception e)
         {
             Data(index).BadItem = true;
             FileList.Items[index].SubItems[1].Text = status;
             MRUListUpdate?.Invoke(this, new MRUListUpdateArgs { Path = Data(index).Path, Remove = true });
+            if (!Silent)
+                PagesModelBase.Warn(OwnerForm ?? FindForm(), PopupTitle, Data(index).Path, e);
         }
 
         // Adds the files to the file list (a damaged or non-PDF file is marked bad) and shows the first good one.
@@ -390,9 +393,9 @@ namespace SolidFramework.Forms
                 catch (PasswordRequiredException)
                 {
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
-                    MarkBad(index, "Bad file");
+                    MarkBad(index, "Bad file", e);
                     continue;
                 }
                 if (first < 0)
@@ -464,6 +467,7 @@ namespace SolidFramework.Forms
                         if (form.ShowDialog(OwnerForm ?? FindForm()) != DialogResult.OK)
                         {
                             FileList.Items[index].SubItems[1].Text = "Password";
+                            Changed?.Invoke(this, new ModelChangedEventArgs { Event = ModelChangedEvent.Changed });
                             return;
                         }
                         data.Password = form.Password;
@@ -471,11 +475,13 @@ namespace SolidFramework.Forms
                 }
                 catch (Exception e) when (e is BadDataException || e is IOException || e is UnauthorizedAccessException)
                 {
-                    MarkBad(index, "Bad file");
+                    MarkBad(index, "Bad file", e);
+                    Changed?.Invoke(this, new ModelChangedEventArgs { Event = ModelChangedEvent.Changed });
                     return;
                 }
             }
             data.BadItem = false;
+            FileList.Items[index].SubItems[1].Text = "";
             Model = opened;
             FileList.Items[index].Selected = true;
             Show();

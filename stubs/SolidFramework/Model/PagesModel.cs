@@ -432,9 +432,25 @@ namespace SolidFramework.Model.Pdf.Pages
             return new PdfPageHolder(this, pages[index]);
         }
 
+        // Null when the file cannot be used; the user is told why.
         public IPageSource CreateSource(string path, AccessPermissions permissions, string password)
         {
-            return new PageSource { Pages = LoadPages(path, password) };
+            try
+            {
+                return new PageSource { Pages = LoadPages(path, password) };
+            }
+            catch (Exception e) when (e is InvalidOperationException || e is IOException || e is UnauthorizedAccessException)
+            {
+                Warn(OwnerForm, PopupTitle, path, e);
+                return null;
+            }
+        }
+
+        // Why a file cannot be used, in a warning as the program gives them.
+        internal static void Warn(IWin32Window owner, string title, string path, Exception e)
+        {
+            string text = e is BadDataException ? Path.GetFileName(path) + " is damaged or is not a PDF file." : e.Message;
+            SolidMessageBox.Show(owner, text, title, MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
 
         public IPageSource GetAllPages()
