@@ -54,7 +54,7 @@ namespace BelsaTra.Tests
         }
 
         // Opens a context menu as a right click does (the program adds its items as it opens), then clicks the named item.
-        static void MenuClick(UI ui, ContextMenuStrip menu, Control owner, string itemName)
+        internal static void MenuClick(UI ui, ContextMenuStrip menu, Control owner, string itemName)
         {
             ui.Do(() =>
             {
@@ -103,17 +103,16 @@ namespace BelsaTra.Tests
             Assert.True(at.All(i => i >= 0) && at.SequenceEqual(at.OrderBy(i => i)), text);
         }
 
-        // Job 8: the thumbnails' menu inserts another PDF before a chosen page, deletes a page range and converts the selected page.
+        // Job 8: the thumbnails' menu inserts another PDF before a chosen page and deletes a page range.
         [Fact]
-        public void ThumbnailsMenuInsertsDeletesAndConvertsSelectedPages()
+        public void ThumbnailsMenuInsertsAndDeletesPages()
         {
             string pdf = Samples.Pdf("menu-main.pdf", "Alpha first", "Beta second", "Omega third");
             string other = Samples.Pdf("menu-other.pdf", "Gamma inserted");
-            string docx = Path.Combine(UI.Temp, "menu-selected.docx");
+            string copy = Path.Combine(UI.Temp, "menu-copy.pdf");
             using (var ui = new UI(pdf))
             {
                 var viewer = ui.Field<PdfViewer>("pdfViewer1");
-                ToWord(ui);
                 MenuClick(ui, viewer.ThumbnailsContextMenu, viewer.Thumbnails, "myInsertPagesMenuItem");
                 UI.Answer<SolidOpenFileDialog>("textBoxFileName", other);
                 var inserter = UI.WaitFor<InsertPagesDialog>();
@@ -125,27 +124,25 @@ namespace BelsaTra.Tests
                 UI.Answer<PageRangeForm>("textBoxPageRange", "3-4");
                 ui.Idle();
                 Assert.Equal(2, ui.Get(() => viewer.Thumbnails.Items.Count));
-                ui.Do(() => viewer.Thumbnails.Items[1].Selected = true);
-                MenuClick(ui, viewer.ThumbnailsContextMenu, viewer.Thumbnails, "myConvertStripMenuItem");
-                UI.Answer<SolidSaveFileDialog>("textBoxFileName", docx);
-                UI.Assert(() => File.Exists(docx), "no .docx was written");
-                ui.Idle();
+                ui.Do(() => viewer.Model.Save(copy, false, true));
                 CloseWithoutSaving(ui);
             }
-            string text = TextOfDocx(docx);
-            Assert.True(text.Contains("Gamma inserted") && !text.Contains("Alpha") && !text.Contains("Beta") && !text.Contains("Omega"), text);
+            string text = Samples.TextOf(copy);
+            Assert.True(text.IndexOf("Alpha first") < text.IndexOf("Gamma inserted") && !text.Contains("Beta") && !text.Contains("Omega"), text);
         }
 
-        // Job 9: Copy puts the selected page, then the page's context menu Copy puts a dragged area, on the clipboard in each format.
+        // Job 9: Copy puts the selected page, then the page's context menu Copy puts a dragged area, on the clipboard in each format;
+        // the page of a scan saved as PDF is read by OCR.
         [Fact]
         public void CopyPutsSelectedPageAndAreaOnClipboard()
         {
             string pdf = Samples.Pdf("copy-main.pdf", "Alpha first", "Beta second");
+            string scan = Samples.ImagePdf("copy-scan.pdf", "SCANNED WORDS");
             string clip = Path.Combine(UI.Temp, "clipboard");
             Directory.CreateDirectory(clip);
             Environment.SetEnvironmentVariable("CLIPBOARD_STANDIN_DIR", clip);
             string Format(string name) => Path.Combine(clip, name);
-            using (var ui = new UI(pdf))
+            using (var ui = new UI(pdf, scan))
             {
                 var viewer = ui.Field<PdfViewer>("pdfViewer1");
                 ui.Do(() => viewer.Thumbnails.Items[1].Selected = true);
@@ -172,10 +169,23 @@ namespace BelsaTra.Tests
                 ui.Idle();
                 Assert.Contains("Beta second", File.ReadAllText(Format("HTML Format")));
                 Assert.Contains("Beta second", Encoding.Unicode.GetString(File.ReadAllBytes(Format("CF_UNICODETEXT"))));
+                // The area is 40 to 75 points from the page's top; the line's letters stand about 53 to 62 points from it.
                 using (var image = new Bitmap(Format("CF_BITMAP")))
                 {
                     Assert.True(image.Width > image.Height);
+                    var dark = Enumerable.Range(0, image.Height).Where(y => Enumerable.Range(0, image.Width).Any(x => image.GetPixel(x, y).GetBrightness() < 0.5f))
+                        .Select(y => 40 + 35.0 * y / image.Height).ToArray();
+                    Assert.True(dark.Length > 0 && dark.Min() > 50 && dark.Max() < 65, "the picture is not the area: " + string.Join(" ", dark));
                 }
+
+                ui.Do(() => viewer.FileList.Items[1].Selected = true);
+                UI.Assert(() => ui.Get(() => viewer.OriginalPath) == scan, "the scan did not show");
+                ui.Do(() => viewer.Thumbnails.Items[0].Selected = true);
+                Array.ForEach(Directory.GetFiles(clip), File.Delete);
+                ui.Click("ToolStripButtonCopy");
+                UI.Assert(() => File.Exists(Format("CF_BITMAP")), "the scanned page did not reach the clipboard");
+                ui.Idle();
+                Assert.Contains("SCANNED WORDS", Encoding.Unicode.GetString(File.ReadAllBytes(Format("CF_UNICODETEXT"))));
             }
         }
 

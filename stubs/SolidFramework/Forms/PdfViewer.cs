@@ -122,6 +122,8 @@ namespace SolidFramework.Forms
 
             searchBar.Items.Add(new ToolStripLabel("Find:"));
             searchBar.Items.Add(searchText);
+            // The tool bar sizes the box as its text box asks: an empty one would be 1 pixel wide.
+            searchText.TextBox.MinimumSize = new Size(200, 0);
             searchText.KeyDown += (s, e) => { if (e.KeyCode == Keys.Enter) Find(); };
             searchBar.Items.Add(new ToolStripButton("Find Next", null, (s, e) => Find()) { Name = "FindNextButton" });
             searchBar.Items.Add(searchStatus);
@@ -270,9 +272,7 @@ namespace SolidFramework.Forms
             if (PageCount == 0)
                 return;
             IPageHolder page = model.GetPageHolder(currentPage);
-            bool turned = page.Rotation % 180 != 0;
-            float w = turned ? page.Height : page.Width, h = turned ? page.Width : page.Height;
-            float byWidth = (pageArea.ClientSize.Width - 24) / w, byHeight = (pageArea.ClientSize.Height - 24) / h;
+            float byWidth = (pageArea.ClientSize.Width - 24) / page.Width, byHeight = (pageArea.ClientSize.Height - 24) / page.Height;
             SetZoom(widthOnly ? byWidth : Math.Min(byWidth, byHeight));
         }
 
@@ -290,7 +290,7 @@ namespace SolidFramework.Forms
             model.PageSelections.Clear();
         }
 
-        // A dragged rectangle becomes the model's area selection, in PDF points of the unrotated page (origin bottom left).
+        // A dragged rectangle becomes the model's area selection, in points of the page as shown (origin top left).
         private void PageBox_MouseUp(object sender, MouseEventArgs e)
         {
             if (!dragStart.HasValue)
@@ -303,21 +303,7 @@ namespace SolidFramework.Forms
                 pageBox.Invalidate();
                 return;
             }
-            IPageHolder page = model.GetPageHolder(currentPage);
-            float w = page.Width, h = page.Height;
-            PointF Unrotate(float dx, float dy)
-            {
-                switch (page.Rotation)
-                {
-                    case 90: return new PointF(dy, h - dx);
-                    case 180: return new PointF(w - dx, h - dy);
-                    case 270: return new PointF(w - dy, dx);
-                    default: return new PointF(dx, dy);
-                }
-            }
-            PointF a = Unrotate(marquee.Left / zoom, marquee.Top / zoom), b = Unrotate(marquee.Right / zoom, marquee.Bottom / zoom);
-            float left = Math.Min(a.X, b.X), top = Math.Min(a.Y, b.Y), right = Math.Max(a.X, b.X), bottom = Math.Max(a.Y, b.Y);
-            var selection = new PageSelection(page, new RectangleF(left, h - bottom, right - left, bottom - top));
+            var selection = new PageSelection(model.GetPageHolder(currentPage), new RectangleF(marquee.X / zoom, marquee.Y / zoom, marquee.Width / zoom, marquee.Height / zoom));
             Thumbnails.ClearSelections();
             model.PageSelections.Clear();
             model.PageSelections.Add(selection);
@@ -381,11 +367,14 @@ namespace SolidFramework.Forms
             return item.Index;
         }
 
-        private void MarkBad(int index, string status)
+        // Marks a file-list row bad and, unless Silent, tells the user why the file cannot be used.
+        private void MarkBad(int index, string status, Exception e)
         {
             Data(index).BadItem = true;
             FileList.Items[index].SubItems[1].Text = status;
             MRUListUpdate?.Invoke(this, new MRUListUpdateArgs { Path = Data(index).Path, Remove = true });
+            if (!Silent)
+                PagesModelBase.Warn(OwnerForm ?? FindForm(), PopupTitle, Data(index).Path, e);
         }
 
         // Adds the files to the file list (a damaged or non-PDF file is marked bad) and shows the first good one.
@@ -404,9 +393,9 @@ namespace SolidFramework.Forms
                 catch (PasswordRequiredException)
                 {
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
-                    MarkBad(index, "Bad file");
+                    MarkBad(index, "Bad file", e);
                     continue;
                 }
                 if (first < 0)
@@ -478,6 +467,7 @@ namespace SolidFramework.Forms
                         if (form.ShowDialog(OwnerForm ?? FindForm()) != DialogResult.OK)
                         {
                             FileList.Items[index].SubItems[1].Text = "Password";
+                            Changed?.Invoke(this, new ModelChangedEventArgs { Event = ModelChangedEvent.Changed });
                             return;
                         }
                         data.Password = form.Password;
@@ -485,11 +475,13 @@ namespace SolidFramework.Forms
                 }
                 catch (Exception e) when (e is BadDataException || e is IOException || e is UnauthorizedAccessException)
                 {
-                    MarkBad(index, "Bad file");
+                    MarkBad(index, "Bad file", e);
+                    Changed?.Invoke(this, new ModelChangedEventArgs { Event = ModelChangedEvent.Changed });
                     return;
                 }
             }
             data.BadItem = false;
+            FileList.Items[index].SubItems[1].Text = "";
             Model = opened;
             FileList.Items[index].Selected = true;
             Show();
