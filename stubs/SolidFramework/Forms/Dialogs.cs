@@ -237,6 +237,12 @@ namespace SolidFramework.Forms
             }
             else if (ext.Length == 0 && AddExtension && !string.IsNullOrEmpty(DefaultExt))
                 path += "." + DefaultExt.TrimStart('.');
+            string folder = Path.GetDirectoryName(path);
+            if (!string.IsNullOrEmpty(folder) && !Directory.Exists(folder))
+            {
+                SolidMessageBox.Show(this, "The folder " + folder + " does not exist.", Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return false;
+            }
             if (OverwritePrompt && File.Exists(path) &&
                 SolidMessageBox.Show(this, path + " already exists. Replace it?", Text, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) != DialogResult.Yes)
                 return false;
