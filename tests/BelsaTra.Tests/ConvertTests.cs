@@ -280,11 +280,19 @@ namespace BelsaTra.Tests
         {
             string pdf = Samples.Pdf("part.pdf", "Alpha first page\n\n\nAlpha far below", "Beta second page", "Gamma third page");
             string range = Path.Combine(UI.Temp, "part-range.docx"), selected = Path.Combine(UI.Temp, "part-selected.docx"), area = Path.Combine(UI.Temp, "part-area.docx");
+            string promptArea = Path.Combine(UI.Temp, "part-prompt-area.docx");
             using (var ui = Open(pdf))
             {
                 var viewer = ui.Field<PdfViewer>("pdfViewer1");
                 ui.Do(() => ui.Field<ToolStripCheckBox>("ToolStripCheckBoxPromptPageRange").Checked = true);
                 ui.ClickButton("ToolStripConvertButton");
+                var prompt = UI.WaitFor<PageRangeForm>();
+                prompt.BeginInvoke(new Action(() =>
+                {
+                    prompt.Controls.Find("textBoxPageRange", true)[0].Text = "7-9";
+                    ((IButtonControl)prompt.AcceptButton).PerformClick();
+                }));
+                Assert.Contains("the document has 3 pages", Message());
                 UI.Answer<PageRangeForm>("textBoxPageRange", "2-3");
                 UI.Answer<SolidSaveFileDialog>("textBoxFileName", range);
                 Done(ui);
@@ -307,10 +315,22 @@ namespace BelsaTra.Tests
                 ContextMenuClick(ui, viewer.PageViewContextMenu, page, "myConvertStripMenuItem");
                 UI.Answer<SolidSaveFileDialog>("textBoxFileName", area);
                 Done(ui);
+
+                // the same area chosen in the page range prompt
+                ui.ClickButton("ToolStripConvertButton");
+                prompt = UI.WaitFor<PageRangeForm>();
+                prompt.Invoke(new Action(() =>
+                {
+                    ((RadioButton)prompt.Controls.Find("radioButtonSelectedArea", true)[0]).Checked = true;
+                    ((IButtonControl)prompt.AcceptButton).PerformClick();
+                }));
+                UI.Answer<SolidSaveFileDialog>("textBoxFileName", promptArea);
+                Done(ui);
             }
             Assert.Equal("Beta second page\n\nGamma third page", WordText(range));
             Assert.Equal("Gamma third page", WordText(selected));
             Assert.Equal("Alpha first page", WordText(area));
+            Assert.Equal("Alpha first page", WordText(promptArea));
         }
 
         // Job 7: the ticked files are converted into the chosen folder and each row gets its Status.

@@ -327,17 +327,24 @@ namespace SolidFramework.Forms
         public PageRange PageRange { get; private set; }
         public bool UseSelectedArea { get { return area.Checked; } }
 
+        // The selected area leaves PageRange empty; a range refused is one that names no page of the document.
         protected override bool Accept()
         {
+            int count = Math.Max(1, Model == null ? 1 : Model.PageCount);
+            PageRange = null;
+            if (area.Checked)
+                return true;
             try
             {
-                PageRange = PageRange.Parse(range.Checked ? pages.Text : "1-" + Math.Max(1, Model == null ? 1 : Model.PageCount));
-                return true;
+                PageRange = PageRange.Parse(range.Checked ? pages.Text : "1-" + count);
+                if (PageRange.ToArray(count).Length > 0)
+                    return true;
             }
             catch (FormatException)
             {
-                return false;
             }
+            SolidMessageBox.Show(this, "Type the pages to use, such as 1-3,5; the document has " + count + " pages.", Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            return false;
         }
     }
 
