@@ -91,21 +91,36 @@ namespace BelsaTra.Tests
         }
 
         // Job 4: PDF to Word is the default converter; a .docx (or .rtf) with the pages' text in order and the trial watermark;
-        // with Detect tables on, the table's lines become a table's rows.
+        // with Detect tables on, the table's lines become a table's rows. Flowing (the default) joins the lines of a paragraph;
+        // Exact keeps each line, with its indent and the space above it.
         [Fact]
         public void ConvertToWordWritesDocxAndRtf()
         {
-            string pdf = Samples.Pdf("word.pdf", "Alpha first page", Table);
-            string docx = Path.Combine(UI.Temp, "word.docx"), rtf = Path.Combine(UI.Temp, "word.rtf");
+            string pdf = Samples.Pdf("word.pdf", "Alpha first page\n    its second line", Table);
+            string docx = Path.Combine(UI.Temp, "word.docx"), rtf = Path.Combine(UI.Temp, "word.rtf"), exact = Path.Combine(UI.Temp, "word-exact.docx");
             using (var ui = Open(pdf))
             {
                 ui.Do(() => ui.Field<ToolStripCheckBox>("ToolStripCheckBoxDetectTables").Checked = true);
                 Convert(ui, null, docx);
                 Assert.Equal("Success", Status(ui));
-                ui.Do(() => ui.Field<ToolStripCheckBox>("ToolStripCheckBoxDetectTables").Checked = false);
+                ui.Do(() => ui.Field<ToolStripComboBox>("ToolStripComboBoxReconstructionMode").SelectedIndex = 2);
+                Convert(ui, null, exact);
+                ui.Do(() =>
+                {
+                    ui.Field<ToolStripComboBox>("ToolStripComboBoxReconstructionMode").SelectedIndex = 0;
+                    ui.Field<ToolStripCheckBox>("ToolStripCheckBoxDetectTables").Checked = false;
+                });
                 Convert(ui, null, rtf);
             }
-            Assert.Equal("Alpha first page\n\nPrices", WordText(docx));
+            Assert.Equal("Alpha first page its second line\n\nPrices", WordText(docx));
+            Assert.Equal("Alpha first page\nits second line\n\nPrices", WordText(exact));
+            using (var document = WordprocessingDocument.Open(exact, false))
+            {
+                var lines = document.MainDocumentPart.Document.Body.Elements<DocumentFormat.OpenXml.Wordprocessing.Paragraph>().Where(p => p.InnerText.Length > 0).Take(2)
+                    .Select(p => p.ParagraphProperties).ToList();
+                Assert.True(int.Parse(lines[1].Indentation.Left) > int.Parse(lines[0].Indentation.Left), "the second line is not indented");
+                Assert.True(int.Parse(lines[1].SpacingBetweenLines.Before) > 0, "no space above the second line");
+            }
             using (var document = WordprocessingDocument.Open(docx, false))
             {
                 var rows = document.MainDocumentPart.Document.Body.Descendants<DocumentFormat.OpenXml.Wordprocessing.TableRow>();

@@ -66,8 +66,19 @@ namespace SolidFramework.Converters.Plumbing
             return tables && k >= 0 && k < page.Count && page[k].Count > 1;
         }
 
+        // Exact layout: the indent of line k of page i and the space above it (from the page's top for the first line), in
+        // twips, both less Word's one inch margin; null when no places are given or the line's is not known.
+        private static int[] Place(List<List<double[]>> places, int i, int k)
+        {
+            double[] at = places?[i][k];
+            if (at == null)
+                return null;
+            double above = k > 0 && places[i][k - 1] != null ? places[i][k - 1][2] : 72;
+            return new[] { (int)(Math.Max(0, at[0] - 72) * 20), (int)(Math.Max(0, at[1] - above) * 20) };
+        }
+
         // Word: the watermark picture first, then a paragraph per line (a table per run of rows) and a page break between pages.
-        internal static void Docx(string path, List<List<List<string>>> pages, string watermark, bool tables)
+        internal static void Docx(string path, List<List<List<string>>> pages, string watermark, bool tables, List<List<double[]>> places)
         {
             using (var document = WordprocessingDocument.Create(path, DocumentFormat.OpenXml.WordprocessingDocumentType.Document))
             {
@@ -87,7 +98,9 @@ namespace SolidFramework.Converters.Plumbing
                     {
                         if (!Row(pages[i], k, tables))
                         {
-                            body.Append("<w:p><w:r><w:t xml:space=\"preserve\">" + X(string.Join(" ", pages[i][k])) + "</w:t></w:r></w:p>");
+                            int[] place = Place(places, i, k);
+                            body.Append("<w:p>" + (place == null ? "" : "<w:pPr><w:spacing w:before=\"" + place[1] + "\"/><w:ind w:left=\"" + place[0] + "\"/></w:pPr>") +
+                                "<w:r><w:t xml:space=\"preserve\">" + X(string.Join(" ", pages[i][k])) + "</w:t></w:r></w:p>");
                             continue;
                         }
                         if (!Row(pages[i], k - 1, tables))
@@ -102,7 +115,7 @@ namespace SolidFramework.Converters.Plumbing
             }
         }
 
-        internal static void Rtf(string path, List<List<List<string>>> pages, string watermark, bool tables)
+        internal static void Rtf(string path, List<List<List<string>>> pages, string watermark, bool tables, List<List<double[]>> places)
         {
             var rtf = new StringBuilder(@"{\rtf1\ansi\ansicpg1252\deff0{\fonttbl{\f0 Arial;}}\f0\fs22 ");
             if (watermark != null)
@@ -118,6 +131,9 @@ namespace SolidFramework.Converters.Plumbing
                 for (int k = 0; k < pages[i].Count; k++)
                 {
                     bool row = Row(pages[i], k, tables);
+                    int[] place = Place(places, i, k);
+                    if (!row && place != null)
+                        rtf.Append(@"\pard\li" + place[0] + @"\sb" + place[1] + " ");
                     if (row)
                         rtf.Append(@"\trowd").Append(string.Concat(pages[i][k].Select((c, n) => @"\cellx" + 2000 * (n + 1)))).Append(@"\intbl ");
                     foreach (char c in string.Join(row ? "\\cell " : " ", pages[i][k].Select(t => t.Replace("\\", "\\\\").Replace("{", "\\{").Replace("}", "\\}"))))

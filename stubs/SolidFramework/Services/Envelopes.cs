@@ -30,14 +30,59 @@ namespace SolidFramework.Services
 
         public double AverageCharacterSpacing { get; set; }
 
+        // Continuous: a paragraph per line; Flowing: a line joins the one above when its top is at most two of its font
+        // sizes below that line's (and neither is a table row); Exact: a paragraph per line, placed where it stands on the page.
         internal override JobStatus Run()
         {
             var pages = ReadText();
+            var places = Places(pages);
+            for (int i = 0; ReconstructionMode == ReconstructionMode.Normal && i < pages.Count; i++)
+            {
+                for (int k = pages[i].Count - 1; k > 0; k--)
+                {
+                    double[] above = places[i][k - 1], at = places[i][k];
+                    bool row = DetectTables && (pages[i][k].Count > 1 || pages[i][k - 1].Count > 1);
+                    if (!row && above != null && at != null && at[1] - above[1] <= 2 * at[3])
+                    {
+                        pages[i][k - 1] = new List<string> { string.Join(" ", pages[i][k - 1]) + " " + string.Join(" ", pages[i][k]) };
+                        pages[i].RemoveAt(k);
+                    }
+                }
+            }
+            places = ReconstructionMode == ReconstructionMode.None ? places : null;
             if (OutputType == WordDocumentType.Rtf)
-                Writers.Rtf(Output(".rtf"), pages, ImageWatermarkPath, DetectTables);
+                Writers.Rtf(Output(".rtf"), pages, ImageWatermarkPath, DetectTables, places);
             else
-                Writers.Docx(Output(".docx"), pages, ImageWatermarkPath, DetectTables);
+                Writers.Docx(Output(".docx"), pages, ImageWatermarkPath, DetectTables, places);
             return JobStatus.Success;
+        }
+
+        // Where each line read stands on its page, in points from the page's top left: its left, top and bottom, and its
+        // font size; null for a line that is not in the page's text (read by OCR).
+        private List<List<double[]>> Places(List<List<List<string>>> pages)
+        {
+            var places = new List<List<double[]>>();
+            using (var document = Open())
+            {
+                var list = Pages(document);
+                for (int i = 0; i < list.Count; i++)
+                {
+                    var lines = PageText.Lines(list[i]);
+                    var found = new List<double[]>();
+                    int next = 0;
+                    foreach (string text in pages[i].Select(cells => string.Join(" ", cells)))
+                    {
+                        int at = lines.FindIndex(next, l => l.Text.Contains(text));
+                        next = at < 0 ? next : at + 1;
+                        var words = at < 0 ? null : lines[at].Words;
+                        double height = list[i].Height;
+                        found.Add(words == null ? null : new[] { words.Min(w => w.BoundingBox.Left), height - words.Max(w => w.BoundingBox.Top),
+                            height - words.Min(w => w.BoundingBox.Bottom), words[0].Letters[0].PointSize > 0 ? words[0].Letters[0].PointSize : words[0].BoundingBox.Height });
+                    }
+                    places.Add(found);
+                }
+            }
+            return places;
         }
     }
 
