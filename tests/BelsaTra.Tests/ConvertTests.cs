@@ -235,7 +235,7 @@ namespace BelsaTra.Tests
             InOrder(script, "CREATE TABLE `table_1`", "INSERT INTO `table_1` VALUES ('Apple', '1.50', '3');", "CREATE TABLE `table_2`");
         }
 
-        // Job 5: Extract Images: the embedded images, or every page as an image at the DPI chosen on the ribbon.
+        // Job 5: Extract Images: the embedded images, or every page as an image at the DPI chosen on the ribbon, each with the trial watermark.
         [Fact]
         public void ExtractImagesSavesEmbeddedImagesOrPageImages()
         {
@@ -256,6 +256,7 @@ namespace BelsaTra.Tests
             }
             Assert.Equal(new[] { new Size(1240, 400) }, Directory.GetFiles(images).Select(ImageSize));
             Assert.Equal(new[] { new Size(619, 877), new Size(619, 877) }, Directory.GetFiles(pages).Select(ImageSize));
+            Assert.All(Directory.GetFiles(images).Concat(Directory.GetFiles(pages)), f => Assert.True(Watermarked(f), "no trial watermark on " + f));
         }
 
         // Job 5: with nothing to extract the file's Status says so and a message tells the user.
@@ -453,6 +454,26 @@ namespace BelsaTra.Tests
             using (var image = Image.FromFile(path))
             {
                 return image.Size;
+            }
+        }
+
+        // Whether the image shows the trial watermark: its colour (a pink, red well above green) where the samples have only greys.
+        static bool Watermarked(string path)
+        {
+            using (var image = new Bitmap(path))
+            {
+                for (int y = 0; y < image.Height; y += 2)
+                {
+                    for (int x = 0; x < image.Width; x += 2)
+                    {
+                        Color c = image.GetPixel(x, y);
+                        if (c.A > 0 && c.R - c.G > 40)
+                        {
+                            return true;
+                        }
+                    }
+                }
+                return false;
             }
         }
 

@@ -218,6 +218,19 @@ namespace SolidFramework.Converters.Plumbing
             return type == ImageDocumentType.Jpeg ? ".jpg" : type == ImageDocumentType.Tiff ? ".tif" : "." + type.ToString().ToLowerInvariant();
         }
 
+        // The watermark drawn at the top left of an image, made smaller when the image is.
+        internal static void Stamp(Image image, string watermark)
+        {
+            if (watermark == null)
+                return;
+            using (var mark = Image.FromFile(watermark))
+            using (var graphics = Graphics.FromImage(image))
+            {
+                float scale = Math.Min(1, Math.Min((float)image.Width / mark.Width, (float)image.Height / mark.Height));
+                graphics.DrawImage(mark, 0, 0, mark.Width * scale, mark.Height * scale);
+            }
+        }
+
         internal static void SaveImage(Image image, Stream stream, ImageDocumentType type)
         {
             image.Save(stream, new[] { ImageFormat.Png, ImageFormat.Jpeg, ImageFormat.Bmp, ImageFormat.Gif, ImageFormat.Tiff }[(int)type]);

@@ -345,6 +345,7 @@ namespace SolidFramework.Services
                     var images = ConversionType == ImageConversionType.Intelligent ? Writers.EmbeddedImages(page) : new List<Bitmap> { PageText.Render(page, PageDPI) };
                     foreach (Bitmap image in images)
                     {
+                        Writers.Stamp(image, ImageWatermarkPath);
                         Writers.SaveImage(image, Output(Writers.Extension(OutputType), "image_" + ++n), OutputType);
                         image.Dispose();
                     }
