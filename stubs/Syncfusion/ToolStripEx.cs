@@ -105,7 +105,11 @@ namespace Syncfusion.Windows.Forms.Tools
             Strip.ItemAdded += (s, e) =>
             {
                 e.Item.Margin = new Padding(1, 0, 1, 1);
-                e.Item.VisibleChanged += (s2, e2) => Relayout();
+                e.Item.VisibleChanged += (s2, e2) =>
+                {
+                    Rehost(e.Item);
+                    Relayout();
+                };
             };
         }
 
@@ -147,6 +151,17 @@ namespace Syncfusion.Windows.Forms.Tools
             Size = GetPreferredSize(Size.Empty);
             Strip.Size = Size;
             Owner?.PerformLayout();
+        }
+
+        // Mono puts a hosted control's window in the strip's only when it is visible as the strip first shows (and its
+        // window was made before the strip's): one shown later is added again, which puts its window in the strip's.
+        private void Rehost(ToolStripItem item)
+        {
+            if (item is ToolStripControlHost host && host.Available && host.Control.IsHandleCreated && Strip.IsHandleCreated)
+            {
+                Strip.Controls.Remove(host.Control);
+                Strip.Controls.Add(host.Control);
+            }
         }
 
         protected override void OnBoundsChanged()
