@@ -91,21 +91,36 @@ namespace BelsaTra.Tests
         }
 
         // Job 4: PDF to Word is the default converter; a .docx (or .rtf) with the pages' text in order and the trial watermark;
-        // with Detect tables on, the table's lines become a table's rows.
+        // with Detect tables on, the table's lines become a table's rows. Flowing (the default) joins the lines of a paragraph;
+        // Exact keeps each line, with its indent and the space above it.
         [Fact]
         public void ConvertToWordWritesDocxAndRtf()
         {
-            string pdf = Samples.Pdf("word.pdf", "Alpha first page", Table);
-            string docx = Path.Combine(UI.Temp, "word.docx"), rtf = Path.Combine(UI.Temp, "word.rtf");
+            string pdf = Samples.Pdf("word.pdf", "Alpha first page\n    its second line", Table);
+            string docx = Path.Combine(UI.Temp, "word.docx"), rtf = Path.Combine(UI.Temp, "word.rtf"), exact = Path.Combine(UI.Temp, "word-exact.docx");
             using (var ui = Open(pdf))
             {
                 ui.Do(() => ui.Field<ToolStripCheckBox>("ToolStripCheckBoxDetectTables").Checked = true);
                 Convert(ui, null, docx);
                 Assert.Equal("Success", Status(ui));
-                ui.Do(() => ui.Field<ToolStripCheckBox>("ToolStripCheckBoxDetectTables").Checked = false);
+                ui.Do(() => ui.Field<ToolStripComboBox>("ToolStripComboBoxReconstructionMode").SelectedIndex = 2);
+                Convert(ui, null, exact);
+                ui.Do(() =>
+                {
+                    ui.Field<ToolStripComboBox>("ToolStripComboBoxReconstructionMode").SelectedIndex = 0;
+                    ui.Field<ToolStripCheckBox>("ToolStripCheckBoxDetectTables").Checked = false;
+                });
                 Convert(ui, null, rtf);
             }
-            Assert.Equal("Alpha first page\n\nPrices", WordText(docx));
+            Assert.Equal("Alpha first page its second line\n\nPrices", WordText(docx));
+            Assert.Equal("Alpha first page\nits second line\n\nPrices", WordText(exact));
+            using (var document = WordprocessingDocument.Open(exact, false))
+            {
+                var lines = document.MainDocumentPart.Document.Body.Elements<DocumentFormat.OpenXml.Wordprocessing.Paragraph>().Where(p => p.InnerText.Length > 0).Take(2)
+                    .Select(p => p.ParagraphProperties).ToList();
+                Assert.True(int.Parse(lines[1].Indentation.Left) > int.Parse(lines[0].Indentation.Left), "the second line is not indented");
+                Assert.True(int.Parse(lines[1].SpacingBetweenLines.Before) > 0, "no space above the second line");
+            }
             using (var document = WordprocessingDocument.Open(docx, false))
             {
                 var rows = document.MainDocumentPart.Document.Body.Descendants<DocumentFormat.OpenXml.Wordprocessing.TableRow>();
@@ -220,7 +235,7 @@ namespace BelsaTra.Tests
             InOrder(script, "CREATE TABLE `table_1`", "INSERT INTO `table_1` VALUES ('Apple', '1.50', '3');", "CREATE TABLE `table_2`");
         }
 
-        // Job 5: Extract Images: the embedded images, or every page as an image at the DPI chosen on the ribbon.
+        // Job 5: Extract Images: the embedded images, or every page as an image at the DPI chosen on the ribbon, each with the trial watermark.
         [Fact]
         public void ExtractImagesSavesEmbeddedImagesOrPageImages()
         {
@@ -241,6 +256,7 @@ namespace BelsaTra.Tests
             }
             Assert.Equal(new[] { new Size(1240, 400) }, Directory.GetFiles(images).Select(ImageSize));
             Assert.Equal(new[] { new Size(619, 877), new Size(619, 877) }, Directory.GetFiles(pages).Select(ImageSize));
+            Assert.All(Directory.GetFiles(images).Concat(Directory.GetFiles(pages)), f => Assert.True(Watermarked(f), "no trial watermark on " + f));
         }
 
         // Job 5: with nothing to extract the file's Status says so and a message tells the user.
@@ -280,11 +296,19 @@ namespace BelsaTra.Tests
         {
             string pdf = Samples.Pdf("part.pdf", "Alpha first page\n\n\nAlpha far below", "Beta second page", "Gamma third page");
             string range = Path.Combine(UI.Temp, "part-range.docx"), selected = Path.Combine(UI.Temp, "part-selected.docx"), area = Path.Combine(UI.Temp, "part-area.docx");
+            string promptArea = Path.Combine(UI.Temp, "part-prompt-area.docx");
             using (var ui = Open(pdf))
             {
                 var viewer = ui.Field<PdfViewer>("pdfViewer1");
                 ui.Do(() => ui.Field<ToolStripCheckBox>("ToolStripCheckBoxPromptPageRange").Checked = true);
                 ui.ClickButton("ToolStripConvertButton");
+                var prompt = UI.WaitFor<PageRangeForm>();
+                prompt.BeginInvoke(new Action(() =>
+                {
+                    prompt.Controls.Find("textBoxPageRange", true)[0].Text = "7-9";
+                    ((IButtonControl)prompt.AcceptButton).PerformClick();
+                }));
+                Assert.Contains("the document has 3 pages", Message());
                 UI.Answer<PageRangeForm>("textBoxPageRange", "2-3");
                 UI.Answer<SolidSaveFileDialog>("textBoxFileName", range);
                 Done(ui);
@@ -307,10 +331,22 @@ namespace BelsaTra.Tests
                 ContextMenuClick(ui, viewer.PageViewContextMenu, page, "myConvertStripMenuItem");
                 UI.Answer<SolidSaveFileDialog>("textBoxFileName", area);
                 Done(ui);
+
+                // the same area chosen in the page range prompt
+                ui.ClickButton("ToolStripConvertButton");
+                prompt = UI.WaitFor<PageRangeForm>();
+                prompt.Invoke(new Action(() =>
+                {
+                    ((RadioButton)prompt.Controls.Find("radioButtonSelectedArea", true)[0]).Checked = true;
+                    ((IButtonControl)prompt.AcceptButton).PerformClick();
+                }));
+                UI.Answer<SolidSaveFileDialog>("textBoxFileName", promptArea);
+                Done(ui);
             }
             Assert.Equal("Beta second page\n\nGamma third page", WordText(range));
             Assert.Equal("Gamma third page", WordText(selected));
             Assert.Equal("Alpha first page", WordText(area));
+            Assert.Equal("Alpha first page", WordText(promptArea));
         }
 
         // Job 7: the ticked files are converted into the chosen folder and each row gets its Status.
@@ -418,6 +454,26 @@ namespace BelsaTra.Tests
             using (var image = Image.FromFile(path))
             {
                 return image.Size;
+            }
+        }
+
+        // Whether the image shows the trial watermark: its colour (a pink, red well above green) where the samples have only greys.
+        static bool Watermarked(string path)
+        {
+            using (var image = new Bitmap(path))
+            {
+                for (int y = 0; y < image.Height; y += 2)
+                {
+                    for (int x = 0; x < image.Width; x += 2)
+                    {
+                        Color c = image.GetPixel(x, y);
+                        if (c.A > 0 && c.R - c.G > 40)
+                        {
+                            return true;
+                        }
+                    }
+                }
+                return false;
             }
         }
 
