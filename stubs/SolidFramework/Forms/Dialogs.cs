@@ -327,13 +327,17 @@ namespace SolidFramework.Forms
         public PageRange PageRange { get; private set; }
         public bool UseSelectedArea { get { return area.Checked; } }
 
-        // The selected area leaves PageRange empty; a range refused is one that names no page of the document.
+        // The selected area gives the pages it is on (a converter takes just the area of those); a range refused is one
+        // that names no page of the document.
         protected override bool Accept()
         {
             int count = Math.Max(1, Model == null ? 1 : Model.PageCount);
             PageRange = null;
             if (area.Checked)
+            {
+                PageRange = PageRange.Parse(string.Join(",", Model.PageSelections.Select(s => s.Page.CurrentIndex + 1)));
                 return true;
+            }
             try
             {
                 PageRange = PageRange.Parse(range.Checked ? pages.Text : "1-" + count);
