@@ -239,7 +239,7 @@ namespace BelsaTra.Tests
         [Fact]
         public void ExtractImagesSavesEmbeddedImagesOrPageImages()
         {
-            string pdf = ImagePdf("pictures.pdf", Samples.Image("picture.png", "PICTURE"));
+            string pdf = Samples.ImagePdf("pictures.pdf", Samples.Image("picture.png", "PICTURE"));
             string images = Path.Combine(UI.Temp, "pictures-images"), pages = Path.Combine(UI.Temp, "pictures-pages");
             using (var ui = Open(pdf))
             {
@@ -475,23 +475,6 @@ namespace BelsaTra.Tests
                 }
                 return false;
             }
-        }
-
-        // A two-page PDF: the picture on the first page, nothing on the second.
-        static string ImagePdf(string name, string picture)
-        {
-            string path = Path.Combine(UI.Temp, name);
-            using (var document = new PdfSharp.Pdf.PdfDocument())
-            {
-                using (var graphics = PdfSharp.Drawing.XGraphics.FromPdfPage(document.AddPage()))
-                using (var image = PdfSharp.Drawing.XImage.FromFile(picture))
-                {
-                    graphics.DrawImage(image, 72, 72, 310, 100);
-                }
-                document.AddPage();
-                document.Save(path);
-            }
-            return path;
         }
     }
 }

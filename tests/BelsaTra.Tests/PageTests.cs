@@ -137,7 +137,7 @@ namespace BelsaTra.Tests
         public void CopyPutsSelectedPageAndAreaOnClipboard()
         {
             string pdf = Samples.Pdf("copy-main.pdf", "Alpha first", "Beta second");
-            string scan = Samples.ImagePdf("copy-scan.pdf", "SCANNED WORDS");
+            string scan = Samples.ImagePdf("copy-scan.pdf", Samples.Image("copy-scan.png", "SCANNED WORDS"));
             string clip = Path.Combine(UI.Temp, "clipboard");
             Directory.CreateDirectory(clip);
             Environment.SetEnvironmentVariable("CLIPBOARD_STANDIN_DIR", clip);

@@ -54,18 +54,20 @@ namespace BelsaTra.Tests
             return path;
         }
 
-        // A scan saved as PDF: a page holding only the image of the text.
-        public static string ImagePdf(string name, string text)
+        // A scan saved as PDF, in two pages: the picture on the first page, nothing on the second.
+        public static string ImagePdf(string name, string picture)
         {
             string path = Path.Combine(UI.Temp, name);
-            var document = new PdfSharp.Pdf.PdfDocument();
-            var page = document.AddPage();
-            using (var graphics = PdfSharp.Drawing.XGraphics.FromPdfPage(page))
-            using (var image = PdfSharp.Drawing.XImage.FromFile(Image(Path.ChangeExtension(name, ".png"), text)))
+            using (var document = new PdfSharp.Pdf.PdfDocument())
             {
-                graphics.DrawImage(image, 0, 0, page.Width.Point, page.Width.Point * image.PixelHeight / image.PixelWidth);
+                using (var graphics = PdfSharp.Drawing.XGraphics.FromPdfPage(document.AddPage()))
+                using (var image = PdfSharp.Drawing.XImage.FromFile(picture))
+                {
+                    graphics.DrawImage(image, 72, 72, 310, 100);
+                }
+                document.AddPage();
+                document.Save(path);
             }
-            document.Save(path);
             return path;
         }
 
