@@ -151,15 +151,23 @@ namespace BelsaTra.Tests
             }
         }
 
-        // Job 5: PDF to Excel: the table's rows and cells (numbers as numbers), with the trial watermark.
+        // Job 5: PDF to Excel: the table's rows and cells (numbers as numbers), with the trial watermark; with
+        // "Convert non-table content" ticked, a PDF without a table gives its lines.
         [Fact]
         public void ConvertToExcelWritesTheTableCells()
         {
-            string pdf = Samples.Pdf("sheet.pdf", Table);
-            string xlsx = Path.Combine(UI.Temp, "sheet.xlsx");
-            using (var ui = Open(pdf))
+            string pdf = Samples.Pdf("sheet.pdf", Table), prose = Samples.Pdf("sheet-prose.pdf", "Only prose here\nand its second line");
+            string xlsx = Path.Combine(UI.Temp, "sheet.xlsx"), proseXlsx = Path.Combine(UI.Temp, "sheet-prose.xlsx");
+            foreach (var files in new[] { new[] { pdf, xlsx }, new[] { prose, proseXlsx } })
             {
-                Convert(ui, "ToolStripMenuItemPDFtoExcel", xlsx);
+                using (var ui = Open(files[0]))
+                {
+                    ui.Click("ToolStripMenuItemPDFtoExcel");
+                    ui.Idle();
+                    ui.Do(() => ui.Field<ToolStripCheckBox>("ToolStripCheckBoxNonTableContent").Checked = true);
+                    Convert(ui, null, files[1]);
+                    Assert.Equal("Success", Status(ui));
+                }
             }
             using (var document = SpreadsheetDocument.Open(xlsx, false))
             {
@@ -167,6 +175,11 @@ namespace BelsaTra.Tests
                 var rows = sheet.Worksheet.Descendants<Row>().Select(r => string.Join("|", r.Elements<Cell>().Select(c => c.InnerText))).ToList();
                 Assert.Equal(new[] { "Prices", "Name|Price|Count", "Apple|1.5|3", "Pear|2.25|7" }, rows);
                 Assert.NotEmpty(sheet.DrawingsPart.ImageParts);
+            }
+            using (var document = SpreadsheetDocument.Open(proseXlsx, false))
+            {
+                var rows = document.WorkbookPart.WorksheetParts.Single().Worksheet.Descendants<Row>().Select(r => r.InnerText);
+                Assert.Equal(new[] { "Only prose here", "and its second line" }, rows);
             }
         }
 
@@ -259,7 +272,7 @@ namespace BelsaTra.Tests
             Assert.All(Directory.GetFiles(images).Concat(Directory.GetFiles(pages)), f => Assert.True(Watermarked(f), "no trial watermark on " + f));
         }
 
-        // Job 5: with nothing to extract the file's Status says so and a message tells the user.
+        // Job 5: with nothing to extract (for Excel, tables alone asked for) the file's Status says so and a message tells the user.
         [Fact]
         public void NoTablesAndNoImagesAreReported()
         {
@@ -273,6 +286,7 @@ namespace BelsaTra.Tests
                 });
                 ui.Click("ToolStripMenuItemPDFtoExcel");
                 ui.Idle();
+                ui.Do(() => ui.Field<ToolStripCheckBox>("ToolStripCheckBoxNonTableContent").Checked = false);
                 ui.ClickButton("ToolStripConvertButton");
                 UI.Answer<SolidSaveFileDialog>("textBoxFileName", Path.Combine(UI.Temp, "prose.xlsx"));
                 Assert.Equal("No tables were found in prose.pdf.", Message());

@@ -188,11 +188,11 @@ namespace SolidFramework.Services
 
         public bool KeepNonTableContent { get; set; }
 
-        // Single: every table row (and other lines when kept) on one sheet; Multiple: a sheet per page.
+        // Single: every table row (and other lines when kept, with or without a table) on one sheet; Multiple: a sheet per page.
         internal override JobStatus Run()
         {
             var pages = ReadText();
-            if (Tables(pages, DelimiterOptions.Default).Count == 0)
+            if (!KeepNonTableContent && Tables(pages, DelimiterOptions.Default).Count == 0)
                 return JobStatus.Failure | JobStatus.NoTables;
             var rows = pages.Select(p => p.Where(l => KeepNonTableContent || l.Count > 1).ToList()).ToList();
             var sheets = SingleTable == ExcelTablesOnSheet.Single
