@@ -67,7 +67,7 @@ namespace BelsaTra.Program {
 				this.solidProcess = new SolidProcess(converter, this);
 				solidProcess.ConvertTo(pdfPath, true);
 				this.solidProcess = null;
-				if (converter.Results.Count != 1) {
+				if (converter.Results.Count != 1 || (converter.Results[0].Status != ConversionStatus.Ok && converter.Results[0].Status != ConversionStatus.OkButHasWarnings)) {
 					string mesg = string.Format("Failed to construct tags for {0}.", Path.GetFileName(pdfPath));
 					SolidMessageBox.Show(this, mesg, app.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					return false;
@@ -446,6 +446,7 @@ namespace BelsaTra.Program {
 				}
 				break;
 			}
+			Utilities.FileDelete(tempPath);
 			return result;
 		}
 

@@ -3,7 +3,7 @@
    Clipboard: what is put on it is kept per format in memory and, when CLIPBOARD_STANDIN_DIR names a folder, written
    there one file per format, named after the format (CF_UNICODETEXT, CF_BITMAP as a .bmp image, or the registered name).
    Global memory: malloc-backed handles. GDI: memory DCs and bitmaps of 32-bit pixels; BitBlt from a DC of Mono's
-   System.Drawing reads the bitmap selected into it through libgdiplus. SendMessage: no window messages here, returns 0. */
+   System.Drawing reads the bitmap selected into it through libgdiplus; DeleteDC and DeleteObject free them. SendMessage: no window messages here, returns 0. */
 #include <dlfcn.h>
 #include <stdint.h>
 #include <stdio.h>
@@ -166,23 +166,48 @@ void *SelectObject(void *hdc, void *obj)
     return old;
 }
 
-/* Bitmaps of Mono's System.Drawing (its GetHbitmap) are libgdiplus images: read their pixels through it. */
+/* Bitmaps of Mono's System.Drawing (its GetHbitmap) are libgdiplus images: they are read and freed through it. */
+static void *gdiplus(const char *symbol)
+{
+    const char *names[] = { "libgdiplus.so.0", "libgdiplus.so" };
+    for (int i = 0; i < 2; i++)
+    {
+        void *lib = dlopen(names[i], RTLD_LAZY | RTLD_NOLOAD);
+        if (!lib) lib = dlopen(names[i], RTLD_LAZY);
+        if (lib) return dlsym(lib, symbol);
+    }
+    return NULL;
+}
+
 static int gdiplus_pixel(void *image, int x, int y, uint32_t *argb)
 {
     static int (*get_pixel)(void *, int, int, uint32_t *);
     static int looked;
     if (!looked)
     {
-        const char *names[] = { "libgdiplus.so.0", "libgdiplus.so" };
         looked = 1;
-        for (int i = 0; i < 2 && !get_pixel; i++)
-        {
-            void *lib = dlopen(names[i], RTLD_LAZY | RTLD_NOLOAD);
-            if (!lib) lib = dlopen(names[i], RTLD_LAZY);
-            if (lib) get_pixel = (int (*)(void *, int, int, uint32_t *))dlsym(lib, "GdipBitmapGetPixel");
-        }
+        get_pixel = (int (*)(void *, int, int, uint32_t *))gdiplus("GdipBitmapGetPixel");
     }
     return get_pixel && get_pixel(image, x, y, argb) == 0;
+}
+
+int DeleteDC(void *hdc)
+{
+    if (!is(hdc, DC_MAGIC)) return 0;
+    ((memdc *)hdc)->magic = 0;
+    free(hdc);
+    return 1;
+}
+
+int DeleteObject(void *obj)
+{
+    int (*dispose)(void *);
+    if (!obj) return 0;
+    for (int i = 0; i < 64 && foreign[i].dc; i++)
+        if (foreign[i].obj == obj) foreign[i].obj = NULL;
+    if (is(obj, BMP_MAGIC)) { ((bitmap *)obj)->magic = 0; free(obj); return 1; }
+    dispose = (int (*)(void *))gdiplus("GdipDisposeImage");
+    return dispose && dispose(obj) == 0;
 }
 
 int BitBlt(void *dest, int x, int y, int width, int height, void *src, int sx, int sy, unsigned rop)

@@ -31,14 +31,17 @@ namespace BelsaTra.Tests
         {
             Directory.CreateDirectory(UI.Temp);
             bool prompt = OptionsStorage.Current.PromptForPageRange;
+            double spacing = OptionsStorage.Current.AverageCharacterSpacing;
             using (var ui = new UI())
             {
                 ui.Click("MenuPanelButtonOptions");
                 OptionsForm dialog = UI.WaitFor<OptionsForm>();
                 dialog.Invoke(new Action(() => ((CheckBox)dialog.Controls.Find("PromptForPageRange", true)[0]).Checked = !prompt));
-                UI.Answer<OptionsForm>();
+                // a number too large for its setting is left as it was
+                UI.Answer<OptionsForm>("AverageCharacterSpacing", "1e999");
                 ui.Idle();
                 Assert.Equal(!prompt, ui.Get(() => ui.Field<ToolStripCheckBox>("ToolStripCheckBoxPromptPageRange").Checked));
+                Assert.Equal(spacing, OptionsStorage.Current.AverageCharacterSpacing);
                 using (var file = File.OpenRead(UserFile("options.xml")))
                 {
                     Assert.Equal(!prompt, ((OptionsStorage)new XmlSerializer(typeof(OptionsStorage)).Deserialize(file)).PromptForPageRange);

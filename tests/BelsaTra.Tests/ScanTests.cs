@@ -98,7 +98,8 @@ namespace BelsaTra.Tests
             Assert.False(File.Exists(docx));
         }
 
-        // Cancel with scanned pages not saved asks first: Cancel keeps the window and pages, No closes without saving.
+        // Cancel with scanned pages not saved asks first: Cancel keeps the window, its pages and its scanner working,
+        // No closes without saving.
         [Fact]
         public void CancelAsksBeforeDroppingUnsavedPages()
         {
@@ -113,6 +114,9 @@ namespace BelsaTra.Tests
                 Press(UI.WaitFor<SolidMessageBox>(), "buttonCancel");
                 ui.Idle();
                 Assert.Equal(1, PageCount(ui));
+                ui.ClickButton("toolStripSplitButtonStartScan");
+                UI.Assert(() => PageCount(ui) == 2, "the scanner stopped working after the close was cancelled");
+                ui.Idle();
                 ui.Click("toolStripButtonCancel");
                 Press(UI.WaitFor<SolidMessageBox>(), "buttonNo");
                 ui.WaitForExit();

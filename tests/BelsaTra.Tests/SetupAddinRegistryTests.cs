@@ -53,6 +53,7 @@ namespace BelsaTra.Tests
         {
             Registry.ClassesRoot.CreateSubKey(@"Word.Application\CurVer").SetValue("", "Word.Application.14");
             Registry.LocalMachine.CreateSubKey(Office).Close();
+            Registry.LocalMachine.CreateSubKey(@"Software\Microsoft\Office").Close();
 
             Run("/install", Folder);
             RegistryKey addin = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Office\Word\Addins\SolidWordAddIn");

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using System.Windows.Forms;
 using BelsaTra.App.Options;
+using BelsaTra.Program;
 using Syncfusion.Windows.Forms.Tools;
 using Xunit;
 
@@ -33,6 +34,10 @@ namespace BelsaTra.Tests
                 Assert.True(ui.Get(() => ui.Field<Control>("startupControl").Visible));
                 var recent = ui.Get(() => new[] { 1, 2 }.Select(n => ui.Field<Control>("startupControl").Controls.Find("StartButtonRecent" + n, true).Single().Tag).ToArray());
                 Assert.Equal(pdfs.OrderBy(p => p), recent.Cast<string>().OrderBy(p => p));
+                // laid out again (as each resize does), the start page lets go of the buttons it replaces
+                Control replaced = ui.Get(() => ui.Field<Control>("startupControl").Controls.Find("StartButtonRecent1", true).Single());
+                ui.Do(() => ((StartupControl)ui.Field<Control>("startupControl")).Relayout());
+                Assert.True(replaced.IsDisposed);
                 ui.Do(() => ribbon.OfficeMenu.Show(ui.Form, Point.Empty));
                 ui.Click("MenuPanelButtonExit");
             }

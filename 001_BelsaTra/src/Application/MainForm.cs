@@ -758,6 +758,8 @@ namespace BelsaTra.Program
                 if (!CloseThumbnailsModel())
                 {
                     e.Cancel = true;
+                    isClosing = false;
+                    return;
                 }
                 else
                 {
@@ -773,6 +775,7 @@ namespace BelsaTra.Program
                 if (this.pdfViewer1.Model != null && this.pdfViewer1.OfferSaveIfModified() == DialogResult.Cancel)
                 {
                     e.Cancel = true;
+                    isClosing = false;
                     return;
                 }
 
@@ -792,7 +795,14 @@ namespace BelsaTra.Program
                 string htmlImagesFolder = Path.Combine(tempFolder, "htmlimages");
                 if (Directory.Exists(htmlImagesFolder))
                 {
-                    Directory.Delete(htmlImagesFolder, true);
+                    try
+                    {
+                        Directory.Delete(htmlImagesFolder, true);
+                    }
+                    catch (Exception)
+                    {
+                        // the images folder is left behind if it cannot be deleted
+                    }
                 }
 
                 // delete the outer folder only if no files are left in it

@@ -158,6 +158,7 @@ namespace BelsaTra.Program
 				case ConverterType.PDFtoHTML:
 				case ConverterType.ExtractData:
 				case ConverterType.ExtractImages:
+				case ConverterType.PDFtoPDFA:
 				{
 					var jm = new SolidJobManager(this, pdfViewer1.FileList, converterType, batchMode);
 					var wordDocType = BelsaTra.App.Options.OptionsStorage.Current.WordDocType;

@@ -115,6 +115,7 @@ namespace BelsaTra.Program
                                     new Rectangle(0, 0, width, height)
                                     ;
                                 graphics.DrawImage(converterImage, rectangle);
+                                graphics.Dispose();
                             }
                         }
                         startupControl.ConvertButton.Image =
@@ -252,7 +253,17 @@ namespace BelsaTra.Program
         }
         private void OfficeMenu_Opening(object sender, System.ComponentModel.CancelEventArgs e)
         {
+            ToolStripItem[] oldItems = new ToolStripItem[this.ribbonControlAdv1.OfficeMenu.AuxItems.Count];
+            this.ribbonControlAdv1.OfficeMenu.AuxItems.CopyTo(oldItems, 0);
             this.ribbonControlAdv1.OfficeMenu.AuxItems.Clear();
+            foreach (ToolStripItem oldItem in oldItems)
+            {
+                if (oldItem is System.Windows.Forms.ToolStripLabel)
+                {
+                    oldItem.Font.Dispose();
+                }
+                oldItem.Dispose();
+            }
             string currentFilename = null;
             if (this.pdfViewer1.Model != null)
             {
@@ -588,7 +599,15 @@ namespace BelsaTra.Program
             string path =
                 main.extractPath
                 ;
-            main.pdfViewer1.Model.Save(path, true);
+            try
+            {
+                main.pdfViewer1.Model.Save(path, true);
+            }
+            catch (Exception ex)
+            {
+                // the pages were not saved: say why once the progress has finished
+                main.BeginInvoke(new MethodNoArguments(() => SolidFramework.Forms.SolidMessageBox.Show(main, ex.Message, main.pdfViewer1.PopupTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning)));
+            }
             main.extractProgress.Finished();
         }
         private void myConvertStripMenuItem_Click(object sender, System.EventArgs e)
@@ -608,7 +627,7 @@ namespace BelsaTra.Program
         private void DomyDeletePagesMenuItem()
         {
             DisableCommands();
-            SolidFramework.Forms.PageRangeForm pageRangeForm =
+            using SolidFramework.Forms.PageRangeForm pageRangeForm =
                 new SolidFramework.Forms.PageRangeForm()
                 ;
             pageRangeForm.Text = global.DeletePagesMenuItem;

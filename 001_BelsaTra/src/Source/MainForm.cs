@@ -155,7 +155,7 @@ namespace BelsaTra.Program
                 {
                     shortcut += @global.ControlKeyName + "+";
                 }
-                else if ((keys & Keys.Alt) == Keys.Alt)
+                if ((keys & Keys.Alt) == Keys.Alt)
                 {
                     shortcut += @global.AltKeyName + "+";
                 }

@@ -142,6 +142,8 @@ namespace BelsaTra.Program
         {
             if (ToolStripCheckBoxPDFACompressionPreserve.Checked)
                 OptionsStorage.Current.PdfACompression = SolidFramework.Imaging.Plumbing.ImageCompression.Preserve;
+            else if (ToolStripComboBoxPDFACompressionSelection.SelectedItem is PdfACompressionComboItem combo)
+                OptionsStorage.Current.PdfACompression = combo.Mode;
             if (inUpdateUI == 0)
                 OptionsStorage.Current.IsModified = true;
             UpdateUI();

@@ -80,7 +80,13 @@ namespace BelsaTra.Program
             loggingCheckBox.Checked = BelsaTra.App.Application.Instance.AppData.EnableLogging;
             loggingCheckBox.CheckedChanged += loggingCheckBox_CheckedChanged;
 
+            Control[] oldButtons = new Control[recentPanel.Controls.Count];
+            recentPanel.Controls.CopyTo(oldButtons, 0);
             recentPanel.Controls.Clear();
+            foreach (Control oldButton in oldButtons)
+            {
+                oldButton.Dispose();
+            }
             if (MRUManager != null)
             {
                 int index = 1;

@@ -47,11 +47,12 @@ namespace BelsaTra.Program
 
             foreach (string path in paths)
             {
+                SolidFramework.Model.Pdf.Pages.PagesModel tempViewModel = null;
                 try
                 {
                     bool suppressOutput = false;
 
-                    SolidFramework.Model.Pdf.Pages.PagesModel tempViewModel = new PagesModel();
+                    tempViewModel = new PagesModel();
                     //ensure we setup file type etc.
                     tempViewModel.OwnerForm = this;
                     tempViewModel.PopupTitle = pdfViewer1.PopupTitle;
@@ -109,6 +110,7 @@ namespace BelsaTra.Program
                                             break;
                                         case DialogResult.Cancel: //Cancel out completely
                                             suppressOutput = true;
+                                            last = DialogResult.Cancel;
                                             break;
                                     }
                                     break;
@@ -143,13 +145,18 @@ namespace BelsaTra.Program
                     tempViewModel.Dispose();
                     tempViewModel = null;
 
-                    if (suppressOutput)
+                    if (suppressOutput && last == DialogResult.Cancel)
                     {
                         break;
                     }
                 }
                 catch (Exception ex)
                 {
+                    if (tempViewModel != null)
+                    {
+                        tempViewModel.Close();
+                        tempViewModel.Dispose();
+                    }
                     string description = ex.Message;
                     SolidMessageBox msgBox = new SolidMessageBox(this);
 
@@ -546,6 +553,7 @@ namespace BelsaTra.Program
             bool doFinalSave = false;
 
             SolidFramework.Model.Pdf.Pages.PagesModel combinedModel = new SolidFramework.Model.Pdf.Pages.PagesModel();
+            List<SolidFramework.Model.Pdf.Pages.PagesModel> fileModels = new List<SolidFramework.Model.Pdf.Pages.PagesModel>();
             string tempFilePath = Utilities.CreateUniqueTempFileName(".pdf");
 
             int actualMax = _this.combineFilePathsArray.Count;
@@ -563,15 +571,24 @@ namespace BelsaTra.Program
                 bool overwrite = OptionsStorage.Current.PdfACreateAlways;
                                
                 SolidFramework.Model.Pdf.Pages.PagesModel tempViewModel = new SolidFramework.Model.Pdf.Pages.PagesModel();
+                fileModels.Add(tempViewModel);
                 
-                if (Path.GetExtension(path).ToLower() == ".pdf")
+                try
                 {
-                    tempViewModel.OpenPDF(path, _this.combinePasswordsArray[totalCount]);
-                    combinedModel.InsertRange(combinedModel.PageCount, tempViewModel.GetAllPages());
+                    if (Path.GetExtension(path).ToLower() == ".pdf")
+                    {
+                        tempViewModel.OpenPDF(path, _this.combinePasswordsArray[totalCount]);
+                        combinedModel.InsertRange(combinedModel.PageCount, tempViewModel.GetAllPages());
+                    }
+                    else
+                    {
+                        combinedModel.InsertRange(combinedModel.PageCount, path, overwrite);
+                    }
                 }
-                else
+                catch (Exception ex)
                 {
-                    combinedModel.InsertRange(combinedModel.PageCount, path, overwrite);
+                    // the file is left out of the combined PDF: say why
+                    _this.Invoke((MethodInvoker)(() => { SolidMessageBox.Show(_this.combineProgress, ex.Message, _this.pdfViewer1.PopupTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning); }));
                 }
                 
                 ++totalCount;
@@ -595,11 +612,18 @@ namespace BelsaTra.Program
             {
                 combinedModel.Save(tempFilePath); //Temporary file
             }
+            combinedModel.Close();
+            combinedModel.Dispose();
+            foreach (SolidFramework.Model.Pdf.Pages.PagesModel fileModel in fileModels)
+            {
+                fileModel.Close();
+                fileModel.Dispose();
+            }
             totalCount += 1;
             _this.combineProgress.Invoke((MethodInvoker)(() => { _this.combineProgress.SetPosition(totalCount); }));
 
             
-            _this.pdfViewer1.OpenPDFFile(tempFilePath);
+            _this.Invoke((MethodInvoker)(() => { _this.pdfViewer1.OpenPDFFile(tempFilePath); }));
         }
 
         /////////////////////////////////////////////////////////////////////////

@@ -87,6 +87,20 @@ namespace BelsaTra.Program
             }
         }
 
+        // Runs the work of a thread: a failure says why, once the progress dialog has closed, and ends the progress.
+        private void Guarded(ParameterizedThreadStart work, object arguments)
+        {
+            try
+            {
+                work(arguments);
+            }
+            catch (Exception ex)
+            {
+                this.Owner.BeginInvoke(new MethodInvoker(() => SolidMessageBox.Show(this.Owner, ex.Message, BelsaTra.App.Application.Instance.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning)));
+                this.Finished();
+            }
+        }
+
         private void ShowProgress(Form owner)
         {
             ProgressForm progressDock;
@@ -547,7 +561,7 @@ namespace BelsaTra.Program
                                 passwordSecurityHandler.Permissions = 0;
                                 if (passwordSecurityHandler.OpenPassword == null)
                                 {
-                                    passwordSecurityHandler.OpenPassword = passwordSecurityHandler.OwnerPassword;
+                                    passwordSecurityHandler.OpenPassword = string.Empty;
                                 }
                             }
 
@@ -624,9 +638,9 @@ namespace BelsaTra.Program
                         {
                             document.SaveProtected(passwordSecurityHandler);
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
-                            throw new System.InvalidOperationException();
+                            throw new System.InvalidOperationException(ex.Message, ex);
                         }
                     }
 
@@ -641,7 +655,7 @@ namespace BelsaTra.Program
         {
             this.Path = path;
             this.Overwrite = overwrite;
-            var thread = new Thread(DoConvertTo);
+            var thread = new Thread(arguments => this.Guarded(DoConvertTo, arguments));
             thread.SetApartmentState(ApartmentState.STA);
             thread.Name = "SolidProcess DoConvertTo";
             thread.Start(this);
@@ -651,7 +665,7 @@ namespace BelsaTra.Program
         public void Transform(PdfDocument document)
         {
             this.PdfDocument = document;
-            var thread = new Thread(DoTransform);
+            var thread = new Thread(arguments => this.Guarded(DoTransform, arguments));
             thread.SetApartmentState(ApartmentState.STA);
             thread.Name = "SolidProcess DoTransform";
             thread.Start(this);
@@ -664,7 +678,7 @@ namespace BelsaTra.Program
             this.Options = optionsStorage;
             this.Producer = producer;
             this.OpenPassword = reopenPassword;
-            var thread = new Thread(DoApplyOptions);
+            var thread = new Thread(arguments => this.Guarded(DoApplyOptions, arguments));
             thread.SetApartmentState(ApartmentState.STA);
             thread.Name = "SolidProcess DoApplyOptions";
             thread.Start(this);

@@ -75,7 +75,7 @@ namespace BelsaTra.Program
                     DisableCommands();
 
                     // Check exension type for being Word or something else
-                    if (Path.GetExtension(save.FileName) == ".docx" || Path.GetExtension(save.FileName) == ".rtf")
+                    if (Path.GetExtension(save.FileName).ToLowerInvariant() == ".docx" || Path.GetExtension(save.FileName).ToLowerInvariant() == ".rtf")
                     {
                         bool launchWord = false;
                         // Set up the job processor
@@ -101,7 +101,7 @@ namespace BelsaTra.Program
                             job.DetectLists = OptionsStorage.Current.DetectLists;
                             job.DetectTables = OptionsStorage.Current.DetectTables;
                             job.MarkupAnnotConversionType = OptionsStorage.Current.Annotations ? MarkupAnnotConversionType.Editable : MarkupAnnotConversionType.Flatten;
-                            job.OutputType = Path.GetExtension(save.FileName) == ".docx" ? WordDocumentType.Docx : WordDocumentType.Rtf;
+                            job.OutputType = Path.GetExtension(save.FileName).ToLowerInvariant() == ".docx" ? WordDocumentType.Docx : WordDocumentType.Rtf;
                             job.ReconstructionMode = OptionsStorage.Current.ReconstructionMode;
 
                             // Submit the job
@@ -133,6 +133,12 @@ namespace BelsaTra.Program
                                 Utilities.FileCopy(job.OutputPaths[0], save.FileName, true);
                                 // Launch word if necessary
                                 launchWord = OptionsStorage.Current.LaunchAssociated && !string.IsNullOrEmpty(SolidFramework.SolidEnvironment.Word) && this.OfficeCalledType == OfficeCalledType.None;
+                            }
+                            else
+                            {
+                                // Nothing was written: the pages stay unsaved
+                                EnableCommands();
+                                return false;
                             }
                         }
                         finally
@@ -226,6 +232,12 @@ namespace BelsaTra.Program
                     {
                         // Copy result to the Office document's filename
                         Utilities.FileCopy(job.OutputPaths[0], officeFileName, true);
+                    }
+                    else
+                    {
+                        // Nothing was written: the pages stay unsaved
+                        EnableCommands();
+                        return false;
                     }
                 }
                 finally

@@ -224,7 +224,7 @@ namespace BelsaTra.App.Options
                         value = property.PropertyType == typeof(char) ? (object)(editor.Value.Text + " ")[0]
                             : Convert.ChangeType(editor.Value.Text, property.PropertyType, CultureInfo.InvariantCulture);
                     }
-                    catch (FormatException)
+                    catch (Exception ex) when (ex is FormatException || ex is OverflowException)
                     {
                         continue;
                     }

@@ -349,7 +349,7 @@ namespace BelsaTra.Program {
 			outputPath = saveAsDialog.FileName;
 			string userExtension = System.IO.Path.GetExtension(outputPath).ToUpperInvariant();
 			// When file doesn't have an extension, it is not added automatically, so manually good idea
-			if (!saveAsDialog.Filter.ToUpperInvariant().Contains(userExtension))
+			if (userExtension.Length == 0 || !saveAsDialog.Filter.ToUpperInvariant().Contains(userExtension))
 				outputPath = outputPath + initialExtension;
 			switch (userExtension.ToUpperInvariant()) {
 				case ".RTF":
@@ -736,7 +736,7 @@ namespace BelsaTra.Program {
 
             this.launchPath = null;
 
-			ProgressForm progressForm = new ProgressForm();
+			using ProgressForm progressForm = new ProgressForm();
 			progressForm.DockControl = dockControl;
 
 			JobProcessor jobProcessor = null;
@@ -1049,7 +1049,7 @@ namespace BelsaTra.Program {
 				progressForm.ShowDialog(Owner);
 			}
 			finally {
-				jobProcessor.Close();
+				jobProcessor?.Close();
 			}
 
 			this.jobInformationList.Clear();
@@ -1065,7 +1065,7 @@ namespace BelsaTra.Program {
                 if (jobInfo.Item != null && !string.IsNullOrEmpty(jobInfo.Item.Text))
                     fileName = System.IO.Path.GetFileName(jobInfo.Item.Text);
                 else fileName = System.IO.Path.GetFileName(jobInfo.SourcePath);
-				PasswordForm passwordForm = new PasswordForm(fileName);
+				using PasswordForm passwordForm = new PasswordForm(fileName);
 				passwordForm.Prompt = Resources.Cmn_Label_OwnerPasswordColon.ProcessResourceTags();
 				if (passwordForm.ShowDialog(Owner) != DialogResult.OK)
 					return DialogResult.Cancel;

@@ -110,6 +110,7 @@ namespace BelsaTra.Program
                     selectedAreas = ConverttoSelectedAreas(pdfViewer1.Model.PageSelections);
             
                     Dictionary<int, int> selectionidxmap = new Dictionary<int, int>();
+                    List<SelectedArea> remappedAreas = new List<SelectedArea>();
                     int idx = 0;
 
                     foreach (SolidFramework.Model.Pdf.Pages.PageSelection pg in pdfViewer1.Model.PageSelections)
@@ -128,7 +129,11 @@ namespace BelsaTra.Program
                         
                         foreach (SelectedArea area in selectedAreas)
                         {   
-                            if (area.Page == pg.Page.CurrentIndex + 1) area.Page = selectionidxmap[pg.Page.CurrentIndex] + 1;
+                            if (area.Page == pg.Page.CurrentIndex + 1 && !remappedAreas.Contains(area))
+                            {
+                                area.Page = selectionidxmap[pg.Page.CurrentIndex] + 1;
+                                remappedAreas.Add(area);
+                            }
                         }
                     }                    
                 }
@@ -436,9 +441,11 @@ namespace BelsaTra.Program
                                 sourceImageHandleImage, 0, 0, TernaryRasterOperations.SRCCOPY);
                             SetClipboardData(NativeMethods.CF_BITMAP, bitmapHandle);
                             img.ReleaseHdc(sourceImageHandleImage);
+                            DeleteObject(sourceImageHandle);
                         }
 
                         graphics.ReleaseHdc();
+                        DeleteDC(destinationImageHandle);
                     }
                 }
 
@@ -463,7 +470,7 @@ namespace BelsaTra.Program
 
                         if (csvResults.Length > 0)
                         {
-                            byte[] buffer = Encoding.ASCII.GetBytes(csvResults); // buffer will be ANSI instead of unicode
+                            byte[] buffer = Encoding.Default.GetBytes(csvResults); // buffer will be ANSI instead of unicode
                             if (buffer.Length > 0)
                             {
                                 uint wFormat = RegisterClipboardFormatA("Csv");

@@ -92,7 +92,7 @@ namespace SetupAddinRegistry
                         
 
                         //Non redirected registry key is just the same registry key without Wow6432Node
-                        addInDescriptionKey = Registry.LocalMachine.CreateSubKey(@"Software\Microsoft\Office");
+                        addInDescriptionKey = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Office");
                         if (addInDescriptionKey != null)
                         {
                             addInDescriptionKey.Close();
@@ -272,6 +272,8 @@ namespace SetupAddinRegistry
                 int value = 0;
                 deleteKey.SetValue("LoadBehavior", value);
                 deleteKey.SetValue("Manifest", String.Empty);
+                deleteKey.Close();
+                removeAddInKey.Close();
             }
         }
     }

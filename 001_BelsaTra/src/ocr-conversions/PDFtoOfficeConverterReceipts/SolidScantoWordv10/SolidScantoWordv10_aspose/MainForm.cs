@@ -102,7 +102,7 @@ namespace BelsaTra.Program
             ComboBox comboBox = toolStripComboBox.ComboBox;
             int desiredWidth = toolStripComboBox.Width;
 
-            Graphics g = comboBox.CreateGraphics();
+            using Graphics g = comboBox.CreateGraphics();
             Font font = comboBox.Font;
 
             int boxWidth = (comboBox.Items.Count > comboBox.MaxDropDownItems) ? (SystemInformation.VerticalScrollBarWidth) : (0);
@@ -138,6 +138,11 @@ namespace BelsaTra.Program
                         desiredWidth = newBoxWidth;
                     }
                     continue;
+                }
+                int itemWidth = (int)g.MeasureString(name, font).Width + boxWidth;
+                if (desiredWidth < itemWidth)
+                {
+                    desiredWidth = itemWidth;
                 }
             }
             comboBox.DropDownWidth = desiredWidth;
@@ -305,7 +310,7 @@ namespace BelsaTra.Program
                     int p = englishName.IndexOf("(");
                     if (p != -1)
                     {
-                        englishName = englishName.Substring(p).Trim();
+                        englishName = englishName.Substring(0, p).Trim();
                     }
                     name = englishName;
                 }
@@ -591,6 +596,7 @@ namespace BelsaTra.Program
                         this.solidProcess = null;
 
                         int consequences = pdfConv.Results.Count;
+                        pdfStatus[curPath] = consequences == 1 ? pdfConv.Results[0].Status : ConversionStatus.Unknown;
                     }
                 }
 
@@ -764,7 +770,7 @@ namespace BelsaTra.Program
                             this.solidProcess.ConvertTo(curPath, true);
                             this.solidProcess = null;
 
-                            pdfStatus[curPath] = pdfConv.Results[0].Status;
+                            pdfStatus[curPath] = pdfConv.Results.Count > 0 ? pdfConv.Results[0].Status : ConversionStatus.Unknown;
                         }
                     }
                 }
