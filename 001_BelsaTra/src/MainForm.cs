@@ -435,7 +435,7 @@ namespace BelsaTra.Program {
 						}
 					}
 					if (reposeRequired) {
-						PasswordForm passwordForm = new PasswordForm(Path.GetFileName(pdfPath));
+						using PasswordForm passwordForm = new PasswordForm(Path.GetFileName(pdfPath));
 						passwordForm.Prompt = Utilities.ProcessResourceTags(@global.Cmn_Label_OwnerPasswordColon);
 						if (passwordForm.ShowDialog(this) != DialogResult.OK) {
 							break;

@@ -466,7 +466,7 @@ namespace BelsaTra.Program
                             break;
                         }
 
-                        PasswordForm passwordForm = new PasswordForm(path);
+                        using PasswordForm passwordForm = new PasswordForm(path);
                         passwordForm.Prompt = Utilities.ProcessResourceTags(@global.Cmn_Label_OwnerPasswordColon);
 
                         if (passwordForm.ShowDialog(this) == DialogResult.Cancel)

@@ -108,7 +108,7 @@ namespace BelsaTra.Program
                             jobProcessor.SubmitJob(job);
 
                             // Set up progress form
-                            ProgressForm progressForm = new ProgressForm();
+                            using ProgressForm progressForm = new ProgressForm();
 
                             // Associate the dock control to ensure it exits when closed
                             progressForm.DockControl = dockControl;
@@ -209,7 +209,7 @@ namespace BelsaTra.Program
                     jobProcessor.SubmitJob(job);
 
                     // Set up progress form
-                    ProgressForm progressForm = new ProgressForm();
+                    using ProgressForm progressForm = new ProgressForm();
 
                     // Associate the dock control to ensure it exits when closed
                     progressForm.DockControl = dockControl;
