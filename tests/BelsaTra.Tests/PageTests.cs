@@ -96,6 +96,17 @@ namespace BelsaTra.Tests
                 UI.Answer<SolidSaveFileDialog>("textBoxFileName", docx);
                 UI.Assert(() => File.Exists(docx), "no .docx was written");
                 ui.Idle();
+                // a close cancelled at the question leaves the window working: Copy follows the selection again
+                ui.Form.BeginInvoke(new Action(ui.Form.Close));
+                var question = UI.WaitFor<SolidMessageBox>();
+                question.Invoke(new Action(((Button)question.Controls.Find("buttonCancel", true)[0]).PerformClick));
+                ui.Idle();
+                foreach (bool selected in new[] { true, false })
+                {
+                    ui.Do(() => viewer.Thumbnails.Items[0].Selected = selected);
+                    ui.Idle();
+                    Assert.Equal(selected, ui.Get(() => ui.Field<ToolStripItem>("ToolStripButtonCopy").Enabled));
+                }
                 CloseWithoutSaving(ui);
             }
             string text = TextOfDocx(docx);
