@@ -3,7 +3,8 @@
    Clipboard: what is put on it is kept per format in memory and, when CLIPBOARD_STANDIN_DIR names a folder, written
    there one file per format, named after the format (CF_UNICODETEXT, CF_BITMAP as a .bmp image, or the registered name).
    Global memory: malloc-backed handles. GDI: memory DCs and bitmaps of 32-bit pixels; BitBlt from a DC of Mono's
-   System.Drawing reads the bitmap selected into it through libgdiplus; DeleteDC and DeleteObject free them. SendMessage: no window messages here, returns 0. */
+   System.Drawing reads the bitmap selected into it through libgdiplus; DeleteDC and DeleteObject free them.
+   SendMessage: no window messages here, returns 0. */
 #include <dlfcn.h>
 #include <stdint.h>
 #include <stdio.h>
