@@ -11,13 +11,13 @@ namespace SetupAddinRegistry
         [STAThread]
         static void Main(string[] args)
         {
-            bool isItaniumSystem = false;
-            bool isVSToOfficeInstalled = true;
+            bool is64BitSystem = false;
+            bool isWord2007OrOlder = true;
             
             if (IntPtr.Size == 8)
             {
-                //Itanium system
-                isItaniumSystem = true;
+                //64-bit system
+                is64BitSystem = true;
             }
 
             //Check to see if VSTO 2005 SE is installed
@@ -29,7 +29,7 @@ namespace SetupAddinRegistry
                 {
                     if (Convert.ToInt16(currVersionValue.Replace("Word.Application.", string.Empty)) > 12)
                     {
-                        isVSToOfficeInstalled = false;
+                        isWord2007OrOlder = false;
                     }                    
                 }
                 currVersionKey.Close();
@@ -39,13 +39,13 @@ namespace SetupAddinRegistry
                 args[0].ToUpperInvariant().CompareTo("/INSTALL") == 0)
             {
                 //Installing the Add-in
-                if (!isVSToOfficeInstalled)
+                if (!isWord2007OrOlder)
                 {
                     Remove2007Addin();
 
                     RegistryKey addInDescriptionKey = null;
                     //Create 2007 Uninstallation keys
-                    if (!isItaniumSystem)
+                    if (!is64BitSystem)
                     {
                         //Word Setup
                         addInDescriptionKey = Registry.LocalMachine.CreateSubKey(@"Software\Microsoft\Office\Word\Addins\SolidWordAddIn");
@@ -60,7 +60,7 @@ namespace SetupAddinRegistry
                     }
                     else
                     {
-                        //Itanium system
+                        //64-bit system
                         //For Office 64-bit, Executable files, except drivers and VxDs, will run under Windows on Win64 as 32-bit Windows applications. 
                         //This means that all of the Office applications - Outlook, Excel, Access, Word, Publisher, PowerPoint - will need to use a 32-bit Add-ins key, just as they do on 32-bit Windows. 
                         //The self-registration information for COM servers (data stored in the HKEY_LOCAL_MACHINE\Software\Classes) will be redirected to a new 32-bit only HKEY_LOCAL_MACHINE\Software\Classes\Wow6432Node key.
@@ -112,7 +112,7 @@ namespace SetupAddinRegistry
                 {
                     //Create 2007 Uninstallation keys
                     RegistryKey addInSettingsKey = null;
-                    if (isItaniumSystem)
+                    if (is64BitSystem)
                     {
                         addInSettingsKey = Registry.LocalMachine.CreateSubKey(@"Software\Wow6432Node\Microsoft\Office\12.0\User Settings\SolidWordAddIn");
                     }
@@ -156,11 +156,11 @@ namespace SetupAddinRegistry
                      args[0].ToUpperInvariant().CompareTo("/UNINSTALL") == 0)
             {
                 //Uninstalling the Add-in
-                if (!isVSToOfficeInstalled)
+                if (!isWord2007OrOlder)
                 {
                     RegistryKey uninstallKey = null;
                     //Create 2007 Uninstallation keys
-                    if (!isItaniumSystem)
+                    if (!is64BitSystem)
                     {
                         //Word Setup
                         uninstallKey = Registry.LocalMachine.CreateSubKey(@"Software\Microsoft\Office\Word\Addins");
@@ -173,7 +173,7 @@ namespace SetupAddinRegistry
                     }
                     else
                     {
-                        //Itanium system
+                        //64-bit system
                         //For Office 64-bit, Executable files, except drivers and VxDs, will run under Windows on Win64 as 32-bit Windows applications. 
                         //This means that all of the Office applications - Outlook, Excel, Access, Word, Publisher, PowerPoint - will need to use a 32-bit Add-ins key, just as they do on 32-bit Windows. 
                         //The self-registration information for COM servers (data stored in the HKEY_LOCAL_MACHINE\Software\Classes) will be redirected to a new 32-bit only HKEY_LOCAL_MACHINE\Software\Classes\Wow6432Node key.
@@ -231,16 +231,16 @@ namespace SetupAddinRegistry
 
         private static void Remove2007Addin()
         {
-            bool isItaniumSystem = false;
+            bool is64BitSystem = false;
 
             if (IntPtr.Size == 8)
             {
-                //Itanium system
-                isItaniumSystem = true;
+                //64-bit system
+                is64BitSystem = true;
             }
 
             RegistryKey removeAddInKey = null;
-            if (isItaniumSystem)
+            if (is64BitSystem)
             {
                 removeAddInKey = Registry.LocalMachine.OpenSubKey(@"Software\Wow6432Node\Microsoft\Office\12.0\User Settings\SolidWordAddin", true);
             }
