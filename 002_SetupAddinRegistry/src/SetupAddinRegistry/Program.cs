@@ -49,12 +49,10 @@ namespace SetupAddinRegistry
                     {
                         //Word Setup
                         addInDescriptionKey = Registry.LocalMachine.CreateSubKey(@"Software\Microsoft\Office\Word\Addins\SolidWordAddIn");
-                        addInDescriptionKey.SetValue("Description", "Solid Word AddIn".ToString());
-                        addInDescriptionKey.SetValue("FriendlyName", "Solid Word AddIn".ToString());
-                        int value = 16;
-                        addInDescriptionKey.SetValue("LoadBehavior", value);
-                        string path = "file:///" + args[1] + @"\SolidWordAddIn.vsto|vstolocal";
-                        addInDescriptionKey.SetValue("Manifest", path.ToString(), RegistryValueKind.String);
+                        addInDescriptionKey.SetValue("Description", "Solid Word AddIn");
+                        addInDescriptionKey.SetValue("FriendlyName", "Solid Word AddIn");
+                        addInDescriptionKey.SetValue("LoadBehavior", 16);
+                        addInDescriptionKey.SetValue("Manifest", "file:///" + args[1] + @"\SolidWordAddIn.vsto|vstolocal", RegistryValueKind.String);
                         addInDescriptionKey.Close();
                         
                     }
@@ -72,12 +70,10 @@ namespace SetupAddinRegistry
                             addInDescriptionKey.Close();
                             //Word Setup
                             addInDescriptionKey = Registry.LocalMachine.CreateSubKey(@"Software\Wow6432Node\Microsoft\Office\Word\Addins\SolidWordAddIn");
-                            addInDescriptionKey.SetValue("Description", "Solid Word AddIn".ToString());
-                            addInDescriptionKey.SetValue("FriendlyName", "Solid Word AddIn".ToString());
-                            int value = 16;
-                            addInDescriptionKey.SetValue("LoadBehavior", value);
-                            string path = "file:///" + args[1] + @"\SolidWordAddIn.vsto|vstolocal";
-                            addInDescriptionKey.SetValue("Manifest", path.ToString(), RegistryValueKind.String);
+                            addInDescriptionKey.SetValue("Description", "Solid Word AddIn");
+                            addInDescriptionKey.SetValue("FriendlyName", "Solid Word AddIn");
+                            addInDescriptionKey.SetValue("LoadBehavior", 16);
+                            addInDescriptionKey.SetValue("Manifest", "file:///" + args[1] + @"\SolidWordAddIn.vsto|vstolocal", RegistryValueKind.String);
                             addInDescriptionKey.Close();
                         }
 
@@ -98,12 +94,10 @@ namespace SetupAddinRegistry
                             addInDescriptionKey.Close();
                             //Word Setup
                             addInDescriptionKey = Registry.LocalMachine.CreateSubKey(@"Software\Microsoft\Office\Word\Addins\SolidWordAddIn");
-                            addInDescriptionKey.SetValue("Description", "Solid Word AddIn".ToString());
-                            addInDescriptionKey.SetValue("FriendlyName", "Solid Word AddIn".ToString());
-                            int value = 16;
-                            addInDescriptionKey.SetValue("LoadBehavior", value);
-                            string path = "file:///" + args[1] + @"\SolidWordAddIn.vsto|vstolocal";
-                            addInDescriptionKey.SetValue("Manifest", path.ToString(), RegistryValueKind.String);
+                            addInDescriptionKey.SetValue("Description", "Solid Word AddIn");
+                            addInDescriptionKey.SetValue("FriendlyName", "Solid Word AddIn");
+                            addInDescriptionKey.SetValue("LoadBehavior", 16);
+                            addInDescriptionKey.SetValue("Manifest", "file:///" + args[1] + @"\SolidWordAddIn.vsto|vstolocal", RegistryValueKind.String);
                             addInDescriptionKey.Close();
                         }
                     }
@@ -129,12 +123,10 @@ namespace SetupAddinRegistry
                     
                     //Word Install                 
                     RegistryKey createSubKey1 = addInSettingsKey.CreateSubKey(@"Create\Software\Microsoft\Office\Word\Addins\SolidWordAddIn");
-                    createSubKey1.SetValue("Description", "Solid Word AddIn".ToString());
-                    createSubKey1.SetValue("FriendlyName", "Solid Word AddIn".ToString());
-                    int value1 = 3;
-                    createSubKey1.SetValue("LoadBehavior", value1);
-                    string path1 = @"file:///" + args[1] +@"\SolidWordAddIn.vsto|vstolocal";
-                    createSubKey1.SetValue("Manifest", path1.ToString());
+                    createSubKey1.SetValue("Description", "Solid Word AddIn");
+                    createSubKey1.SetValue("FriendlyName", "Solid Word AddIn");
+                    createSubKey1.SetValue("LoadBehavior", 3);
+                    createSubKey1.SetValue("Manifest", @"file:///" + args[1] +@"\SolidWordAddIn.vsto|vstolocal");
                     createSubKey1.Close();
                                      
 
@@ -266,11 +258,10 @@ namespace SetupAddinRegistry
                             
 
                 //Word 
-                RegistryKey deleteKey = removeAddInKey.CreateSubKey("Delete" + @"\Software\Microsoft\Office\Word\Addins\SolidWordAddIn");
+                RegistryKey deleteKey = removeAddInKey.CreateSubKey(@"Delete\Software\Microsoft\Office\Word\Addins\SolidWordAddIn");
                 deleteKey.SetValue("Description", String.Empty);
                 deleteKey.SetValue("FriendlyName", String.Empty);
-                int value = 0;
-                deleteKey.SetValue("LoadBehavior", value);
+                deleteKey.SetValue("LoadBehavior", 0);
                 deleteKey.SetValue("Manifest", String.Empty);
                 deleteKey.Close();
                 removeAddInKey.Close();
