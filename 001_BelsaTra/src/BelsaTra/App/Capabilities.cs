@@ -8,7 +8,6 @@ namespace BelsaTra.App
         PDFtoISO19005Converter,
         Word2PDF,
         WordExcel2PDFA,
-        ScanToWord10 = ScantoWord,
     }
 
     public abstract class Capabilities

@@ -25,9 +25,5 @@ namespace BelsaTra.Program
         EightBitPalette,
         Color,
         Text,
-        Default = None,
-        optimizationNone = None,
-        EightBitGrayscale = Grayscale,
-        TwentyFourBitNoPalette = Color,
     }
 }

@@ -14,7 +14,6 @@ using SolidFramework;
 using SolidFramework.Forms;
 using SolidFramework.Imaging;
 using SolidFramework.Converters;
-using HtmlSplittingUsing = SolidFramework.Converters.HtmlNavigation;
 using SolidFramework.Model.Pdf.Pages;
 using SolidFramework.Model.Pdf.Pages.Operations;
 using SolidFramework.Plumbing;
@@ -45,7 +44,7 @@ namespace BelsaTra.Program
             UpdateUI();
 
             //if changed not to single, force pages option to be selected
-            if (item != null && item.Mode != SolidFramework.Converters.HtmlNavigation.Single && OptionsStorage.Current.HtmlSingleUsing == HtmlSplittingUsing.None && inUpdateUI == 0)
+            if (item != null && item.Mode != SolidFramework.Converters.HtmlNavigation.Single && OptionsStorage.Current.HtmlSingleUsing == HtmlNavigation.None && inUpdateUI == 0)
             {
                 ToolStripCheckBoxHTMLPages.Checked = true;
             }
@@ -55,11 +54,11 @@ namespace BelsaTra.Program
         {
             if(ToolStripCheckBoxHTMLPages.Checked)
             {
-                OptionsStorage.Current.HtmlSingleUsing |= HtmlSplittingUsing.Pages;
+                OptionsStorage.Current.HtmlSingleUsing |= HtmlNavigation.Pages;
             }
             else
             {
-                OptionsStorage.Current.HtmlSingleUsing &= ~HtmlSplittingUsing.Pages;
+                OptionsStorage.Current.HtmlSingleUsing &= ~HtmlNavigation.Pages;
             }
 
             if (inUpdateUI == 0)
@@ -68,7 +67,7 @@ namespace BelsaTra.Program
             }
 
             //if all are unchecked, force "single" setting
-            if (OptionsStorage.Current.HtmlSingleUsing == HtmlSplittingUsing.None && inUpdateUI == 0)
+            if (OptionsStorage.Current.HtmlSingleUsing == HtmlNavigation.None && inUpdateUI == 0)
             {
                 ToolStripComboBoxHTMLSplit.SelectedIndex = 0;
             }
@@ -78,11 +77,11 @@ namespace BelsaTra.Program
         {
             if (ToolStripCheckBoxHTMLBookmarks.Checked)
             {
-                OptionsStorage.Current.HtmlSingleUsing |= HtmlSplittingUsing.Bookmarks;
+                OptionsStorage.Current.HtmlSingleUsing |= HtmlNavigation.Bookmarks;
             }
             else
             {
-                OptionsStorage.Current.HtmlSingleUsing &= ~HtmlSplittingUsing.Bookmarks;
+                OptionsStorage.Current.HtmlSingleUsing &= ~HtmlNavigation.Bookmarks;
             }
 
             if (inUpdateUI == 0)
@@ -91,7 +90,7 @@ namespace BelsaTra.Program
             }
 
             //if all are unchecked, force "single" setting
-            if (OptionsStorage.Current.HtmlSingleUsing == HtmlSplittingUsing.None && inUpdateUI == 0)
+            if (OptionsStorage.Current.HtmlSingleUsing == HtmlNavigation.None && inUpdateUI == 0)
             {
                 ToolStripComboBoxHTMLSplit.SelectedIndex = 0;
             }
@@ -101,11 +100,11 @@ namespace BelsaTra.Program
         {
             if (ToolStripCheckBoxHTMLHeadings.Checked)
             {
-                OptionsStorage.Current.HtmlSingleUsing |= HtmlSplittingUsing.Headings;
+                OptionsStorage.Current.HtmlSingleUsing |= HtmlNavigation.Headings;
             }
             else
             {
-                OptionsStorage.Current.HtmlSingleUsing &= ~HtmlSplittingUsing.Headings;
+                OptionsStorage.Current.HtmlSingleUsing &= ~HtmlNavigation.Headings;
             }
 
             if (inUpdateUI == 0)
@@ -114,7 +113,7 @@ namespace BelsaTra.Program
             }
 
             //if all are unchecked, force "single" setting
-            if (OptionsStorage.Current.HtmlSingleUsing == HtmlSplittingUsing.None && inUpdateUI == 0)
+            if (OptionsStorage.Current.HtmlSingleUsing == HtmlNavigation.None && inUpdateUI == 0)
             {
                 ToolStripComboBoxHTMLSplit.SelectedIndex = 0;
             }
@@ -124,7 +123,7 @@ namespace BelsaTra.Program
         {
             if (ToolStripRadioButtonHTMLSplitPages.Checked)
             {
-                OptionsStorage.Current.HtmlMultipleUsing = HtmlSplittingUsing.Pages;
+                OptionsStorage.Current.HtmlMultipleUsing = HtmlNavigation.Pages;
                 if (inUpdateUI == 0)
                 {
                     OptionsStorage.Current.IsModified = true;
@@ -136,7 +135,7 @@ namespace BelsaTra.Program
         {
             if (ToolStripRadioButtonHTMLSplitBookmarks.Checked)
             {
-                OptionsStorage.Current.HtmlMultipleUsing = HtmlSplittingUsing.Bookmarks;
+                OptionsStorage.Current.HtmlMultipleUsing = HtmlNavigation.Bookmarks;
                 if (inUpdateUI == 0)
                 {
                     OptionsStorage.Current.IsModified = true;
@@ -148,7 +147,7 @@ namespace BelsaTra.Program
         {
             if (ToolStripRadioButtonHTMLSplitHeadings.Checked)
             {
-                OptionsStorage.Current.HtmlMultipleUsing = HtmlSplittingUsing.Headings;
+                OptionsStorage.Current.HtmlMultipleUsing = HtmlNavigation.Headings;
                 if (inUpdateUI == 0)
                 {
                     OptionsStorage.Current.IsModified = true;

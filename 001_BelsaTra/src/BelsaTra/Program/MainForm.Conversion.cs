@@ -399,7 +399,7 @@ namespace BelsaTra.Program
 		{
 			StringsArray langs = null;
 
-			if (this.capabilities.SolidApplication == SolidApplication.ScanToWord10)
+			if (this.capabilities.SolidApplication == SolidApplication.ScantoWord)
 			{
 				langs = SolidFramework.Imaging.Ocr.Languages;
 			}
@@ -469,7 +469,7 @@ namespace BelsaTra.Program
 		{
 			if (InvokeRequired)
 			{
-				BeginInvoke(new MethodpdfViewer1_PagesChangedd(pdfViewer1_PagesChanged), sender, e);
+				BeginInvoke(new MethodpdfViewer1_PagesChanged(pdfViewer1_PagesChanged), sender, e);
 				return;
 			}
 

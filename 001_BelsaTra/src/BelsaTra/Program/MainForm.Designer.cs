@@ -15,12 +15,9 @@ namespace BelsaTra.Program
     public enum OfficeCalledType
     {
         None,
-        Program = None,
         Scan,
         Image,
         Pdf,
-        OfficeType_AppUI = None,
-        OfficeType_Server = Scan
     }
 
     public partial class MainForm : RibbonForm
@@ -119,11 +116,6 @@ namespace BelsaTra.Program
         #endregion
 
         #region Handlers
-        private void ribbonControlAdv1_BeforeContextMenuOpen(object sender, DropDownEventArgs e)
-        {
-            ribbonControlAdv1_BeforeCustomizeDropDownPopup(sender, e);
-        }
-
         private void MainForm_Move(object sender, EventArgs e)
         {
         }

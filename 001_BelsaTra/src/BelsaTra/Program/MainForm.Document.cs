@@ -304,7 +304,7 @@ namespace BelsaTra.Program {
 				string path = pdfViewer1.Model.OriginalPath;
 				pdfViewer1.Model.Close();
 				pdfViewer1.Model = null;
-				this.scanOptimization = ImageType.Default;
+				this.scanOptimization = ImageType.None;
 				if (!isUntitled) {
 					foreach (ListViewItem item in pdfViewer1.FileList.Items) {
 						if ((item.Tag as FileListData).Path.ToUpperInvariant() == path.ToUpperInvariant()) {
@@ -340,7 +340,7 @@ namespace BelsaTra.Program {
 			PagesModel model = pdfViewer1.Model;
 			if (model != null) {
 				pdfViewer1.Model = null;
-				this.scanOptimization = ImageType.Default;
+				this.scanOptimization = ImageType.None;
 				model.Close();
 			}
 			pdfViewer1.FileList.Items.Clear();

@@ -28,7 +28,7 @@ namespace BelsaTra.Program
         /////////////////////////////////////////////////////////////////////////
         private Dictionary<string, ConversionStatus> CreatePDF(IList<string> paths)
         {
-            scanOptimization = ImageType.optimizationNone;
+            scanOptimization = ImageType.None;
 
             Dictionary<string, ConversionStatus> convertStatusResults = new Dictionary<string, ConversionStatus>();
             List<string> previouslySaved = new List<string>();
@@ -215,9 +215,9 @@ namespace BelsaTra.Program
 
             OptionPanels tab = OptionPanels.OptionsCreatePDFUI;
             OptionPanels all = OptionPanels.OptionsCreatePDFUI |
-                               OptionPanels.OptionsPDFAUI |
+                               OptionPanels.OptionsPanelPDFA |
                                OptionPanels.OptionsPDFSECURITYUI |
-                               OptionPanels.OptionsGeneralUI ;
+                               OptionPanels.OptionsPanelGeneral ;
 
             if (promptImage)
             {
@@ -311,7 +311,7 @@ namespace BelsaTra.Program
                 return diag;
             }
 
-            scanOptimization = ImageType.optimizationNone;
+            scanOptimization = ImageType.None;
             List<string> paths = new List<string>();
             paths.AddRange(openFileDialog.FileNames);
             diag = OpenPDFFilesInViewer(paths);
@@ -336,7 +336,7 @@ namespace BelsaTra.Program
                 /////////////////////////////////////////////////////////////////////////
                 PushUIUpdate();
                 DisableCommands();
-                scanOptimization = ImageType.optimizationNone;
+                scanOptimization = ImageType.None;
 
 
                 //SET BUSY CURSOR                
@@ -386,7 +386,7 @@ namespace BelsaTra.Program
         /////////////////////////////////////////////////////////////////////////
         private void CombinePDFUI()
         {
-            scanOptimization = ImageType.optimizationNone;
+            scanOptimization = ImageType.None;
             DisableCommands();
             CombineDialog combineDialog = new CombineDialog();
             combineDialog.Filter = SolidEnvironment.GetSupportedFileFilters(true);
@@ -638,8 +638,8 @@ namespace BelsaTra.Program
                     OptionPanels.OptionsPrintToPDFUI |
                     OptionPanels.OptionsCreatePDFUI |
                     OptionPanels.OptionsConvertPDFUI |
-                    OptionPanels.OptionsPDFAUI |
-                    OptionPanels.OptionsGeneralUI |
+                    OptionPanels.OptionsPanelPDFA |
+                    OptionPanels.OptionsPanelGeneral |
                     OptionPanels.OptionsPDFSECURITYUI);
         }
 
@@ -655,7 +655,7 @@ namespace BelsaTra.Program
             }
 
             DisableCommands();
-            scanOptimization = ImageType.optimizationNone;
+            scanOptimization = ImageType.None;
             bool doReselect;
             int count;
             int position = GetInsertPosition(out doReselect, out count);
@@ -707,7 +707,7 @@ namespace BelsaTra.Program
             }
 
             DisableCommands();
-            scanOptimization = ImageType.optimizationNone;
+            scanOptimization = ImageType.None;
             bool doReselect;
             int count;
             int position = GetInsertPosition(out doReselect, out count);
@@ -833,7 +833,7 @@ namespace BelsaTra.Program
             }
             PushUIUpdate();
             DisableCommands();
-            scanOptimization = ImageType.optimizationNone;
+            scanOptimization = ImageType.None;
             
             Button mruButton = sender as Button;
             using (WaitCursor wait = new WaitCursor())
@@ -863,7 +863,7 @@ namespace BelsaTra.Program
             }
             PushUIUpdate();
             DisableCommands();
-            scanOptimization = ImageType.optimizationNone;
+            scanOptimization = ImageType.None;
             ToolStripButton mruButton = sender as ToolStripButton;
             using (WaitCursor wait = new WaitCursor())
             {

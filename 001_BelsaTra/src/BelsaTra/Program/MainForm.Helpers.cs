@@ -20,7 +20,6 @@ namespace BelsaTra.Program
     using SolidFramework.Plumbing;
     using BelsaTra.App;
     using BelsaTra.App.Options;
-    using Strings = BelsaTra.Program.global;
     using SolidFramework.Imaging;
     using SolidFramework.Imaging.Plumbing;
 
@@ -39,12 +38,12 @@ namespace BelsaTra.Program
                 switch (e.Warning)
                 {
                     case WarningType.NonStandardEncoding:
-                        warningMessage = SolidFramework.Plumbing.Utilities.ProcessResourceTags(Strings.Warning_NSEText);
+                        warningMessage = SolidFramework.Plumbing.Utilities.ProcessResourceTags(global.Warning_NSEText);
                         showMessageBox = OptionsStorage.Current.WarnNonStandardEncoding;
                         break;
 
                     case WarningType.CJKFont:
-                        warningMessage = Strings.Warning_CJKFont;
+                        warningMessage = global.Warning_CJKFont;
                         showMessageBox = OptionsStorage.Current.WarnCJKFonts;
                         break;
 
@@ -213,7 +212,7 @@ namespace BelsaTra.Program
             {
                 OcrComboItem ocrComboItem = new OcrComboItem();
                 ocrComboItem.Code = code;
-                ocrComboItem.Name = string.Format(Strings.OCRInLanguage, this.GetLanguageNameFromCode(code));
+                ocrComboItem.Name = string.Format(global.OCRInLanguage, this.GetLanguageNameFromCode(code));
                 toolStripComboBox.Items.Add(ocrComboItem);
                 index++;
             }
@@ -290,7 +289,7 @@ namespace BelsaTra.Program
         {
             if (code.ToLower() == "au")
             {
-                return "<" + Strings.OCRAutomatic + ">";
+                return "<" + global.OCRAutomatic + ">";
             }
             else
             {
@@ -304,7 +303,7 @@ namespace BelsaTra.Program
                 }
                 CultureInfo culture = new CultureInfo(code, false);
                 string name = culture.EnglishName;
-                string englishName = Strings.ResourceManager.GetString(name);
+                string englishName = global.ResourceManager.GetString(name);
                 if (englishName != null)
                 {
                     int p = englishName.IndexOf("(");
@@ -330,11 +329,11 @@ namespace BelsaTra.Program
                 case ConverterType.PDFtoWord:
                     switch (this.OfficeCalledType)
                     {
-                        case OfficeCalledType.OfficeType_AppUI:
+                        case OfficeCalledType.None:
                             return (OptionPanels.OptionsPanelGeneral | OptionPanels.OptionsPanelWord | OptionPanels.OptionsPanelPage | OptionPanels.OptionsPanelGeneralExt
                                   | OptionPanels.OptionsPanelReconstruction);
 
-                        case OfficeCalledType.OfficeType_Server:
+                        case OfficeCalledType.Scan:
                         default:
                             return (OptionPanels.OptionsPanelPage | OptionPanels.OptionsPanelGeneralExt | OptionPanels.OptionsPanelReconstruction
                                   | OptionPanels.OptionsPanelScanner);
@@ -549,7 +548,7 @@ namespace BelsaTra.Program
                     {
                         switch (this.scanOptimization)
                         {
-                            case ImageType.EightBitGrayscale:
+                            case ImageType.Grayscale:
                                 {
                                     pdfConv.OcrImageCompression = ImageCompression.Faster;
                                 }
@@ -561,7 +560,7 @@ namespace BelsaTra.Program
                                 }
                                 break;
 
-                            case ImageType.TwentyFourBitNoPalette:
+                            case ImageType.Color:
                                 {
                                     pdfConv.OcrImageCompression = ImageCompression.Best;
                                 }
@@ -659,7 +658,7 @@ namespace BelsaTra.Program
                         {
                             switch (this.scanOptimization)
                             {
-                                case ImageType.EightBitGrayscale:
+                                case ImageType.Grayscale:
                                     {
                                         pdfAConv.OcrImageCompression = ImageCompression.Faster;
                                     }
@@ -671,7 +670,7 @@ namespace BelsaTra.Program
                                     }
                                     break;
 
-                                case ImageType.TwentyFourBitNoPalette:
+                                case ImageType.Color:
                                     {
                                         pdfAConv.OcrImageCompression = ImageCompression.Best;
                                     }
@@ -731,7 +730,7 @@ namespace BelsaTra.Program
                         {
                             switch (this.scanOptimization)
                             {
-                                case ImageType.EightBitGrayscale:
+                                case ImageType.Grayscale:
                                     {
                                         pdfConv.OcrImageCompression = ImageCompression.Faster;
                                     }
@@ -743,7 +742,7 @@ namespace BelsaTra.Program
                                     }
                                     break;
 
-                                case ImageType.TwentyFourBitNoPalette:
+                                case ImageType.Color:
                                     {
                                         pdfConv.OcrImageCompression = ImageCompression.Best;
                                     }

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 
 using BelsaTra.App;
 using BelsaTra.App.Options;
-using DialogText = BelsaTra.Program.global;
 using SolidFramework;
 using SolidFramework.Converters;
 using SolidFramework.Imaging;
@@ -106,8 +105,8 @@ namespace BelsaTra.Program
 
             this.batchValidateButton = new ToolStripButton();
             this.batchValidateButton.Name = "ButtonBatchValidate";
-            this.batchValidateButton.Text = DialogText.ValidatePDFA;
-            this.batchValidateButton.ToolTipText = DialogText.ValidatePDFA;
+            this.batchValidateButton.Text = global.ValidatePDFA;
+            this.batchValidateButton.ToolTipText = global.ValidatePDFA;
             this.batchValidateButton.Image = BelsaTra.Program.Properties.Resources.validate_pdf_a_32x32;
             this.batchValidateButton.DisplayStyle = ToolStripItemDisplayStyle.Image;
             this.batchValidateButton.Click += new System.EventHandler(this.batchValidateButton_Click);
@@ -146,7 +145,7 @@ namespace BelsaTra.Program
             startupControl.UnlockButton.Click += new EventHandler(MainPanelButtonUnlock_Click);
 
             this.myLanguage = OptionsStorage.Current.LanguageCode;
-            this.defaultPanel = OptionPanels.General;
+            this.defaultPanel = OptionPanels.OptionsPanelGeneral;
 
             SetShortcutAndToolTip(this.MenuPanelButtonOpen, Keys.Control | Keys.O);
             SetShortcutAndToolTip(this.MenuPanelButtonSave, Keys.Control | Keys.S);
@@ -206,9 +205,9 @@ namespace BelsaTra.Program
                 this.ribbonControlAdv1.SetUseInQuickAccessMenu(this.QuickToolStripSplitButtonRedo, false);
             }
 
-            this.ToolStripComboBoxReconstructionMode.Items.Add(DialogText.ConvWord_FlowingMode);
-            this.ToolStripComboBoxReconstructionMode.Items.Add(DialogText.ConvWord_ContinuousMode);
-            this.ToolStripComboBoxReconstructionMode.Items.Add(DialogText.ConvWord_ExactMode);
+            this.ToolStripComboBoxReconstructionMode.Items.Add(global.ConvWord_FlowingMode);
+            this.ToolStripComboBoxReconstructionMode.Items.Add(global.ConvWord_ContinuousMode);
+            this.ToolStripComboBoxReconstructionMode.Items.Add(global.ConvWord_ExactMode);
 
             this.ToolStripComboBoxPDFACompliance.Items.Add(new PdfAComplianceComboItem(ValidationMode.PDFA1b));
             this.ToolStripComboBoxPDFACompliance.Items.Add(new PdfAComplianceComboItem(ValidationMode.PDFA1a));
@@ -241,20 +240,20 @@ namespace BelsaTra.Program
             this.ToolStripComboBoxScanPDFACompliance.ComboBox.DisplayMember = "Name";
             this.ToolStripComboBoxScanPDFACompliance.ComboBox.ValueMember = "Mode";
 
-            this.ToolStripComboBoxHTMLSplit.Items.Add(new HtmlNavigationComboItem(DialogText.Converter_Html_Options_No_Navigation_Label, HtmlNavigation.None));
-            this.ToolStripComboBoxHTMLSplit.Items.Add(new HtmlNavigationComboItem(DialogText.Converter_Html_Options_Add_Navigation_Frames_Label, HtmlNavigation.Navigation));
-            this.ToolStripComboBoxHTMLSplit.Items.Add(new HtmlNavigationComboItem(DialogText.Converter_Html_Options_Split_File_By_Label, HtmlNavigation.SplitFile));
+            this.ToolStripComboBoxHTMLSplit.Items.Add(new HtmlNavigationComboItem(global.Converter_Html_Options_No_Navigation_Label, HtmlNavigation.None));
+            this.ToolStripComboBoxHTMLSplit.Items.Add(new HtmlNavigationComboItem(global.Converter_Html_Options_Add_Navigation_Frames_Label, HtmlNavigation.Navigation));
+            this.ToolStripComboBoxHTMLSplit.Items.Add(new HtmlNavigationComboItem(global.Converter_Html_Options_Split_File_By_Label, HtmlNavigation.SplitFile));
 
             this.ToolStripComboBoxHTMLSplit.ComboBox.DisplayMember = "Name";
             this.ToolStripComboBoxHTMLSplit.ComboBox.ValueMember = "Mode";
 
             this.AdjustComboWidth(this.ToolStripComboBoxHTMLSplit);
 
-            this.ToolStripComboBoxImageDPI.Items.Add(new PageDPIComboItem(String.Format(DialogText.Converter_Image_Options_Render_Pages_At, 300), 300));
-            this.ToolStripComboBoxImageDPI.Items.Add(new PageDPIComboItem(String.Format(DialogText.Converter_Image_Options_Render_Pages_At, 150), 150));
-            this.ToolStripComboBoxImageDPI.Items.Add(new PageDPIComboItem(String.Format(DialogText.Converter_Image_Options_Render_Pages_At, 75), 75));
-            this.ToolStripComboBoxImageDPI.Items.Add(new PageDPIComboItem(String.Format(DialogText.Converter_Image_Options_Render_Pages_At, 50), 50));
-            this.ToolStripComboBoxImageDPI.Items.Add(new PageDPIComboItem(String.Format(DialogText.Converter_Image_Options_Render_Pages_At, 25), 25));
+            this.ToolStripComboBoxImageDPI.Items.Add(new PageDPIComboItem(String.Format(global.Converter_Image_Options_Render_Pages_At, 300), 300));
+            this.ToolStripComboBoxImageDPI.Items.Add(new PageDPIComboItem(String.Format(global.Converter_Image_Options_Render_Pages_At, 150), 150));
+            this.ToolStripComboBoxImageDPI.Items.Add(new PageDPIComboItem(String.Format(global.Converter_Image_Options_Render_Pages_At, 75), 75));
+            this.ToolStripComboBoxImageDPI.Items.Add(new PageDPIComboItem(String.Format(global.Converter_Image_Options_Render_Pages_At, 50), 50));
+            this.ToolStripComboBoxImageDPI.Items.Add(new PageDPIComboItem(String.Format(global.Converter_Image_Options_Render_Pages_At, 25), 25));
 
             this.AdjustComboWidth(this.ToolStripComboBoxImageDPI);
 
@@ -310,7 +309,7 @@ namespace BelsaTra.Program
             {
                 this.startupControl.UnlockButton.Visible = true;
                 this.startupControl.UnlockButton.Enabled = true;
-                string unlockText = String.Format(DialogText.UnlockProduct, app.ProductName);
+                string unlockText = String.Format(global.UnlockProduct, app.ProductName);
                 startupControl.UnlockButton.Text = unlockText;
             }
 			

@@ -38,7 +38,7 @@ namespace BelsaTra.Program
 
         public delegate void MethodSender(object sender);
 
-        public delegate void MethodpdfViewer1_PagesChangedd(object sender, PagesChangedEventArgs e);
+        public delegate void MethodpdfViewer1_PagesChanged(object sender, PagesChangedEventArgs e);
 
         public delegate void MethodpdfViewer1_Changed(object sender, ModelChangedEventArgs e);
 

@@ -25,49 +25,49 @@ namespace BelsaTra.Program
                     converterText = ToolStripConvertMenuItemPDFtoWord.Text;
                     converterToolTipText = ToolStripConvertMenuItemPDFtoWord.ToolTipText;
                     converterImage = ToolStripConvertMenuItemPDFtoWord.Image;
-                    defaultPanel = OptionPanels.PanelToWord;
+                    defaultPanel = OptionPanels.OptionsPanelWord;
                     break;
                 case ConverterType.PDFtoExcel:
                     converterText = ToolStripMenuItemPDFtoExcel.Text;
                     converterToolTipText = ToolStripMenuItemPDFtoExcel.ToolTipText;
                     converterImage = ToolStripMenuItemPDFtoExcel.Image;
-                    defaultPanel = OptionPanels.PanelToExcel;
+                    defaultPanel = OptionPanels.OptionsPanelSheet;
                     break;
                 case ConverterType.PDFtoText:
                     converterText = ToolStripMenuItemPDFtoText.Text;
                     converterToolTipText = ToolStripMenuItemPDFtoText.ToolTipText;
                     converterImage = ToolStripMenuItemPDFtoText.Image;
-                    defaultPanel = OptionPanels.PanelToText;
+                    defaultPanel = OptionPanels.OptionsPanelText;
                     break;
                 case ConverterType.PDFtoHTML:
                     converterText = ToolStripMenuItemPDFtoHTML.Text;
                     converterToolTipText = ToolStripMenuItemPDFtoHTML.ToolTipText;
                     converterImage = ToolStripMenuItemPDFtoHTML.Image;
-                    defaultPanel = OptionPanels.PanelToHTML;
+                    defaultPanel = OptionPanels.OptionsPanelHTML;
                     break;
                 case ConverterType.ExtractData:
                     converterText = ToolStripMenuItemExtractData.Text;
                     converterToolTipText = ToolStripMenuItemExtractData.ToolTipText;
                     converterImage = ToolStripMenuItemExtractData.Image;
-                    defaultPanel = OptionPanels.PanelToExtractData;
+                    defaultPanel = OptionPanels.OptionsPanelExtractData;
                     break;
                 case ConverterType.ExtractImages:
                     converterText = ToolStripMenuItemExtractImages.Text;
                     converterToolTipText = ToolStripMenuItemExtractImages.ToolTipText;
                     converterImage = ToolStripMenuItemExtractImages.Image;
-                    defaultPanel = OptionPanels.PanelToExtractImages;
+                    defaultPanel = OptionPanels.OptionsPanelImages;
                     break;
                 case ConverterType.PDFtoPowerPoint:
                     converterText = ToolStripMenuItemPDFtoPowerPoint.Text;
                     converterToolTipText = ToolStripMenuItemPDFtoPowerPoint.ToolTipText;
                     converterImage = ToolStripMenuItemPDFtoPowerPoint.Image;
-                    defaultPanel = OptionPanels.PanelToPowerPoint;
+                    defaultPanel = OptionPanels.OptionsPanelReconstruction;
                     break;
                 case ConverterType.PDFtoPDFA:
                     converterText = ToolStripMenuItemPDFtoPDFA.Text;
                     converterToolTipText = ToolStripMenuItemPDFtoPDFA.ToolTipText;
                     converterImage = ToolStripMenuItemPDFtoPDFA.Image;
-                    defaultPanel = OptionPanels.PanelToPDFA;
+                    defaultPanel = OptionPanels.OptionsPanelPDFA;
                     break;
                 default:
                     throw new InvalidOperationException();
@@ -278,7 +278,7 @@ namespace BelsaTra.Program
             IList<string> list =
                 mruManager.GetList(10, OptionsStorage.Current.MRUList, currentFilename)
                 ;
-            if (list.Count > 0 && OfficeCalledType == OfficeCalledType.Program && !ThumbnailsOnly)
+            if (list.Count > 0 && OfficeCalledType == OfficeCalledType.None && !ThumbnailsOnly)
             {
                 System.Windows.Forms.ToolStripLabel toolStripLabel = new System.Windows.Forms.ToolStripLabel();
                 toolStripLabel.Text = global.Recent_Documents;
@@ -370,7 +370,7 @@ namespace BelsaTra.Program
                 convertStrip.Click += new System.EventHandler(this.myConvertStripMenuItem_Click);
                 contextMenu.Items.Insert(0, convertStrip);
             }
-            if (OfficeCalledType == OfficeCalledType.Program)
+            if (OfficeCalledType == OfficeCalledType.None)
             {
                 System.Windows.Forms.ToolStripMenuItem copyStrip =
                     new System.Windows.Forms.ToolStripMenuItem()

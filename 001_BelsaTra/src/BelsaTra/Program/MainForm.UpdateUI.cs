@@ -8,7 +8,6 @@ using BelsaTra.App.Options;
 
 using Syncfusion.Windows.Forms.Tools;
 
-using global = BelsaTra.Program.global;
 
 using SolidFramework;
 using SolidFramework.Pdf;
@@ -19,7 +18,6 @@ using SolidFramework.Imaging.Plumbing;
 using SolidFramework.Model.Pdf.Pages;
 using SolidFramework.Model.Pdf.Pages.Plumbing;
 
-using CryptAccessPermissions = SolidFramework.Pdf.AccessPermissions;
 
 #if DEBUG
 using System.Windows.Forms.Design;
@@ -131,7 +129,7 @@ namespace BelsaTra.Program
                 {
                     this.MenuPanelButtonPrint.Enabled = true;
                 }
-                else if ((readOnly.AccessPermissions & CryptAccessPermissions.EnablePrint) == CryptAccessPermissions.EnablePrint)
+                else if ((readOnly.AccessPermissions & AccessPermissions.EnablePrint) == AccessPermissions.EnablePrint)
                 {
                     // if security handler contains a permission for printing, enable buttons else leave them disabled
                     this.MenuPanelButtonPrint.Enabled = true;

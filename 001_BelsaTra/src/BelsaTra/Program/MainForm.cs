@@ -210,7 +210,7 @@ namespace BelsaTra.Program
             this.ribbonControlAdv1.SystemText.QuickAccessDialogDropDownName = "Start menu";
             this.ribbonControlAdv1.SystemText.RenameDisplayLabelText = "&Display Name:";
             this.ribbonControlAdv1.TitleColor = System.Drawing.Color.Black;
-            this.ribbonControlAdv1.BeforeContextMenuOpen += new Syncfusion.Windows.Forms.Tools.RibbonControlAdv.OnRightClick(this.ribbonControlAdv1_BeforeContextMenuOpen);
+            this.ribbonControlAdv1.BeforeContextMenuOpen += new Syncfusion.Windows.Forms.Tools.RibbonControlAdv.OnRightClick(this.ribbonControlAdv1_BeforeCustomizeDropDownPopup);
             this.ribbonControlAdv1.BeforeCustomizeDropDownPopup += new Syncfusion.Windows.Forms.Tools.DropDownEventHandler(this.ribbonControlAdv1_BeforeCustomizeDropDownPopup);
             // 
             // ToolStripTabItemHome

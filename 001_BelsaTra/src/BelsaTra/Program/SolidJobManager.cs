@@ -7,11 +7,9 @@ using System.IO;
 using System.Text;
 using System.Windows.Forms;
 using BelsaTra.App.Options;
-using Resources = BelsaTra.Program.global;
 using SolidFramework;
 using SolidFramework.Converters;
 using SolidFramework.Converters.Plumbing;
-using HtmlSplittingUsing = SolidFramework.Converters.HtmlNavigation;
 using SolidFramework.Forms;
 using SolidFramework.Pdf.Reports;
 using SolidFramework.Plumbing;
@@ -82,7 +80,7 @@ namespace BelsaTra.Program {
 					overwriteOutput = OptionsStorage.Current.OverwriteFile;
 					outputDirectory = OptionsStorage.GetOutputDirectory(OptionsStorage.Current.TargetFolderList, OptionsStorage.Current.CurrentSelectedFolder, sourceDirectory, isUntitled);
 					extension = ".pdf";
-					filter = Resources.ImportFileFilter;
+					filter = global.ImportFileFilter;
 
 					this.doLaunch = OptionsStorage.Current.LaunchAssociated && App.SystemInfo.PdfViewerInstalled();
 					break;
@@ -92,14 +90,14 @@ namespace BelsaTra.Program {
 
 					extension = OptionsStorage.Current.WordDocType == WordDocumentType.Word2007 ? ".docx" : ".rtf";
 
-					filter = Resources.SaveAsFilter;
+					filter = global.SaveAsFilter;
 					this.doLaunch = OptionsStorage.Current.LaunchAssociated && !string.IsNullOrEmpty(SolidEnvironment.Word) && this.Owner.OfficeCalledType == OfficeCalledType.None;
 					break;
 				case ConverterType.PDFtoText:
 					overwriteOutput = OptionsStorage.Current.OverwriteFile;
 					outputDirectory = OptionsStorage.GetOutputDirectory(OptionsStorage.Current.TargetFolderList, OptionsStorage.Current.CurrentSelectedFolder, sourceDirectory, isUntitled);
 					extension = ".txt";
-					filter = Resources.TextFileFilter;
+					filter = global.TextFileFilter;
 
 					this.doLaunch = OptionsStorage.Current.LaunchAssociated;
 					break;
@@ -107,7 +105,7 @@ namespace BelsaTra.Program {
 					overwriteOutput = OptionsStorage.Current.OverwriteFile;
 					outputDirectory = OptionsStorage.GetOutputDirectory(OptionsStorage.Current.TargetFolderList, OptionsStorage.Current.CurrentSelectedFolder, sourceDirectory, isUntitled);
 					extension = ".xlsx";
-					filter = Resources.ExcelFileFilter;
+					filter = global.ExcelFileFilter;
 
 					this.doLaunch = OptionsStorage.Current.LaunchAssociated && !string.IsNullOrEmpty(SolidEnvironment.Excel);
 					break;
@@ -115,7 +113,7 @@ namespace BelsaTra.Program {
 					overwriteOutput = OptionsStorage.Current.OverwriteFile;
 					outputDirectory = OptionsStorage.GetOutputDirectory(OptionsStorage.Current.TargetFolderList, OptionsStorage.Current.CurrentSelectedFolder, sourceDirectory, isUntitled);
 					extension = ".pptx";
-					filter = Resources.PowerPointFileFilter;
+					filter = global.PowerPointFileFilter;
 
 					this.doLaunch = OptionsStorage.Current.LaunchAssociated && !string.IsNullOrEmpty(SolidEnvironment.PowerPoint);
 					break;
@@ -125,15 +123,15 @@ namespace BelsaTra.Program {
 					switch (OptionsStorage.Current.DataFormat) {
 						case 1:
 							extension = ".xlsx";
-							filter = Resources.ExcelFileFilter;
+							filter = global.ExcelFileFilter;
 							break;
 						case 2:
 							extension = ".sql";
-							filter = Resources.MySQLFileFilter + "|*.sql";
+							filter = global.MySQLFileFilter + "|*.sql";
 							break;
 						case 3:
 							extension = ".sql";
-							filter = Resources.MSSQLFileFilter + "|*.sql";
+							filter = global.MSSQLFileFilter + "|*.sql";
 							break;
 						default:
 							throw new NotImplementedException();
@@ -213,12 +211,12 @@ namespace BelsaTra.Program {
 					if (System.IO.File.Exists(jobInfo.OutputPath)) {
 						if (!overridePromptForAllFiles) {
 							SolidMessageBox confirmOverwrite = new SolidMessageBox(Owner);
-							confirmOverwrite.Content = Resources.AlreadyExists_Question.ProcessResourceTags(jobInfo.OutputPath);
+							confirmOverwrite.Content = global.AlreadyExists_Question.ProcessResourceTags(jobInfo.OutputPath);
 							confirmOverwrite.Text = app.ProductName;
 							confirmOverwrite.Buttons = MessageBoxButtons.YesNoCancel;
 							confirmOverwrite.MessageIcon = MessageBoxIcon.Asterisk;
 							if (this.jobInformationList.Count > 1)
-								confirmOverwrite.CheckBoxText = Resources.DoForAllFiles;
+								confirmOverwrite.CheckBoxText = global.DoForAllFiles;
 							overrideOnceOnly = confirmOverwrite.Execute();
 							overridePromptForAllFiles = confirmOverwrite.CheckBoxChecked;
 						}
@@ -303,31 +301,31 @@ namespace BelsaTra.Program {
 
 			switch (initialExtension.ToUpperInvariant()) {
 				case ".TXT":
-					saveAsDialog.Filter = Resources.TextFileFilter;
+					saveAsDialog.Filter = global.TextFileFilter;
 					break;
 				case ".DOCX":
 				case ".RTF":
-					saveAsDialog.Filter = Resources.SaveAsFilter;
+					saveAsDialog.Filter = global.SaveAsFilter;
 					if (initialExtension.ToUpperInvariant() == ".RTF")
 						saveAsDialog.FilterIndex = 2;
 					break;
 				case ".PPTX":
-					saveAsDialog.Filter = Resources.PowerPointFileFilter;
+					saveAsDialog.Filter = global.PowerPointFileFilter;
 					break;
 				case ".XLSX":
-					saveAsDialog.Filter = Resources.ExcelFileFilter;
+					saveAsDialog.Filter = global.ExcelFileFilter;
 					break;
 				case ".HTM":
-					saveAsDialog.Filter = Resources.HtmlFilter;
+					saveAsDialog.Filter = global.HtmlFilter;
 					break;
 				case ".PDF":
-					saveAsDialog.Filter = Resources.ImportFileFilter;
+					saveAsDialog.Filter = global.ImportFileFilter;
 					break;
 				case ".SQL":
 					if (OptionsStorage.Current.DataFormat == 2)
-						saveAsDialog.Filter = Resources.MySQLFileFilter + "|*.sql";
+						saveAsDialog.Filter = global.MySQLFileFilter + "|*.sql";
 					else
-						saveAsDialog.Filter = Resources.MSSQLFileFilter + "|*.sql";
+						saveAsDialog.Filter = global.MSSQLFileFilter + "|*.sql";
 					break;
 				
 				default:
@@ -368,17 +366,17 @@ namespace BelsaTra.Program {
 			SolidFolderBrowserDialog saveAsDialog = new SolidFolderBrowserDialog(Owner);
 			saveAsDialog.ShowNewFolderButton = true;
 			if (batchMode)
-				saveAsDialog.Description = Resources.BatchOutputFolder;
+				saveAsDialog.Description = global.BatchOutputFolder;
 			else {
 				switch (this.ConverterType) {
 					case ConverterType.ExtractData:
-						saveAsDialog.Description = Resources.ExtractData;
+						saveAsDialog.Description = global.ExtractData;
 						break;
 					case ConverterType.ExtractImages:
 						if (OptionsStorage.Current.ExtractImages)
-							saveAsDialog.Description = Resources.ExtractImages;
+							saveAsDialog.Description = global.ExtractImages;
 						else
-							saveAsDialog.Description = Resources.ExtractPageImages;
+							saveAsDialog.Description = global.ExtractPageImages;
 						break;
 					default:
 						throw new NotImplementedException();
@@ -481,7 +479,7 @@ namespace BelsaTra.Program {
 					overwriteOutput = OptionsStorage.Current.OverwriteFile;
 					outputDirectory = OptionsStorage.GetOutputDirectory(OptionsStorage.Current.TargetFolderList, OptionsStorage.Current.CurrentSelectedFolder, sourceDirectory, isUntitled);
 					extension = ".htm";
-					filter = Resources.HtmlFilter;
+					filter = global.HtmlFilter;
 
 					this.doLaunch = OptionsStorage.Current.LaunchAssociated;
 					break;
@@ -526,7 +524,7 @@ namespace BelsaTra.Program {
 						outputPath = System.IO.Path.Combine(outputDirectory, pathName);
 					}
 					else
-						outputPath = System.IO.Path.Combine(outputDirectory, Resources.UntitledDocument);
+						outputPath = System.IO.Path.Combine(outputDirectory, global.UntitledDocument);
 					if (!string.IsNullOrEmpty(sufix))
 						outputPath += sufix;
 				}
@@ -606,7 +604,7 @@ namespace BelsaTra.Program {
 					if (existsPrompt) {
 						DialogResult overrideDialogResult = DialogResult.OK;
 
-						string question = Resources.AlreadyExistsFiles_Question.ProcessResourceTags(jobInfo.OutputPath);
+						string question = global.AlreadyExistsFiles_Question.ProcessResourceTags(jobInfo.OutputPath);
 						DialogResult confirmDialogResut = SolidMessageBox.Show(Owner, question, this.app.ProductName,
 							MessageBoxButtons.YesNoCancel, MessageBoxIcon.Asterisk);
 						switch (confirmDialogResut) {
@@ -632,17 +630,17 @@ namespace BelsaTra.Program {
 								else {
 									SolidFolderBrowserDialog saveAsDialog = new SolidFolderBrowserDialog(Owner);
 									if (batchMode)
-										saveAsDialog.Description = Resources.BatchOutputFolder;
+										saveAsDialog.Description = global.BatchOutputFolder;
 									else {
 										switch (this.ConverterType) {
 											case ConverterType.ExtractData:
-												saveAsDialog.Description = Resources.ExtractData;
+												saveAsDialog.Description = global.ExtractData;
 												break;
 											case ConverterType.ExtractImages:
 												if (OptionsStorage.Current.ExtractImages)
-													saveAsDialog.Description = Resources.ExtractImages;
+													saveAsDialog.Description = global.ExtractImages;
 												else
-													saveAsDialog.Description = Resources.ExtractPageImages;
+													saveAsDialog.Description = global.ExtractPageImages;
 												break;
 											default:
 												throw new NotImplementedException();
@@ -684,7 +682,7 @@ namespace BelsaTra.Program {
 						return DialogResult.Cancel;
 					}
 					if (dirCount > 0) {
-						errorMessage = Resources.TargetFolderContainsSubFolders;
+						errorMessage = global.TargetFolderContainsSubFolders;
 					}
 					else {
 						foreach (string filePath in Directory.GetFiles(finalPath, "*.*", SearchOption.TopDirectoryOnly)) {
@@ -693,7 +691,7 @@ namespace BelsaTra.Program {
 								case ".SQL":
 								case ".CSV":
 									if (this.ConverterType != ConverterType.ExtractData)
-										errorMessage = Resources.TargetFolderContainsNonImages;
+										errorMessage = global.TargetFolderContainsNonImages;
 									break;
 
 								case ".PNG":
@@ -704,15 +702,15 @@ namespace BelsaTra.Program {
 								case ".TIF":
 								case ".TIFF":
 									if (this.ConverterType != ConverterType.ExtractImages)
-										errorMessage = Resources.TargetFolderContainsNonData;
+										errorMessage = global.TargetFolderContainsNonData;
 									break;
 
 								default:
 									if (this.ConverterType == ConverterType.ExtractData)
-										errorMessage = Resources.TargetFolderContainsNonData;
+										errorMessage = global.TargetFolderContainsNonData;
 									else if (this.ConverterType == ConverterType.ExtractImages)
-										errorMessage = Resources.TargetFolderContainsNonImages;
-									else errorMessage = Resources.TargetFolderContainsFiles;
+										errorMessage = global.TargetFolderContainsNonImages;
+									else errorMessage = global.TargetFolderContainsFiles;
 									break;
 							}
 							if (!string.IsNullOrEmpty(errorMessage))
@@ -933,7 +931,7 @@ namespace BelsaTra.Program {
 							po.HtmlNavigation = OptionsStorage.Current.HtmlNavigation;
 							switch (OptionsStorage.Current.HtmlNavigation) {
 								case HtmlNavigation.None:
-									po.HtmlSplittingUsing = HtmlSplittingUsing.Bookmarks;
+									po.HtmlSplittingUsing = HtmlNavigation.Bookmarks;
 									break;
 								case HtmlNavigation.Single:
 									po.HtmlSplittingUsing = OptionsStorage.Current.HtmlSingleUsing;
@@ -1066,7 +1064,7 @@ namespace BelsaTra.Program {
                     fileName = System.IO.Path.GetFileName(jobInfo.Item.Text);
                 else fileName = System.IO.Path.GetFileName(jobInfo.SourcePath);
 				using PasswordForm passwordForm = new PasswordForm(fileName);
-				passwordForm.Prompt = Resources.Cmn_Label_OwnerPasswordColon.ProcessResourceTags();
+				passwordForm.Prompt = global.Cmn_Label_OwnerPasswordColon.ProcessResourceTags();
 				if (passwordForm.ShowDialog(Owner) != DialogResult.OK)
 					return DialogResult.Cancel;
 				jobInfo.KnownPassword = passwordForm.Password;
@@ -1177,7 +1175,7 @@ namespace BelsaTra.Program {
 
 									string newFileName = string.Empty;
 									if (jobInfo.Item == null)
-										newFileName = Resources.UntitledDocument;
+										newFileName = global.UntitledDocument;
 									else {
 										newFileName = System.IO.Path.GetFileNameWithoutExtension(jobInfo.Item.Text);
 										if (newFileName.Length > 60)
@@ -1226,22 +1224,22 @@ namespace BelsaTra.Program {
 			else {
 				if (listViewItem != null) {
 					if (status == JobStatus.Success) {
-						listViewItem.SubItems[1].Text = Resources.Success;
+						listViewItem.SubItems[1].Text = global.Success;
 						if (!string.IsNullOrEmpty(password))
 							(listViewItem.Tag as FileListData).Password = password;
 					}
 					else if (status == JobStatus.Password)
-						listViewItem.SubItems[1].Text = Resources.Password;
+						listViewItem.SubItems[1].Text = global.Password;
 					else if (status == (JobStatus.Failure | JobStatus.NoTables))
-						listViewItem.SubItems[1].Text = Resources.NoTables;
+						listViewItem.SubItems[1].Text = global.NoTables;
 					else if (status == (JobStatus.Failure | JobStatus.NoImages))
-						listViewItem.SubItems[1].Text = Resources.NoImages;
+						listViewItem.SubItems[1].Text = global.NoImages;
 					else if (status == JobStatus.CreatedTagged)
-						listViewItem.SubItems[1].Text = Resources.Tagged;
+						listViewItem.SubItems[1].Text = global.Tagged;
 					else if (status == JobStatus.Unknown)
-						listViewItem.SubItems[1].Text = Resources.Failed;
+						listViewItem.SubItems[1].Text = global.Failed;
 					else if ((status & JobStatus.Failure) != 0)
-						listViewItem.SubItems[1].Text = Resources.Failed;
+						listViewItem.SubItems[1].Text = global.Failed;
 					else listViewItem.SubItems[1].Text = status.ToString();
 				}
 				this.LastStatus = status;

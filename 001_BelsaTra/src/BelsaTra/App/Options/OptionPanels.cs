@@ -22,16 +22,5 @@ namespace BelsaTra.App.Options
         OptionsConvertPDFUI = 1 << 13,
         OptionsPrintToPDFUI = 1 << 14,
         OptionsPDFSECURITYUI = 1 << 15,
-        General = OptionsPanelGeneral,
-        OptionsGeneralUI = OptionsPanelGeneral,
-        OptionsPDFAUI = OptionsPanelPDFA,
-        PanelToWord = OptionsPanelWord,
-        PanelToPowerPoint = OptionsPanelReconstruction,
-        PanelToExcel = OptionsPanelSheet,
-        PanelToText = OptionsPanelText,
-        PanelToHTML = OptionsPanelHTML,
-        PanelToExtractData = OptionsPanelExtractData,
-        PanelToExtractImages = OptionsPanelImages,
-        PanelToPDFA = OptionsPanelPDFA,
     }
 }

@@ -68,8 +68,7 @@ namespace BelsaTra.App.Options
                 {
                     continue;
                 }
-                // the first declared name: the enum's other names for the same panel would make ToString ambiguous
-                string name = typeof(OptionPanels).GetFields(BindingFlags.Public | BindingFlags.Static).First(f => f.GetValue(null).Equals(panel.Key)).Name;
+                string name = panel.Key.ToString();
                 var page = new TabPage(Words(name.Replace("OptionsPanel", string.Empty).Replace("Options", string.Empty))) { Name = name, Tag = panel.Key, AutoScroll = true };
                 var table = new TableLayoutPanel { Dock = DockStyle.Top, AutoSize = true, ColumnCount = 2, Padding = new Padding(6) };
                 foreach (string setting in panel.Value)
@@ -221,7 +220,7 @@ namespace BelsaTra.App.Options
                 {
                     try
                     {
-                        value = property.PropertyType == typeof(char) ? (object)(editor.Value.Text + " ")[0]
+                        value = property.PropertyType == typeof(char) ? (editor.Value.Text + " ")[0]
                             : Convert.ChangeType(editor.Value.Text, property.PropertyType, CultureInfo.InvariantCulture);
                     }
                     catch (Exception ex) when (ex is FormatException || ex is OverflowException)
