@@ -44,7 +44,7 @@ namespace BelsaTra.Program
                         job.VerifyOnly = true;
                         jobProcessor.SubmitJob(job);
                     }
-                    item.SubItems[1].Text = string.Empty;
+                    item.SubItems[(int)Column.Status].Text = string.Empty;
                 }
 
                 jobProcessor.Running = true;
@@ -101,24 +101,24 @@ namespace BelsaTra.Program
                     if (pdfaJob != null)
                     {
                         if (pdfaJob.PdfType == SolidFramework.Plumbing.ValidationMode.NonPDF)
-                            item.SubItems[1].Text = @global.NotPDFAMessage;
+                            item.SubItems[(int)Column.Status].Text = @global.NotPDFAMessage;
                         else
-                            item.SubItems[1].Text = SolidFramework.Plumbing.Utilities.ValidationModeToString(pdfaJob.PdfType);
+                            item.SubItems[(int)Column.Status].Text = SolidFramework.Plumbing.Utilities.ValidationModeToString(pdfaJob.PdfType);
 
                         switch (pdfaJob.PdfAStatus)
                         {
                             case SolidFramework.Converters.Plumbing.PdfAConversionStatus.EncryptedPDF:
                             case SolidFramework.Converters.Plumbing.PdfAConversionStatus.NonPdfAndCorrupt:
                             case SolidFramework.Converters.Plumbing.PdfAConversionStatus.NonPdfAndNotAllowedEncrypt:
-                                item.SubItems[1].Text = @global.NotPDFAMessage;
+                                item.SubItems[(int)Column.Status].Text = @global.NotPDFAMessage;
                                 break;
                         }
                     }
                     else
-                        item.SubItems[1].Text = @global.Success;
+                        item.SubItems[(int)Column.Status].Text = @global.Success;
                 }
                 else
-                    item.SubItems[1].Text = job.Status.ToString();
+                    item.SubItems[(int)Column.Status].Text = job.Status.ToString();
             }
         }
 

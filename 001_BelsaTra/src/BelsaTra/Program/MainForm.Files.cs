@@ -362,9 +362,9 @@ namespace BelsaTra.Program
                             string path = (item.Tag as FileListData).Path;
                             foreach (string s in paths)
                             {
-                                if (path.ToUpperInvariant() == s.ToUpperInvariant() && string.IsNullOrEmpty(item.SubItems[1].Text) == false )
+                                if (path.ToUpperInvariant() == s.ToUpperInvariant() && string.IsNullOrEmpty(item.SubItems[(int)Column.Status].Text) == false )
                                 {
-                                    item.SubItems[1].Text = String.Empty; //item is ok, clear out any error messages 
+                                    item.SubItems[(int)Column.Status].Text = String.Empty; //item is ok, clear out any error messages 
                                 }
                             }
                         }

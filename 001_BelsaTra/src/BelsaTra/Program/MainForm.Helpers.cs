@@ -87,7 +87,7 @@ namespace BelsaTra.Program
                 {
                     if (item.Text.ToLower() == filename)
                     {
-                        item.SubItems[1].Text = status.ToString();
+                        item.SubItems[(int)Column.Status].Text = status.ToString();
                     }
                 }
             }

@@ -154,8 +154,8 @@ namespace BelsaTra.Program
 
             SetShortcutAndToolTip(pdfViewer1.ZoomInButton, Keys.Control | Keys.Add);
             SetShortcutAndToolTip(pdfViewer1.ZoomOutButton, Keys.Control | Keys.Subtract);
-            SetShortcutAndToolTip(pdfViewer1.FitPageButton, Keys.Control | Keys.ShiftKey | Keys.Space);
-            SetShortcutAndToolTip(pdfViewer1.FitWidthButton, Keys.Control | Keys.ShiftKey | Keys.Space | Keys.RButton);
+            SetShortcutAndToolTip(pdfViewer1.FitPageButton, Keys.Control | Keys.D0);
+            SetShortcutAndToolTip(pdfViewer1.FitWidthButton, Keys.Control | Keys.D2);
             SetShortcutAndToolTip(this.MenuPanelButtonPrint, Keys.Control | Keys.P);
 
             if (capabilities.PdfViewerEditable || this.ThumbnailsOnly)
@@ -447,8 +447,8 @@ namespace BelsaTra.Program
                 this.SetShortcutAndToolTip(this.ToolStripButtonCopy, Keys.Control | Keys.C);
                 this.SetShortcutAndToolTip(this.ToolStripButtonPaste, Keys.Control | Keys.V);
 
-                this.SetShortcutAndToolTip(pdfViewer1.FirstPageButton, Keys.Control | Keys.Space | Keys.LButton);
-                this.SetShortcutAndToolTip(pdfViewer1.LastPageButton, Keys.Control | Keys.Space | Keys.RButton);
+                this.SetShortcutAndToolTip(pdfViewer1.FirstPageButton, Keys.Control | Keys.PageUp);
+                this.SetShortcutAndToolTip(pdfViewer1.LastPageButton, Keys.Control | Keys.PageDown);
                 this.SetShortcutAndToolTip(pdfViewer1.PreviousPageButton, Keys.PageUp);
                 this.SetShortcutAndToolTip(pdfViewer1.NextPageButton, Keys.PageDown);
 

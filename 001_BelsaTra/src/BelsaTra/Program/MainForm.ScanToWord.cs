@@ -754,7 +754,7 @@ namespace BelsaTra.Program
                     }
                 }
                 // Calculate optimal type of file (if necessary)
-                if (scanOptimization != default(ImageType))
+                if (scanOptimization != ImageType.None)
                 {
                     Logging.Instance.WriteLine("Checking scanned image type for " + filename + ".");
                     using (System.Drawing.Image image = System.Drawing.Image.FromFile(filename))

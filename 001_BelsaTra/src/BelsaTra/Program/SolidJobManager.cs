@@ -1224,23 +1224,23 @@ namespace BelsaTra.Program {
 			else {
 				if (listViewItem != null) {
 					if (status == JobStatus.Success) {
-						listViewItem.SubItems[1].Text = global.Success;
+						listViewItem.SubItems[(int)App.Column.Status].Text = global.Success;
 						if (!string.IsNullOrEmpty(password))
 							(listViewItem.Tag as FileListData).Password = password;
 					}
 					else if (status == JobStatus.Password)
-						listViewItem.SubItems[1].Text = global.Password;
+						listViewItem.SubItems[(int)App.Column.Status].Text = global.Password;
 					else if (status == (JobStatus.Failure | JobStatus.NoTables))
-						listViewItem.SubItems[1].Text = global.NoTables;
+						listViewItem.SubItems[(int)App.Column.Status].Text = global.NoTables;
 					else if (status == (JobStatus.Failure | JobStatus.NoImages))
-						listViewItem.SubItems[1].Text = global.NoImages;
+						listViewItem.SubItems[(int)App.Column.Status].Text = global.NoImages;
 					else if (status == JobStatus.CreatedTagged)
-						listViewItem.SubItems[1].Text = global.Tagged;
+						listViewItem.SubItems[(int)App.Column.Status].Text = global.Tagged;
 					else if (status == JobStatus.Unknown)
-						listViewItem.SubItems[1].Text = global.Failed;
+						listViewItem.SubItems[(int)App.Column.Status].Text = global.Failed;
 					else if ((status & JobStatus.Failure) != 0)
-						listViewItem.SubItems[1].Text = global.Failed;
-					else listViewItem.SubItems[1].Text = status.ToString();
+						listViewItem.SubItems[(int)App.Column.Status].Text = global.Failed;
+					else listViewItem.SubItems[(int)App.Column.Status].Text = status.ToString();
 				}
 				this.LastStatus = status;
 			}

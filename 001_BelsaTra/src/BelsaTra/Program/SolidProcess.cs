@@ -558,7 +558,7 @@ namespace BelsaTra.Program
                             if (OptionsStorage.Current.SecurityUsingPermissionsPassword)
                             {
                                 passwordSecurityHandler.OwnerPassword = Security.GetUnsecuredString(OptionsStorage.Current.PermissionsPassword);
-                                passwordSecurityHandler.Permissions = 0;
+                                passwordSecurityHandler.Permissions = AccessPermissions.None;
                                 if (passwordSecurityHandler.OpenPassword == null)
                                 {
                                     passwordSecurityHandler.OpenPassword = string.Empty;
