@@ -63,18 +63,18 @@ namespace BelsaTra.Program
 
         private void FileList_ItemChecked(object sender, ItemCheckedEventArgs e)
         {
-            bool check = e.Item.Checked;
+            bool anyChecked = e.Item.Checked;
             bool enabled = this.batchConvertButton.Enabled;
-            if (check == enabled)
+            if (anyChecked == enabled)
                 return;
 
-            if (!check)
-                check = this.pdfViewer1.FileList.CheckedItems.Count > 0;
+            if (!anyChecked)
+                anyChecked = this.pdfViewer1.FileList.CheckedItems.Count > 0;
 
-            if (check != enabled)
+            if (anyChecked != enabled)
             {
-                this.batchConvertButton.Enabled = check;
-                this.batchValidateButton.Enabled = check;
+                this.batchConvertButton.Enabled = anyChecked;
+                this.batchValidateButton.Enabled = anyChecked;
             }
         }
 

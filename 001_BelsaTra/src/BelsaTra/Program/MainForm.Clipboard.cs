@@ -156,14 +156,14 @@ namespace BelsaTra.Program
             PdfToHtmlJobEnvelope htmlEnvelope = new PdfToHtmlJobEnvelope();
             PdfToWordJobEnvelope rtfEnvelope = new PdfToWordJobEnvelope();
 
-            string textWatermark = Path.Combine(app.UserPath, "SolidDefault_DocTrial");
-            if (File.Exists(textWatermark))
+            string watermarkImagePath = Path.Combine(app.UserPath, "SolidDefault_DocTrial");
+            if (File.Exists(watermarkImagePath))
             {
-                File.Delete(textWatermark);
+                File.Delete(watermarkImagePath);
             }
             if (!app.VerifyUser())
             {
-                Properties.Resources.watermark.Save(textWatermark, ImageFormat.Png);
+                Properties.Resources.watermark.Save(watermarkImagePath, ImageFormat.Png);
             }
 			try
 			{
@@ -211,7 +211,7 @@ namespace BelsaTra.Program
                 textEnvelope.LineLength = OptionsStorage.Current.TextLineLength;
                 textEnvelope.LineTerminator = OptionsStorage.Current.TextTerminator;
                 textEnvelope.SourcePath = filePath;
-                textEnvelope.ImageWatermarkPath = textWatermark;
+                textEnvelope.ImageWatermarkPath = watermarkImagePath;
                 textprocessor.SubmitJob(textEnvelope);
 
                 if ((!copyPages && selectedAreas.Count == 1) | (copyPages && this.pdfViewer1.Model.Selection.Count == 1))
@@ -225,7 +225,7 @@ namespace BelsaTra.Program
                     imageEnvelope.ConversionType = ImageConversionType.SinglePage;
                     imageEnvelope.OutputType = ImageDocumentType.Png;
                     imageEnvelope.PageDPI = 300;                  
-                    imageEnvelope.ImageWatermarkPath = textWatermark;
+                    imageEnvelope.ImageWatermarkPath = watermarkImagePath;
                     textprocessor.SubmitJob(imageEnvelope);
                 }
                 else
@@ -243,7 +243,7 @@ namespace BelsaTra.Program
                     dataEnvelope.DelimiterOption = DelimiterOptions.Comma;                    
                     dataEnvelope.TextRecoveryType = TextRecovery.Disable;
                     dataEnvelope.TextRecoveryNseType = OptionsStorage.Current.TextRecoveryNSE;
-                    dataEnvelope.ImageWatermarkPath = textWatermark;
+                    dataEnvelope.ImageWatermarkPath = watermarkImagePath;
                     textprocessor.SubmitJob(dataEnvelope);
                 }
 				
@@ -257,7 +257,7 @@ namespace BelsaTra.Program
                     htmlEnvelope.TextRecoveryType = TextRecovery.Disable;
                     htmlEnvelope.TextRecoveryNseType = OptionsStorage.Current.TextRecoveryNSE; 
                     htmlEnvelope.ExactMode = OptionsStorage.Current.HtmlExactMode;
-                    htmlEnvelope.ImageWatermarkPath = textWatermark;
+                    htmlEnvelope.ImageWatermarkPath = watermarkImagePath;
                     textprocessor.SubmitJob(htmlEnvelope);
                 }
 
@@ -278,7 +278,7 @@ namespace BelsaTra.Program
                     rtfEnvelope.DetectLists = OptionsStorage.Current.DetectLists;
                     rtfEnvelope.DetectTables = OptionsStorage.Current.DetectTables;
                     rtfEnvelope.MarkupAnnotConversionType = OptionsStorage.Current.Annotations ? MarkupAnnotConversionType.Convert : MarkupAnnotConversionType.Ignore;
-                    rtfEnvelope.ImageWatermarkPath = textWatermark;
+                    rtfEnvelope.ImageWatermarkPath = watermarkImagePath;
                     textprocessor.SubmitJob(rtfEnvelope);
                 }
                 ProgressForm prog = new ProgressForm
@@ -294,7 +294,7 @@ namespace BelsaTra.Program
                 Logging.Instance.WriteLine("After Conversions");
                                                                           
 // MS Copy
-                IntPtr destinationImageHandle;
+                IntPtr memoryDC;
                 IntPtr sourceImageHandle;
 
                 // Public Clipboard    
@@ -427,25 +427,25 @@ namespace BelsaTra.Program
                     {
                         IntPtr graphicsHandle = graphics.GetHdc();
 
-                        destinationImageHandle = CreateCompatibleDC(graphicsHandle);
+                        memoryDC = CreateCompatibleDC(graphicsHandle);
                         IntPtr bitmapHandle = CreateCompatibleBitmap(graphicsHandle, clipboardImage.Width, clipboardImage.Height);
-                        SelectObject(destinationImageHandle, bitmapHandle);
+                        SelectObject(memoryDC, bitmapHandle);
 
                         using (Graphics img = Graphics.FromImage(clipboardImage))
                         {
-                            IntPtr sourceImageHandleImage = img.GetHdc();
+                            IntPtr sourceDC = img.GetHdc();
                             sourceImageHandle = ((Bitmap)clipboardImage).GetHbitmap();
-                            SelectObject(sourceImageHandleImage, sourceImageHandle);
+                            SelectObject(sourceDC, sourceImageHandle);
 
-                            BitBlt(destinationImageHandle, 0, 0, clipboardImage.Width, clipboardImage.Height,
-                                sourceImageHandleImage, 0, 0, TernaryRasterOperations.SRCCOPY);
+                            BitBlt(memoryDC, 0, 0, clipboardImage.Width, clipboardImage.Height,
+                                sourceDC, 0, 0, TernaryRasterOperations.SRCCOPY);
                             SetClipboardData(NativeMethods.CF_BITMAP, bitmapHandle);
-                            img.ReleaseHdc(sourceImageHandleImage);
+                            img.ReleaseHdc(sourceDC);
                             DeleteObject(sourceImageHandle);
                         }
 
                         graphics.ReleaseHdc();
-                        DeleteDC(destinationImageHandle);
+                        DeleteDC(memoryDC);
                     }
                 }
 
@@ -518,46 +518,46 @@ namespace BelsaTra.Program
                     {
 // Fix Javascript errors for pasting and Unicode Encoding
                         var htmlLower = htmlResults.ToLower();
-                        int iStart = htmlLower.IndexOf("<title>");
-                        if (iStart != -1)
+                        int titleStart = htmlLower.IndexOf("<title>");
+                        if (titleStart != -1)
                         {
-                            int iEnd = htmlLower.IndexOf("</title>", iStart);
-                            if (iEnd != -1)
+                            int titleEnd = htmlLower.IndexOf("</title>", titleStart);
+                            if (titleEnd != -1)
                             {
-                                iEnd += 8 - iStart; // 8 - '</title>'.Count
-                                htmlResults = htmlResults.Remove(iStart, iEnd);
+                                titleEnd += 8 - titleStart; // 8 - '</title>'.Count
+                                htmlResults = htmlResults.Remove(titleStart, titleEnd);
                             }
                         }
 
                         var bytes = Encoding.UTF8.GetBytes(htmlResults.ToLower());
 
-                        int iSTART = 0;
-                        int iEND = 0;
+                        int bodyStart = 0;
+                        int bodyEnd = 0;
                         for (int i = 0; i < bytes.Length; ++i)
                         {
                             // <body>
                             if ((bytes[i + 0] == 60) && (bytes[i + 1] == 98) && (bytes[i + 2] == 111) && (bytes[i + 3] == 100) && (bytes[i + 4] == 121) && (bytes[i + 5] == 62))
                             {
-                                iSTART = i;
+                                bodyStart = i;
                             }
                             // </body>
                             if ((bytes[i + 0] == 60) && (bytes[i + 1] == 47) && (bytes[i + 2] == 98) && (bytes[i + 3] == 111) && (bytes[i + 4] == 100) && (bytes[i + 5] == 121) && (bytes[i + 6] == 62))
                             {
-                                iEND = i + 6; // .Length('</body>')
+                                bodyEnd = i + 6; // .Length('</body>')
                             }
                         }
 
-                        int startOffset = 105; // Length of the header below
-                        int endOffset = startOffset + bytes.Length;
-                        int startHTML = iSTART + startOffset;
-                        int endHTML = iEND + startOffset;
+                        int htmlStart = 105; // Length of the header below
+                        int htmlEnd = htmlStart + bytes.Length;
+                        int fragmentStart = bodyStart + htmlStart;
+                        int fragmentEnd = bodyEnd + htmlStart;
 
                         var source = 
                             "Version:0.9" + Environment.NewLine +
-                            "StartHTML:" + startOffset.ToString("D10") + Environment.NewLine +
-                            "EndHTML:" + endOffset.ToString("D10") + Environment.NewLine +
-                            "StartFragment:" + startHTML.ToString("D10") + Environment.NewLine +
-                            "EndFragment:" + endHTML.ToString("D10") + Environment.NewLine +
+                            "StartHTML:" + htmlStart.ToString("D10") + Environment.NewLine +
+                            "EndHTML:" + htmlEnd.ToString("D10") + Environment.NewLine +
+                            "StartFragment:" + fragmentStart.ToString("D10") + Environment.NewLine +
+                            "EndFragment:" + fragmentEnd.ToString("D10") + Environment.NewLine +
                             htmlResults;
                         
                         var buffer = Encoding.UTF8.GetBytes(source);

@@ -717,10 +717,10 @@ namespace BelsaTra.Program
                 DisableCommands();
                 foreach (string path in openFileDialog.FileNames)
                 {
-                    int oldPageCount2 = this.thumbnailsView.Model.PageCount;
+                    int oldPageCount = this.thumbnailsView.Model.PageCount;
                     OpenThumbnailsFile(path, pagePosition, false);
                     this.lastImportFolder = Path.GetDirectoryName(path);
-                    int deltaPageCount = this.thumbnailsView.Model.PageCount - oldPageCount2;
+                    int deltaPageCount = this.thumbnailsView.Model.PageCount - oldPageCount;
                     pagePosition = pagePosition + deltaPageCount;
                 }
 

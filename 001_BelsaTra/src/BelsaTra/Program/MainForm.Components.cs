@@ -4,14 +4,14 @@ using Syncfusion.Windows.Forms.Tools;
 namespace BelsaTra.Program {
 	public partial class MainForm : RibbonForm {
 		private void ribbonControlAdv1_BeforeCustomizeDropDownPopup(object sender, DropDownEventArgs e) {
-			ToolStripItem minimizeRibnItem = null;
+			ToolStripItem minimizeRibbonItem = null;
 			ToolStripItem customizeRibbonItem = null;
 
 			foreach (ToolStripItem item in e.DropDown.Items)
 			{
 				if (item.Text == "Mi&nimize the Ribbon")
 				{
-					minimizeRibnItem = item;
+					minimizeRibbonItem = item;
 				}
 				else if (item.Text == "Customize the Ribbon...")
 				{
@@ -19,9 +19,9 @@ namespace BelsaTra.Program {
 				}
 			}
 
-			if (minimizeRibnItem != null)
+			if (minimizeRibbonItem != null)
 			{
-				e.DropDown.Items.Remove(minimizeRibnItem);
+				e.DropDown.Items.Remove(minimizeRibbonItem);
 			}
 
 			if (customizeRibbonItem != null)

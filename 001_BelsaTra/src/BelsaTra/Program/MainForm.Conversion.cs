@@ -101,17 +101,17 @@ namespace BelsaTra.Program
 			}
 			else if (prompt)
 			{
-				bool prompt2 = true;
+				bool showPageRangeForm = true;
 				if ((pdfViewer1.Model.PageSelections == null) || (pdfViewer1.Model.PageSelections.Count <= 0))
 				{
 					if (pdfViewer1.Model.PageCount == 1)
 					{
-						prompt2 = false;
+						showPageRangeForm = false;
 						pageRange = PageRange.Parse("1");
 					}
 				}
 
-				if (prompt2)
+				if (showPageRangeForm)
 				{
 					var pageRangeForm = new PageRangeForm();
 					BelsaTra.App.MacroForm.Attach(pageRangeForm, null);
@@ -377,7 +377,7 @@ namespace BelsaTra.Program
 
 		#endregion
 
-		#region PDF Waning/Error Events
+		#region PDF Warning/Error Events
 
 		private void solidConverterPdf_Warning(object sender, SolidFramework.WarningEventArgs e)
 		{
@@ -649,7 +649,7 @@ namespace BelsaTra.Program
 				model = thumbnailsView.Model;
 			}
 
-			int numToUndo = 0;
+			int clickedIndex = 0;
 			foreach (ToolStripItem toolStripItem in QuickToolStripSplitButtonUndo.DropDownItems)
 			{
 				if (toolStripItem.Selected)
@@ -657,9 +657,9 @@ namespace BelsaTra.Program
 					// any of them is selected, we're done
 					break;
 				}
-				numToUndo++;
+				clickedIndex++;
 			}
-			for (int i = 0; i <= numToUndo; i++)
+			for (int i = 0; i <= clickedIndex; i++)
 			{
 				model.Undo();
 			}
@@ -692,7 +692,7 @@ namespace BelsaTra.Program
 				model = thumbnailsView.Model;
 			}
 
-			int numToRedo = 0;
+			int clickedIndex = 0;
 			foreach (ToolStripItem toolStripItem in QuickToolStripSplitButtonRedo.DropDownItems)
 			{
 				if (toolStripItem.Selected)
@@ -700,9 +700,9 @@ namespace BelsaTra.Program
 					// any of them is selected, we're done
 					break;
 				}
-				numToRedo++;
+				clickedIndex++;
 			}
-			for (int i = 0; i <= numToRedo; i++)
+			for (int i = 0; i <= clickedIndex; i++)
 			{
 				model.Redo();
 			}

@@ -134,8 +134,8 @@ namespace BelsaTra.Program
         {
             if (ToolStripCheckBoxPDFACompressionPreserve.Checked)
                 OptionsStorage.Current.PdfACompression = SolidFramework.Imaging.Plumbing.ImageCompression.Preserve;
-            else if (ToolStripComboBoxPDFACompressionSelection.SelectedItem is PdfACompressionComboItem combo)
-                OptionsStorage.Current.PdfACompression = combo.Mode;
+            else if (ToolStripComboBoxPDFACompressionSelection.SelectedItem is PdfACompressionComboItem item)
+                OptionsStorage.Current.PdfACompression = item.Mode;
             if (inUpdateUI == 0)
                 OptionsStorage.Current.IsModified = true;
             UpdateUI();
@@ -143,9 +143,9 @@ namespace BelsaTra.Program
 
         private void ToolStripComboBoxPDFACompressionSelection_SelectedIndexChanged(object sender, EventArgs e)
         {
-            var combo = ToolStripComboBoxPDFACompressionSelection.SelectedItem as PdfACompressionComboItem;
-            if (combo != null)
-                OptionsStorage.Current.PdfACompression = combo.Mode;
+            var item = ToolStripComboBoxPDFACompressionSelection.SelectedItem as PdfACompressionComboItem;
+            if (item != null)
+                OptionsStorage.Current.PdfACompression = item.Mode;
             if (inUpdateUI == 0)
                 OptionsStorage.Current.IsModified = true;
         }

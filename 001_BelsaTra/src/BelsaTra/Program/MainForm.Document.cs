@@ -188,13 +188,13 @@ namespace BelsaTra.Program {
 				fileDialog.InitialDirectory = Path.GetDirectoryName(pdfViewer1.Model.OriginalPath);
 				fileDialog.FileName = Path.GetFileName(pdfViewer1.Model.OriginalPath);
 			} else {
-				string inputDirectory = pdfViewer1.Model.OriginalPath;
-				if (inputDirectory == "") {
-					inputDirectory = Path.GetTempPath();
+				string inputPath = pdfViewer1.Model.OriginalPath;
+				if (inputPath == "") {
+					inputPath = Path.GetTempPath();
 				}
 				string outputDirectory = OptionsStorage.GetOutputDirectory(OptionsStorage.Current.CreateTargetFolderList,
 				                                                           OptionsStorage.Current.CreateCurrentSelectedFolder,
-				                                                           Path.GetDirectoryName(inputDirectory),
+				                                                           Path.GetDirectoryName(inputPath),
 				                                                           pdfViewer1.Model.IsUntitled);
 				fileDialog.InitialDirectory = outputDirectory;
 			}
@@ -406,7 +406,7 @@ namespace BelsaTra.Program {
 			Utilities.FileCopy(pdfPath, tempPath, true);
 			while (true) {
 				using (PdfDocument doc = new PdfDocument(tempPath)) {
-					bool reposeRequired = false;
+					bool passwordPromptRequired = false;
 					try {
 						if (string.IsNullOrEmpty(password)) {
 							doc.Open();
@@ -422,19 +422,19 @@ namespace BelsaTra.Program {
 								result = DialogResult.OK;
 								break;
 							case AuthenticationModeType.Owner:
-								reposeRequired = true;
+								passwordPromptRequired = true;
 								break;
 							default:
 								throw new InvalidOperationException();
 						}
 					} catch (InvalidOperationException xcpt) {
 						if (xcpt is PasswordRequiredException) {
-							reposeRequired = true;
+							passwordPromptRequired = true;
 						} else {
 							throw xcpt;
 						}
 					}
-					if (reposeRequired) {
+					if (passwordPromptRequired) {
 						using PasswordForm passwordForm = new PasswordForm(Path.GetFileName(pdfPath));
 						passwordForm.Prompt = Utilities.ProcessResourceTags(@global.Cmn_Label_OwnerPasswordColon);
 						if (passwordForm.ShowDialog(this) != DialogResult.OK) {
@@ -501,31 +501,31 @@ namespace BelsaTra.Program {
 					int pageHeight = (int)selection.Page.Height;
 					int pageWidth = (int)selection.Page.Width;
 
-					int height = (int)selection.Area.Size.Width;
-					int width = (int)selection.Area.Size.Height;
+					int width = (int)selection.Area.Size.Width;
+					int height = (int)selection.Area.Size.Height;
 					int left = (int)selection.Area.Location.X;
-					int top = pageHeight - (int)(selection.Area.Location.Y + width);
+					int top = pageHeight - (int)(selection.Area.Location.Y + height);
 
 					switch (PagesModelBase.NormalizeRotation(selection.Page.Rotation)) {
 						case 90:
-							int nLeft = pageHeight - (top + width);
+							int nLeft = pageHeight - (top + height);
 							top = left;
 							left = nLeft;
-							int nWidth = width;
-							width = height;
-							height = nWidth;
+							int nHeight = height;
+							height = width;
+							width = nHeight;
 							break;
 						case 180:
-							left = pageWidth - (left + height);
-							top = pageHeight - (top + width);
+							left = pageWidth - (left + width);
+							top = pageHeight - (top + height);
 							break;
 						case 270:
 							nLeft = top;
-							top = pageWidth - (left + height);
+							top = pageWidth - (left + width);
 							left = nLeft;
-							nWidth = width;
-							width = height;
-							height = nWidth;
+							nHeight = height;
+							height = width;
+							width = nHeight;
 							break;
 						case 0:
 							break;
@@ -539,7 +539,7 @@ namespace BelsaTra.Program {
 						left += (int)pdfPage.PdfVisibleBox.X;
 						top += (int)pdfPage.PdfVisibleBox.Y;
 					}
-					SelectedArea area = new SelectedArea(selection.Page.CurrentIndex + 1, left, top, height, width);
+					SelectedArea area = new SelectedArea(selection.Page.CurrentIndex + 1, left, top, width, height);
 					areas.Add(area);
 				}
 			}

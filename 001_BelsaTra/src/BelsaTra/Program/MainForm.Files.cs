@@ -40,8 +40,8 @@ namespace BelsaTra.Program
             }
 
             string sourceDirectory = Path.GetDirectoryName(paths[0]);
-            List<string> fileTypeList = OptionsStorage.Current.CreateTargetFolderList;
-            string targetDirectory = OptionsStorage.GetOutputDirectory(fileTypeList, OptionsStorage.Current.CreateCurrentSelectedFolder, sourceDirectory, false);
+            List<string> targetFolderList = OptionsStorage.Current.CreateTargetFolderList;
+            string targetDirectory = OptionsStorage.GetOutputDirectory(targetFolderList, OptionsStorage.Current.CreateCurrentSelectedFolder, sourceDirectory, false);
 
             GetDroppableTypes();
 
@@ -176,9 +176,9 @@ namespace BelsaTra.Program
             }
             if (convertStatusResults.Count > 0)
             {
-                bool overwrite = OptionsStorage.Current.PdfACreateAlways;
+                bool createAlways = OptionsStorage.Current.PdfACreateAlways;
                 ValidationMode mode = OptionsStorage.Current.PdfAValidationMode;
-                convertStatusResults = PostProcessPDF(convertStatusResults, overwrite, mode);
+                convertStatusResults = PostProcessPDF(convertStatusResults, createAlways, mode);
             }
             return convertStatusResults;
         }
@@ -304,21 +304,21 @@ namespace BelsaTra.Program
             SolidOpenFileDialog openFileDialog = new SolidOpenFileDialog(this);
             openFileDialog.Filter = @global.ImportFileFilter;
             openFileDialog.Multiselect = multiple;
-            DialogResult diag = openFileDialog.ShowDialog();
-            if (diag != DialogResult.OK)
+            DialogResult result = openFileDialog.ShowDialog();
+            if (result != DialogResult.OK)
             {
                 EnableCommands();
-                return diag;
+                return result;
             }
 
             scanOptimization = ImageType.None;
             List<string> paths = new List<string>();
             paths.AddRange(openFileDialog.FileNames);
-            diag = OpenPDFFilesInViewer(paths);
+            result = OpenPDFFilesInViewer(paths);
 
             EnableCommands();
 
-            return diag;
+            return result;
         }
 
         /////////////////////////////////////////////////////////////////////////
@@ -527,9 +527,9 @@ namespace BelsaTra.Program
 
             
             pdfViewer1.DisableConformancePanel = true;
-            bool overwrite = OptionsStorage.Current.PdfACreateAlways;
+            bool createAlways = OptionsStorage.Current.PdfACreateAlways;
             ValidationMode mode = OptionsStorage.Current.PdfAValidationMode;
-            combineResults = PostProcessPDF(pdfViewer1.OriginalPath, ConversionStatus.SUCCESS, overwrite, mode);
+            combineResults = PostProcessPDF(pdfViewer1.OriginalPath, ConversionStatus.SUCCESS, createAlways, mode);
             pdfViewer1.Model.IsUntitled = true;
             pdfViewer1.Silent = false;
             pdfViewer1.Show();
@@ -568,7 +568,7 @@ namespace BelsaTra.Program
             {
                 doFinalSave = true;
 
-                bool overwrite = OptionsStorage.Current.PdfACreateAlways;
+                bool createAlways = OptionsStorage.Current.PdfACreateAlways;
                                
                 SolidFramework.Model.Pdf.Pages.PagesModel tempViewModel = new SolidFramework.Model.Pdf.Pages.PagesModel();
                 fileModels.Add(tempViewModel);
@@ -582,7 +582,7 @@ namespace BelsaTra.Program
                     }
                     else
                     {
-                        combinedModel.InsertRange(combinedModel.PageCount, path, overwrite);
+                        combinedModel.InsertRange(combinedModel.PageCount, path, createAlways);
                     }
                 }
                 catch (Exception ex)
@@ -917,17 +917,17 @@ namespace BelsaTra.Program
 
                     UpdateUI();
 
-                    ValidationMode validate = pdfViewer1.Model.ClaimedValidationMode;
+                    ValidationMode validationMode = pdfViewer1.Model.ClaimedValidationMode;
 
                     //in the modified non_archive case where new pages have been added we need to use the save as option
                     if (pdfViewer1.Model.HasVisibleNewScannedPages() && OptionsStorage.Current.PdfACreateAlways)
                     {
-                        validate = OptionsStorage.Current.PdfAValidationMode;
+                        validationMode = OptionsStorage.Current.PdfAValidationMode;
                     }
 
-                    if (validate != ValidationMode.NONE)
+                    if (validationMode != ValidationMode.NONE)
                     {
-                        RevalidatePDFA(validate);
+                        RevalidatePDFA(validationMode);
                     }
                 }
             }

@@ -104,24 +104,24 @@ namespace BelsaTra.Program
             using Graphics g = comboBox.CreateGraphics();
             Font font = comboBox.Font;
 
-            int boxWidth = (comboBox.Items.Count > comboBox.MaxDropDownItems) ? (SystemInformation.VerticalScrollBarWidth) : (0);
+            int scrollBarWidth = (comboBox.Items.Count > comboBox.MaxDropDownItems) ? (SystemInformation.VerticalScrollBarWidth) : (0);
             foreach (object item in comboBox.Items)
             {
                 string name = string.Empty;
-                HtmlNavigationComboItem mayBeHNCI = item as HtmlNavigationComboItem;
-                if (mayBeHNCI != null)
+                HtmlNavigationComboItem navigationItem = item as HtmlNavigationComboItem;
+                if (navigationItem != null)
                 {
-                    name = mayBeHNCI.Name;
+                    name = navigationItem.Name;
                 }
-                PageDPIComboItem mayBePDPICI = item as PageDPIComboItem;
-                if (mayBePDPICI != null)
+                PageDPIComboItem dpiItem = item as PageDPIComboItem;
+                if (dpiItem != null)
                 {
-                    name = mayBePDPICI.Name;
+                    name = dpiItem.Name;
                 }
-                OcrComboItem mayBeOCI = item as OcrComboItem;
-                if (mayBeOCI != null)
+                OcrComboItem ocrItem = item as OcrComboItem;
+                if (ocrItem != null)
                 {
-                    name = mayBeOCI.Name;
+                    name = ocrItem.Name;
                 }
                 SolidFramework.Imaging.Scanner mayBeScanner = item as SolidFramework.Imaging.Scanner;
                 if (mayBeScanner != null)
@@ -131,14 +131,14 @@ namespace BelsaTra.Program
                     {
                         throw new InvalidOperationException();
                     }
-                    int newBoxWidth = (int)g.MeasureString(name, font).Width + boxWidth;
+                    int newBoxWidth = (int)g.MeasureString(name, font).Width + scrollBarWidth;
                     if (desiredWidth < newBoxWidth)
                     {
                         desiredWidth = newBoxWidth;
                     }
                     continue;
                 }
-                int itemWidth = (int)g.MeasureString(name, font).Width + boxWidth;
+                int itemWidth = (int)g.MeasureString(name, font).Width + scrollBarWidth;
                 if (desiredWidth < itemWidth)
                 {
                     desiredWidth = itemWidth;
@@ -303,15 +303,15 @@ namespace BelsaTra.Program
                 }
                 CultureInfo culture = new CultureInfo(code, false);
                 string name = culture.EnglishName;
-                string englishName = global.ResourceManager.GetString(name);
-                if (englishName != null)
+                string localizedName = global.ResourceManager.GetString(name);
+                if (localizedName != null)
                 {
-                    int p = englishName.IndexOf("(");
+                    int p = localizedName.IndexOf("(");
                     if (p != -1)
                     {
-                        englishName = englishName.Substring(0, p).Trim();
+                        localizedName = localizedName.Substring(0, p).Trim();
                     }
-                    name = englishName;
+                    name = localizedName;
                 }
                 return name;
             }
@@ -612,7 +612,6 @@ namespace BelsaTra.Program
                         pdfAConv.OcrAutoRotate = false;
                         pdfAConv.OcrType = OcrType.No;
                         Logging.Instance.WriteLine("PostProcessPDF PdfToPdfAConverter");
-                        int source = 0;
                         foreach (KeyValuePair<string, ConversionStatus> kvp in paths)
                         {
                             string curPath = kvp.Key;
@@ -634,7 +633,6 @@ namespace BelsaTra.Program
                             {
                                 pdfStatus[curPath] = ConversionStatus.Unknown;
                             }
-                            source++;
                         }
                     }
                 }

@@ -17,33 +17,33 @@ namespace BelsaTra.Program
     using System.Drawing.Imaging;
 
     /// <summary>
-    /// Main form for ElraLin.
+    /// Main form for BelsaTra.
     /// </summary>
     public partial class MainForm : RibbonForm
     {
         private bool DoThumbnailsSave()
         {
-            PagesModel m = thumbnailsView.Model;
+            PagesModel pagesModel = thumbnailsView.Model;
 
             // Path of the temporary scan results
             string scan_persist_path = Path.Combine(app.UserPath, "scanner_persist.pdf");
 
             // Set up a save dialog
-            SolidSaveFileDialog save = new SolidSaveFileDialog(this);
-            save.AddExtension = true;
-            save.Filter = global.SaveAsFilter;
-            save.OverwritePrompt = false;
+            SolidSaveFileDialog saveFileDialog = new SolidSaveFileDialog(this);
+            saveFileDialog.AddExtension = true;
+            saveFileDialog.Filter = global.SaveAsFilter;
+            saveFileDialog.OverwritePrompt = false;
 
             if (OptionsStorage.Current.WordDocType == WordDocumentType.Docx)
             {
-                save.FilterIndex = 0;
+                saveFileDialog.FilterIndex = 0;
             }
             else
             {
-                save.FilterIndex = 1;
+                saveFileDialog.FilterIndex = 1;
             }
 
-            save.InitialDirectory = OptionsStorage.GetOutputDirectory(OptionsStorage.Current.TargetFolderList, OptionsStorage.Current.CurrentSelectedFolder, lastImportFolder, false);
+            saveFileDialog.InitialDirectory = OptionsStorage.GetOutputDirectory(OptionsStorage.Current.TargetFolderList, OptionsStorage.Current.CurrentSelectedFolder, lastImportFolder, false);
             // Determine watermark path
             string watermarkPath = Path.Combine(app.UserPath, "SolidDefault_DocTrial");
             if (File.Exists(watermarkPath))
@@ -60,11 +60,11 @@ namespace BelsaTra.Program
             if (this.OfficeCalledType == OfficeCalledType.None)
             {
                 // Save the model to the scan_persist path
-                save.OverwritePrompt = !OptionsStorage.Current.OverwriteFile;
-                DialogResult result = save.ShowDialog();
+                saveFileDialog.OverwritePrompt = !OptionsStorage.Current.OverwriteFile;
+                DialogResult result = saveFileDialog.ShowDialog();
                 this.Cursor = Cursors.WaitCursor;
                 Application.DoEvents();
-                m.Save(scan_persist_path);
+                pagesModel.Save(scan_persist_path);
                 this.Cursor = Cursors.Default;
                 Application.DoEvents();
 
@@ -75,7 +75,7 @@ namespace BelsaTra.Program
                     DisableCommands();
 
                     // Check exension type for being Word or something else
-                    if (Path.GetExtension(save.FileName).ToLowerInvariant() == ".docx" || Path.GetExtension(save.FileName).ToLowerInvariant() == ".rtf")
+                    if (Path.GetExtension(saveFileDialog.FileName).ToLowerInvariant() == ".docx" || Path.GetExtension(saveFileDialog.FileName).ToLowerInvariant() == ".rtf")
                     {
                         bool launchWord = false;
                         // Set up the job processor
@@ -101,7 +101,7 @@ namespace BelsaTra.Program
                             job.DetectLists = OptionsStorage.Current.DetectLists;
                             job.DetectTables = OptionsStorage.Current.DetectTables;
                             job.MarkupAnnotConversionType = OptionsStorage.Current.Annotations ? MarkupAnnotConversionType.Editable : MarkupAnnotConversionType.Flatten;
-                            job.OutputType = Path.GetExtension(save.FileName).ToLowerInvariant() == ".docx" ? WordDocumentType.Docx : WordDocumentType.Rtf;
+                            job.OutputType = Path.GetExtension(saveFileDialog.FileName).ToLowerInvariant() == ".docx" ? WordDocumentType.Docx : WordDocumentType.Rtf;
                             job.ReconstructionMode = OptionsStorage.Current.ReconstructionMode;
 
                             // Submit the job
@@ -130,7 +130,7 @@ namespace BelsaTra.Program
                             if (job.Status == JobStatus.Completed)
                             {
                                 // Copy result to the SaveFileDialog's filename
-                                Utilities.FileCopy(job.OutputPaths[0], save.FileName, true);
+                                Utilities.FileCopy(job.OutputPaths[0], saveFileDialog.FileName, true);
                                 // Launch word if necessary
                                 launchWord = OptionsStorage.Current.LaunchAssociated && !string.IsNullOrEmpty(SolidFramework.SolidEnvironment.Word) && this.OfficeCalledType == OfficeCalledType.None;
                             }
@@ -151,7 +151,7 @@ namespace BelsaTra.Program
                         // Launch Word if necessary
                         if (launchWord)
                         {
-                            System.Diagnostics.Process.Start(save.FileName);
+                            System.Diagnostics.Process.Start(saveFileDialog.FileName);
                         }
                     }
                     else
@@ -159,7 +159,7 @@ namespace BelsaTra.Program
                         // other file types: just save
                         this.Cursor = Cursors.WaitCursor;
                         Application.DoEvents();
-                        m.Save(save.FileName, true);
+                        pagesModel.Save(saveFileDialog.FileName, true);
                         this.Cursor = Cursors.Default;
                     }
 
@@ -178,7 +178,7 @@ namespace BelsaTra.Program
                 DisableCommands();
 
                 // Save to scan persist
-                m.Save(scan_persist_path);
+                pagesModel.Save(scan_persist_path);
 
                 // Set up the job processor
                 JobProcessor jobProcessor = new JobProcessor();
@@ -259,7 +259,7 @@ namespace BelsaTra.Program
             // Quit the application if called from MSWord
             if (this.OfficeCalledType != OfficeCalledType.None)
             {
-                m.Clear();
+                pagesModel.Clear();
                 this.Close();
                 return true;
             }
@@ -678,32 +678,32 @@ namespace BelsaTra.Program
                     }
                     if (wasrotated != 0)
                     {
-                        IPageHolder prh = thumbnailsView.Model.GetPageHolder(currentInsertPosition);
+                        IPageHolder page = thumbnailsView.Model.GetPageHolder(currentInsertPosition);
                         switch (wasrotated)
                         {
                             case 90:
-                                prh.Rotation = 90;
+                                page.Rotation = 90;
                                 break;
                             case 180:
                             case -180:
-                                prh.Rotation = 180;
+                                page.Rotation = 180;
                                 break;
                             case -90:
-                                prh.Rotation = 270;
+                                page.Rotation = 270;
                                 break;
                             default:
                                 throw new InvalidOperationException();
                         }
-                        prh.GenerateThumbnail();
+                        page.GenerateThumbnail();
                     }
 
                 }
                 else
                 {
-                    bool clear = false;
+                    bool reselect = false;
 
-                    int insertionLocation = 0;
-                    int insertOption = GetInsertPosition(out clear, out insertionLocation);
+                    int pageCount = 0;
+                    int insertPosition = GetInsertPosition(out reselect, out pageCount);
                     int wasrotated = 0;
                     using (SolidFramework.Imaging.Image image = SolidFramework.Imaging.Image.Create(filename))
                     {
@@ -718,39 +718,39 @@ namespace BelsaTra.Program
                         }
                     }
 
-                    pdfViewer1.InsertFile(insertOption,
+                    pdfViewer1.InsertFile(insertPosition,
                         filename, BelsaTra.App.Options.OptionsStorage.Current.PdfACreateAlways,
                         true);
                     //Check the image file "wasrotated" for the value,
                     //Apply rotation to the new page here.
                     if (wasrotated != 0)
                     {
-                        IPageHolder prh = pdfViewer1.Model.GetPageHolder(insertOption);
+                        IPageHolder page = pdfViewer1.Model.GetPageHolder(insertPosition);
                         switch (wasrotated)
                         {
                             case 90:
-                                prh.Rotation = 90;
+                                page.Rotation = 90;
                                 break;
                             case 180:
                             case -180:
-                                prh.Rotation = 180;
+                                page.Rotation = 180;
                                 break;
                             case -90:
-                                prh.Rotation = 270;
+                                page.Rotation = 270;
                                 break;
                             default:
                                 throw new InvalidOperationException();
                         }
-                        prh.GenerateThumbnail();
+                        page.GenerateThumbnail();
                     }
 
                     pdfViewer1.Model.WasModified();
-                    insertOption = GetNextInsertPosition(insertOption, ref insertionLocation);
+                    insertPosition = GetNextInsertPosition(insertPosition, ref pageCount);
 
                     // Scroll to the last inserted page
-                    if (insertOption >= 0)
+                    if (insertPosition >= 0)
                     {
-                        FinishInsertion(insertOption, clear);
+                        FinishInsertion(insertPosition, reselect);
                     }
                 }
                 // Calculate optimal type of file (if necessary)

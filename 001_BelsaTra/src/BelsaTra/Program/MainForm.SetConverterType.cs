@@ -334,17 +334,17 @@ namespace BelsaTra.Program
             System.Windows.Forms.ContextMenuStrip contextMenu =
                 sender as System.Windows.Forms.ContextMenuStrip
                 ;
-            List<System.Windows.Forms.ToolStripItem> keep =
+            List<System.Windows.Forms.ToolStripItem> customItems =
                 new List<System.Windows.Forms.ToolStripItem>()
                 ;
             foreach (System.Windows.Forms.ToolStripItem item in contextMenu.Items)
             {
                 if (item.Tag != null && item.Tag as string == "Custom")
                 {
-                    keep.Add(item);
+                    customItems.Add(item);
                 }
             }
-            foreach (System.Windows.Forms.ToolStripItem item in keep)
+            foreach (System.Windows.Forms.ToolStripItem item in customItems)
             {
                 contextMenu.Items.Remove(item);
             }
@@ -391,17 +391,17 @@ namespace BelsaTra.Program
             System.Windows.Forms.ContextMenuStrip contextMenu =
                 sender as System.Windows.Forms.ContextMenuStrip
                 ;
-            List<System.Windows.Forms.ToolStripItem> keep =
+            List<System.Windows.Forms.ToolStripItem> customItems =
                 new List<System.Windows.Forms.ToolStripItem>()
                 ;
             foreach (System.Windows.Forms.ToolStripItem item in contextMenu.Items)
             {
                 if (item.Tag != null && item.Tag as string == "Custom")
                 {
-                    keep.Add(item);
+                    customItems.Add(item);
                 }
             }
-            foreach (System.Windows.Forms.ToolStripItem item in keep)
+            foreach (System.Windows.Forms.ToolStripItem item in customItems)
             {
                 contextMenu.Items.Remove(item);
             }
@@ -496,19 +496,19 @@ namespace BelsaTra.Program
                 separator1.Size = new System.Drawing.Size(6, 25);
                 separator1.Tag = "Custom";
                 contextMenu.Items.Add(separator1);
-                System.Windows.Forms.ToolStripMenuItem myAnalysistripMenuItem =
+                System.Windows.Forms.ToolStripMenuItem pageAnalysisMenuItem =
                     new System.Windows.Forms.ToolStripMenuItem()
                     ;
-                myAnalysistripMenuItem.Tag = "Custom";
-                myAnalysistripMenuItem.Name = "myAnalysistripMenuItem";
-                myAnalysistripMenuItem.Size = new System.Drawing.Size(174, 22);
-                myAnalysistripMenuItem.Text = global.PageAnalysis;
-                myAnalysistripMenuItem.Enabled = pageOperation;
-                myAnalysistripMenuItem.Click += new System.EventHandler(this.MyAnalysistripMenuItem_Click);
-                contextMenu.Items.Add(myAnalysistripMenuItem);
+                pageAnalysisMenuItem.Tag = "Custom";
+                pageAnalysisMenuItem.Name = "myAnalysistripMenuItem";
+                pageAnalysisMenuItem.Size = new System.Drawing.Size(174, 22);
+                pageAnalysisMenuItem.Text = global.PageAnalysis;
+                pageAnalysisMenuItem.Enabled = pageOperation;
+                pageAnalysisMenuItem.Click += new System.EventHandler(this.myPageAnalysisMenuItem_Click);
+                contextMenu.Items.Add(pageAnalysisMenuItem);
             }
         }
-        private void MyAnalysistripMenuItem_Click(object sender, EventArgs e)
+        private void myPageAnalysisMenuItem_Click(object sender, EventArgs e)
         {
             BeginInvoke(new MethodNoArguments(DoPageAnalysis));
         }
@@ -738,7 +738,7 @@ namespace BelsaTra.Program
                 }
                 else
                 {
-                    string before =
+                    string upperPath =
                         path.ToUpperInvariant()
                         ;
                     bool found =
@@ -752,7 +752,7 @@ namespace BelsaTra.Program
                         string item =
                             data.Path.ToUpperInvariant()
                             ;
-                        if (item == before)
+                        if (item == upperPath)
                         {
                             found =
                                 true
@@ -772,19 +772,19 @@ namespace BelsaTra.Program
         }
         private List<string> GetDroppableTypes()
         {
-            Dictionary<string, string> scanableTypes =
+            Dictionary<string, string> supportedTypes =
                 new Dictionary<string, string>()
                 ;
-            scanableTypes[".pdf"] = "PDF Files";
+            supportedTypes[".pdf"] = "PDF Files";
 
             if (capabilities.WordtoPDF | capabilities.PowerPointtoPDF | capabilities.SolidPDFCreator)
             {
-                scanableTypes = SolidFramework.SolidEnvironment.SupportedFileTypes;
+                supportedTypes = SolidFramework.SolidEnvironment.SupportedFileTypes;
             }
             List<string> extensions =
                 new List<string>()
                 ;
-            foreach (string key in scanableTypes.Keys)
+            foreach (string key in supportedTypes.Keys)
             {
                 extensions.Add(key);
             }

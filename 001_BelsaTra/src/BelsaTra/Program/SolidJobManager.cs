@@ -204,12 +204,12 @@ namespace BelsaTra.Program {
 			}
 
 			if (!overwriteOutput) {
-				DialogResult overrideOnceOnly = DialogResult.OK;
-				bool overridePromptForAllFiles = false;
+				DialogResult overwriteAnswer = DialogResult.OK;
+				bool applyAnswerToAllFiles = false;
 
 				foreach (JobInformation jobInfo in this.jobInformationList) {
 					if (System.IO.File.Exists(jobInfo.OutputPath)) {
-						if (!overridePromptForAllFiles) {
+						if (!applyAnswerToAllFiles) {
 							SolidMessageBox confirmOverwrite = new SolidMessageBox(Owner);
 							confirmOverwrite.Content = global.AlreadyExists_Question.ProcessResourceTags(jobInfo.OutputPath);
 							confirmOverwrite.Text = app.ProductName;
@@ -217,11 +217,11 @@ namespace BelsaTra.Program {
 							confirmOverwrite.MessageIcon = MessageBoxIcon.Asterisk;
 							if (this.jobInformationList.Count > 1)
 								confirmOverwrite.CheckBoxText = global.DoForAllFiles;
-							overrideOnceOnly = confirmOverwrite.Execute();
-							overridePromptForAllFiles = confirmOverwrite.CheckBoxChecked;
+							overwriteAnswer = confirmOverwrite.Execute();
+							applyAnswerToAllFiles = confirmOverwrite.CheckBoxChecked;
 						}
 
-						switch (overrideOnceOnly) {
+						switch (overwriteAnswer) {
 							case DialogResult.Yes:
 								break;
 
@@ -383,20 +383,20 @@ namespace BelsaTra.Program {
 				}
 			}
 			
-			bool emptyOutputDirectory = false;
+			bool createdOutputDirectory = false;
 			if (!Directory.Exists(outputPath)) {
 				Directory.CreateDirectory(outputPath);
-				emptyOutputDirectory = true;
+				createdOutputDirectory = true;
 			}
 
 			saveAsDialog.SelectedPath = outputPath;
 			if (saveAsDialog.ShowDialog() == DialogResult.Cancel) {
-				if (emptyOutputDirectory)
+				if (createdOutputDirectory)
 					Directory.Delete(outputPath);
 				return DialogResult.Cancel;
 			}
 			if (Directory.Exists(saveAsDialog.SelectedPath.Trim())) {
-				if (emptyOutputDirectory && string.Compare(outputPath, saveAsDialog.SelectedPath.Trim()) != 0)
+				if (createdOutputDirectory && string.Compare(outputPath, saveAsDialog.SelectedPath.Trim()) != 0)
 					Directory.Delete(outputPath);
 				outputPath = saveAsDialog.SelectedPath.Trim();
 			}
@@ -469,7 +469,7 @@ namespace BelsaTra.Program {
 			bool overwriteOutput = false;
 			string extension = string.Empty;
 			string filter = string.Empty;
-			string sufix = string.Empty;
+			string suffix = string.Empty;
 
 			if (!string.IsNullOrEmpty(originalPath))
 				sourceDirectory = Path.GetDirectoryName(originalPath);
@@ -488,14 +488,14 @@ namespace BelsaTra.Program {
 					overwriteOutput = OptionsStorage.Current.OverwriteFile;
 					outputDirectory = OptionsStorage.GetOutputDirectory(OptionsStorage.Current.TargetFolderList, OptionsStorage.Current.CurrentSelectedFolder, sourceDirectory, isUntitled);
 					this.doLaunch = false;
-					sufix = "_data";
+					suffix = "_data";
 					break;
 
 				case ConverterType.ExtractImages:
 					overwriteOutput = OptionsStorage.Current.ImageOverwriteFile;
 					outputDirectory = OptionsStorage.GetOutputDirectory(OptionsStorage.Current.ImageTargetFolderList, OptionsStorage.Current.ImageCurrentSelectedFolder, sourceDirectory, isUntitled);
 					this.doLaunch = false;
-					sufix = OptionsStorage.Current.ExtractImages ? "_images" : "_pages";
+					suffix = OptionsStorage.Current.ExtractImages ? "_images" : "_pages";
 					break;
 
 				default:
@@ -513,8 +513,8 @@ namespace BelsaTra.Program {
 					else
 						outputPath = System.IO.Path.Combine(outputDirectory, System.IO.Path.GetFileName(savedCopyPath));
 					outputPath = Path.ChangeExtension(outputPath, extension);
-					if (!string.IsNullOrEmpty(sufix))
-						outputPath += sufix;
+					if (!string.IsNullOrEmpty(suffix))
+						outputPath += suffix;
 				}
 				else {
 					if (!string.IsNullOrEmpty(originalPath) && !isUntitled) {
@@ -525,8 +525,8 @@ namespace BelsaTra.Program {
 					}
 					else
 						outputPath = System.IO.Path.Combine(outputDirectory, global.UntitledDocument);
-					if (!string.IsNullOrEmpty(sufix))
-						outputPath += sufix;
+					if (!string.IsNullOrEmpty(suffix))
+						outputPath += suffix;
 				}
 
 				if (this.ConverterType == ConverterType.PDFtoHTML || (this.ConverterType == ConverterType.ExtractData && OptionsStorage.Current.DataFormat != 0)) {
@@ -561,14 +561,14 @@ namespace BelsaTra.Program {
 					if (!string.IsNullOrEmpty(extension)) {
 						string newFileName = System.IO.Path.Combine(outputDirectory, currentItem.Text);
 						newFileName = Path.ChangeExtension(newFileName, extension);
-						if (!string.IsNullOrEmpty(sufix))
-							newFileName += sufix;
+						if (!string.IsNullOrEmpty(suffix))
+							newFileName += suffix;
 						newJobInfo.OutputPath = newFileName;
 					}
 					else {
 						string newFileName = System.IO.Path.Combine(outputDirectory, System.IO.Path.GetFileNameWithoutExtension(currentItem.Text));
-						if (!string.IsNullOrEmpty(sufix))
-							newFileName += sufix;
+						if (!string.IsNullOrEmpty(suffix))
+							newFileName += suffix;
 						newJobInfo.OutputPath = newFileName;
 					}
 					newJobInfo.KnownPassword = GetKnownPassword(newJobInfo.SourcePath);
@@ -602,12 +602,12 @@ namespace BelsaTra.Program {
 					}
 
 					if (existsPrompt) {
-						DialogResult overrideDialogResult = DialogResult.OK;
+						DialogResult saveAsResult = DialogResult.OK;
 
 						string question = global.AlreadyExistsFiles_Question.ProcessResourceTags(jobInfo.OutputPath);
-						DialogResult confirmDialogResut = SolidMessageBox.Show(Owner, question, this.app.ProductName,
+						DialogResult confirmDialogResult = SolidMessageBox.Show(Owner, question, this.app.ProductName,
 							MessageBoxButtons.YesNoCancel, MessageBoxIcon.Asterisk);
-						switch (confirmDialogResut) {
+						switch (confirmDialogResult) {
 							case DialogResult.Yes:
 								break;
 
@@ -624,7 +624,7 @@ namespace BelsaTra.Program {
 										OverwritePrompt = true,
 									};
 
-									overrideDialogResult = saveAsDialog.ShowDialog();
+									saveAsResult = saveAsDialog.ShowDialog();
 									folderPathOutput = saveAsDialog.FileName;
 								}
 								else {
@@ -649,13 +649,13 @@ namespace BelsaTra.Program {
 									saveAsDialog.SelectedPath = jobInfo.OutputPath;
 									saveAsDialog.ShowNewFolderButton = true;
 
-									overrideDialogResult = saveAsDialog.ShowDialog();
+									saveAsResult = saveAsDialog.ShowDialog();
 									folderPathOutput = saveAsDialog.SelectedPath;
 								}
 
-								if (overrideDialogResult == DialogResult.Cancel)
+								if (saveAsResult == DialogResult.Cancel)
 									return DialogResult.Cancel;
-								if (overrideDialogResult != DialogResult.OK)
+								if (saveAsResult != DialogResult.OK)
 									break;
 
 								jobInfo.OutputPath = folderPathOutput;
@@ -1129,15 +1129,15 @@ namespace BelsaTra.Program {
 						Utilities.FileCopy(e.JobEnvelope.OutputPaths[0], saveAsPath, true);
 
 						// Copy the _files directory
-						string htmlFilePathWithoutExtension = System.IO.Path.GetFileNameWithoutExtension(saveAsPath) + "_files";
-						string htmlFilePathWithExtension = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(saveAsPath), htmlFilePathWithoutExtension);
+						string filesFolderName = System.IO.Path.GetFileNameWithoutExtension(saveAsPath) + "_files";
+						string filesFolderPath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(saveAsPath), filesFolderName);
 						if (e.JobEnvelope.OutputPaths.Count > 1) {
-							if (!Directory.Exists(htmlFilePathWithExtension))
-								Directory.CreateDirectory(htmlFilePathWithExtension);
+							if (!Directory.Exists(filesFolderPath))
+								Directory.CreateDirectory(filesFolderPath);
 							// ignore first file
 							for (int fileIndex = 1; fileIndex < e.JobEnvelope.OutputPaths.Count; fileIndex++) {
 								string filePath = e.JobEnvelope.OutputPaths[fileIndex];
-								Utilities.FileCopy(filePath, System.IO.Path.Combine(htmlFilePathWithExtension, System.IO.Path.GetFileName(filePath)), true);
+								Utilities.FileCopy(filePath, System.IO.Path.Combine(filesFolderPath, System.IO.Path.GetFileName(filePath)), true);
 							}
 						}
 					}

@@ -103,7 +103,7 @@ namespace BelsaTra.Program
 
         private void ShowProgress(Form owner)
         {
-            ProgressForm progressDock;
+            ProgressForm progressForm;
             lock (this)
             {
                 if (this.progressDialog == null)
@@ -111,7 +111,7 @@ namespace BelsaTra.Program
                     return; // the work finished before its dialog showed
                 }
 
-                progressDock = this.progressDialog;
+                progressForm = this.progressDialog;
             }
 
             var form = owner as MainForm;
@@ -127,14 +127,14 @@ namespace BelsaTra.Program
                     dockControl = form.ThumbnailsView;
                 }
 
-                progressDock.DockControl = dockControl;
+                progressForm.DockControl = dockControl;
             }
 
-            progressDock.ShowDialog(this.Owner);
+            progressForm.ShowDialog(this.Owner);
         }
 
 
-        public void SetProgress(int _progressFiles)
+        public void SetProgress(int percent)
         {
             lock (this)
             {
@@ -143,7 +143,7 @@ namespace BelsaTra.Program
                     this.progressDialog = new ProgressForm();
                 }
 
-                this.progressDialog.SetProgress(_progressFiles);
+                this.progressDialog.SetProgress(percent);
             }
 
         }
@@ -201,47 +201,17 @@ namespace BelsaTra.Program
                             }
 
                             object filename = path;
-                            object missing107 = global::System.Type.Missing;
-                            object missing108 = global::System.Type.Missing;
-                            object missing109 = false;
-                            object missing110 = global::System.Type.Missing;
-                            object missing111 = global::System.Type.Missing;
-                            object missing112 = global::System.Type.Missing;
-                            object missing113 = global::System.Type.Missing;
-                            object missing114 = global::System.Type.Missing;
-                            object missing115 = global::System.Type.Missing;
-                            object missing116 = global::System.Type.Missing;
-                            object missing117 = false;
-                            object missing118 = global::System.Type.Missing;
-                            object missing119 = global::System.Type.Missing;
-                            object missing120 = global::System.Type.Missing;
-                            object missing121 = global::System.Type.Missing;
-                            object missing122 = global::System.Type.Missing;
+                            object missing = global::System.Type.Missing;
+                            object addToRecentFiles = false;
+                            object visible = false;
 
-                            var document = wordApplication.Documents.Open(ref filename, ref missing107, ref missing108, ref missing109, ref missing110, ref missing111, ref missing112, ref missing113, ref missing114, ref missing115, ref missing116, ref missing117, ref missing118, ref missing119, ref missing120, ref missing121);
-                            missing122 = path;
-                            object noFormat = global::Microsoft.Office.Interop.Word.WdSaveFormat.wdFormatXMLDocument;
-                            object missing123 = global::System.Type.Missing;
-                            object missing124 = global::System.Type.Missing;
-                            object missing125 = global::System.Type.Missing;
-                            object missing126 = global::System.Type.Missing;
-                            object missing127 = global::System.Type.Missing;
-                            object missing128 = global::System.Type.Missing;
-                            object missing129 = global::System.Type.Missing;
-                            object missing130 = global::System.Type.Missing;
-                            object missing131 = global::System.Type.Missing;
-                            object missing132 = global::System.Type.Missing;
-                            object missing133 = global::System.Type.Missing;
-                            object missing134 = global::System.Type.Missing;
-                            object missing135 = global::System.Type.Missing;
-                            object missing136 = global::System.Type.Missing;
-                            object missing137 = global::Microsoft.Office.Interop.Word.WdCompatibilityMode.wdCurrent;
+                            var document = wordApplication.Documents.Open(ref filename, ref missing, ref missing, ref addToRecentFiles, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref visible, ref missing, ref missing, ref missing, ref missing);
+                            object fileFormat = global::Microsoft.Office.Interop.Word.WdSaveFormat.wdFormatXMLDocument;
+                            object compatibilityMode = global::Microsoft.Office.Interop.Word.WdCompatibilityMode.wdCurrent;
 
-                            document.SaveAs2(ref missing122, ref noFormat, ref missing123, ref missing124, ref missing125, ref missing126, ref missing127, ref missing128, ref missing129, ref missing130, ref missing131, ref missing132, ref missing133, ref missing134, ref missing135, ref missing136, ref missing137);
+                            document.SaveAs2(ref filename, ref fileFormat, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref compatibilityMode);
                             object saveOption = WdSaveOptions.wdDoNotSaveChanges;
-                            object missing138 = global::System.Type.Missing;
-                            object missing139 = global::System.Type.Missing;
-                            ((_Document)document).Close(ref saveOption, ref missing138, ref missing139);
+                            ((_Document)document).Close(ref saveOption, ref missing, ref missing);
                             System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
                         }
                     }
@@ -250,16 +220,15 @@ namespace BelsaTra.Program
                 {
                     if (wordApplication != null)
                     {
+                        object missing = Type.Missing;
                         if (wordApplication.Documents.Count > 0)
                         {
                             object saveOption = WdSaveOptions.wdDoNotSaveChanges;
-                            object missing135 = Type.Missing;
-                            object missing136 = Type.Missing;
                             var enumerator = wordApplication.Documents.GetEnumerator();
                             while (enumerator.MoveNext())
                             {
                                 var item = (_Document)enumerator.Current;
-                                (item as _Document).Close(ref saveOption, ref missing135, ref missing136);
+                                (item as _Document).Close(ref saveOption, ref missing, ref missing);
                                 System.Runtime.InteropServices.Marshal.ReleaseComObject(item);
                             }
                         }
@@ -268,10 +237,7 @@ namespace BelsaTra.Program
 
                         // Opening a document sets the template saved state to false. Word will ask if we want to save the normal template upon close. Preventing this is not possible, so we'll use a better workaround: set saved state to true.
                         wordApplication.NormalTemplate.Saved = true;
-                        object missing137 = Type.Missing;
-                        object missing138 = Type.Missing;
-                        object missing139 = Type.Missing;
-                        ((_Application)wordApplication).Quit(ref missing137, ref missing138, ref missing139);
+                        ((_Application)wordApplication).Quit(ref missing, ref missing, ref missing);
                         System.Runtime.InteropServices.Marshal.ReleaseComObject(wordApplication);
                         wordApplication = null;
                     }
@@ -351,21 +317,21 @@ namespace BelsaTra.Program
                         pageReference.ObjectId = pageCollection[0].OriginalReference.ObjectId;
                         pageReference.GenerationId = pageCollection[0].OriginalReference.GenerationId;
                         pdfArray.Add(pageReference);
-                        var viewerPreference = new PdfName(document);
-                        pdfArray.Add(viewerPreference);
+                        var destinationType = new PdfName(document);
+                        pdfArray.Add(destinationType);
                         PdfItem topToken = null;
                         PdfItem leftToken = null;
                         PdfItem zoomToken = null;
                         switch (OptionsStorage.Current.ViewMagnification)
                         {
                             case Model.Pdf.Pages.Plumbing.PageMagnification.Default:
-                                viewerPreference.Value = "XYZ";
+                                destinationType.Value = "XYZ";
                                 topToken = new PdfNull(document);
                                 leftToken = new PdfNull(document);
                                 zoomToken = new PdfNull(document);
                                 break;
                             case Model.Pdf.Pages.Plumbing.PageMagnification.ZoomView:
-                                viewerPreference.Value = "XYZ";
+                                destinationType.Value = "XYZ";
                                 topToken = new PdfNumber(document);
                                 (topToken as PdfNumber).Value = -32768;
                                 leftToken = new PdfNumber(document);
@@ -374,20 +340,20 @@ namespace BelsaTra.Program
                                 (zoomToken as PdfNumber).Value = OptionsStorage.Current.ViewMagnificationPercent / 100d;
                                 break;
                             case Model.Pdf.Pages.Plumbing.PageMagnification.FullPage:
-                                viewerPreference.Value = "Fit";
+                                destinationType.Value = "Fit";
                                 break;
                             case Model.Pdf.Pages.Plumbing.PageMagnification.FitWidth:
-                                viewerPreference.Value = "FitH";
+                                destinationType.Value = "FitH";
                                 topToken = new PdfNumber(document);
                                 (topToken as PdfNumber).Value = -32768;
                                 break;
                             case Model.Pdf.Pages.Plumbing.PageMagnification.FitHeight:
-                                viewerPreference.Value = "FitV";
+                                destinationType.Value = "FitV";
                                 leftToken = new PdfNumber(document);
                                 (leftToken as PdfNumber).Value = -32768;
                                 break;
                             case Model.Pdf.Pages.Plumbing.PageMagnification.FitBox:
-                                viewerPreference.Value = "FitBH";
+                                destinationType.Value = "FitBH";
                                 topToken = new PdfNumber(document);
                                 (topToken as PdfNumber).Value = -32768;
                                 break;
@@ -434,9 +400,9 @@ namespace BelsaTra.Program
 
                         if (OptionsStorage.Current.ViewHideControls)
                         {
-                            var hideActionPane = new PdfBoolean(document);
-                            hideActionPane.Value = true;
-                            viewerPreferences["HideWindowUI"] = hideActionPane;
+                            var hideWindowUI = new PdfBoolean(document);
+                            hideWindowUI.Value = true;
+                            viewerPreferences["HideWindowUI"] = hideWindowUI;
                         }
 
                         if (OptionsStorage.Current.ViewWindowResize)
@@ -462,29 +428,29 @@ namespace BelsaTra.Program
 
                         if (OptionsStorage.Current.ViewWindowFullScreen)
                         {
-                            var windowFullScreen = new PdfName(document);
+                            var nonFullScreenPageMode = new PdfName(document);
                             switch (OptionsStorage.Current.ViewNavigationTab)
                             {
                                 case Model.Pdf.Pages.Plumbing.NavigationTab.None:
-                                    windowFullScreen.Value = "UseNone";
+                                    nonFullScreenPageMode.Value = "UseNone";
                                     break;
                                 case Model.Pdf.Pages.Plumbing.NavigationTab.Bookmarks:
-                                    windowFullScreen.Value = "UseOutlines";
+                                    nonFullScreenPageMode.Value = "UseOutlines";
                                     break;
                                 case Model.Pdf.Pages.Plumbing.NavigationTab.Thumbnails:
-                                    windowFullScreen.Value = "UseThumbs";
+                                    nonFullScreenPageMode.Value = "UseThumbs";
                                     break;
                                 case Model.Pdf.Pages.Plumbing.NavigationTab.Layers:
-                                    windowFullScreen.Value = "UseOC";
+                                    nonFullScreenPageMode.Value = "UseOC";
                                     break;
                                 case Model.Pdf.Pages.Plumbing.NavigationTab.Attachments:
-                                    windowFullScreen.Value = "UseAttachments";
+                                    nonFullScreenPageMode.Value = "UseAttachments";
                                     break;
                                 default:
                                     break;
                             }
 
-                            viewerPreferences["NonFullScreenPageMode"] = windowFullScreen;
+                            viewerPreferences["NonFullScreenPageMode"] = nonFullScreenPageMode;
                         }
 
                         document.CatalogDictionary["ViewerPreferences"] = viewerPreferences;
