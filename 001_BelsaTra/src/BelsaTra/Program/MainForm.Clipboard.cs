@@ -25,9 +25,7 @@ using SolidFramework.Services.Plumbing;
 using BelsaTra.App;
 using BelsaTra.App.Options;
 using BelsaTra.Program.Properties;
-using File = System.IO.File;
 using System.Runtime.InteropServices.ComTypes;
-using Path = System.IO.Path;
 
 namespace BelsaTra.Program
 {
@@ -207,7 +205,7 @@ namespace BelsaTra.Program
                 textEnvelope.TextRecoveryType = TextRecovery.Disable;
                 textEnvelope.TextRecoveryNseType = OptionsStorage.Current.TextRecoveryNSE; 
 
-                textEnvelope.Encoding = Encoding.GetEncoding(65001); // UTF8;
+                textEnvelope.Encoding = Encoding.UTF8;
                 textEnvelope.LineLength = OptionsStorage.Current.TextLineLength;
                 textEnvelope.LineTerminator = OptionsStorage.Current.TextTerminator;
                 textEnvelope.SourcePath = filePath;
@@ -238,7 +236,7 @@ namespace BelsaTra.Program
                     dataEnvelope.SelectedAreas = selectedAreas;
                     dataEnvelope.PageRange = pageRange;
                     dataEnvelope.SourcePath = filePath;
-                    dataEnvelope.Encoding = Encoding.GetEncoding(65001); // UTF8;
+                    dataEnvelope.Encoding = Encoding.UTF8;
                     dataEnvelope.LineTerminator = LineTerminator.CrLf;
                     dataEnvelope.DelimiterOption = DelimiterOptions.Comma;                    
                     dataEnvelope.TextRecoveryType = TextRecovery.Disable;
@@ -325,13 +323,11 @@ namespace BelsaTra.Program
                         }
                         buffer[position] = 0; // Unicode EOS (End Of String)
                         buffer[position + 1] = 0;
-                        uint wFormat = NativeMethods.CF_UNICODETEXT;
-                        uint nBytes = (uint)buffer.Length;
-                        IntPtr hMemory = GlobalAlloc(GlobalMemoryFlags.GMEM_DDESHARE, nBytes);
+                        IntPtr hMemory = GlobalAlloc(GlobalMemoryFlags.GMEM_DDESHARE, (uint)buffer.Length);
                         IntPtr pMemory = GlobalLock(hMemory);
                         Marshal.Copy(buffer, 0, pMemory, buffer.Length);
                         GlobalUnlock(hMemory);
-                        SetClipboardData(wFormat, hMemory);
+                        SetClipboardData(NativeMethods.CF_UNICODETEXT, hMemory);
                     }
                 }
 
@@ -434,7 +430,7 @@ namespace BelsaTra.Program
                         using (Graphics img = Graphics.FromImage(clipboardImage))
                         {
                             IntPtr sourceDC = img.GetHdc();
-                            sourceImageHandle = ((Bitmap)clipboardImage).GetHbitmap();
+                            sourceImageHandle = clipboardImage.GetHbitmap();
                             SelectObject(sourceDC, sourceImageHandle);
 
                             BitBlt(memoryDC, 0, 0, clipboardImage.Width, clipboardImage.Height,
@@ -474,8 +470,7 @@ namespace BelsaTra.Program
                             if (buffer.Length > 0)
                             {
                                 uint wFormat = RegisterClipboardFormatA("Csv");
-                                uint nBytes = (uint)buffer.Length;
-                                IntPtr hMemory = GlobalAlloc(GlobalMemoryFlags.GMEM_DDESHARE, nBytes);
+                                IntPtr hMemory = GlobalAlloc(GlobalMemoryFlags.GMEM_DDESHARE, (uint)buffer.Length);
                                 IntPtr pMemory = GlobalLock(hMemory);
                                 Marshal.Copy(buffer, 0, pMemory, buffer.Length);
                                 GlobalUnlock(hMemory);
@@ -502,16 +497,12 @@ namespace BelsaTra.Program
                     if (Directory.Exists(parentFolder))
                     {
                         Directory.CreateDirectory(tempPath);
-                        string[] files = Directory.GetFiles(parentFolder, "*.*", SearchOption.TopDirectoryOnly);
-                        foreach (string fullPath in files)
+                        foreach (string fullPath in Directory.GetFiles(parentFolder, "*.*", SearchOption.TopDirectoryOnly))
                         {
-                            string target = Path.Combine(tempPath, Path.GetFileName(fullPath));
-                            File.Copy(fullPath, target, true);
+                            File.Copy(fullPath, Path.Combine(tempPath, Path.GetFileName(fullPath)), true);
                         }
                         
-                        var folderName = EncodeUrlComponent(name); // Replace local strings and such
-                        var targetFolderPath = EncodeUrlPath(tempPath.Replace("\\", "/"));
-                        htmlResults = htmlResults.Replace("src=\"" + folderName, "src=\"file:///" + targetFolderPath);
+                        htmlResults = htmlResults.Replace("src=\"" + EncodeUrlComponent(name), "src=\"file:///" + EncodeUrlPath(tempPath.Replace("\\", "/"))); // Replace local strings and such
                     }
 
                     if (htmlResults.Length > 0)
@@ -563,8 +554,7 @@ namespace BelsaTra.Program
                         var buffer = Encoding.UTF8.GetBytes(source);
 
                         uint wFormat = RegisterClipboardFormatA("HTML Format");
-                        var nBytes = (uint)buffer.Length;
-                        IntPtr hMemory = GlobalAlloc(GlobalMemoryFlags.GMEM_DDESHARE, nBytes);
+                        IntPtr hMemory = GlobalAlloc(GlobalMemoryFlags.GMEM_DDESHARE, (uint)buffer.Length);
                         IntPtr pMemory = GlobalLock(hMemory);
                         Marshal.Copy(buffer, 0, pMemory, buffer.Length);
                         GlobalUnlock(hMemory);
@@ -582,8 +572,7 @@ namespace BelsaTra.Program
                     {
                         byte[] buffer = Encoding.UTF8.GetBytes(rtfResults);
                         uint wFormat = RegisterClipboardFormatA("Rich Text Format");
-                        uint nBytes = (uint)buffer.Length;
-                        IntPtr hMemory = GlobalAlloc(GlobalMemoryFlags.GMEM_DDESHARE, nBytes);
+                        IntPtr hMemory = GlobalAlloc(GlobalMemoryFlags.GMEM_DDESHARE, (uint)buffer.Length);
                         IntPtr pMemory = GlobalLock(hMemory);
                         Marshal.Copy(buffer, 0, pMemory, buffer.Length);
                         GlobalUnlock(hMemory);

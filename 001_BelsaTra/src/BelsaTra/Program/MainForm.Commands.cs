@@ -377,10 +377,7 @@ namespace BelsaTra.Program
         #region File/Open
         private void pdfViewer1_PostSaveProcessing(object sender, PostSaveProcessingEventArgs e)
         {
-            bool createAlways = OptionsStorage.Current.PdfACreateAlways;
-            ValidationMode validationMode = OptionsStorage.Current.PdfAValidationMode;
-            PagesModel model = e.Model;
-            PostSaveProcessing(model, e.WasUntitled, createAlways, validationMode);
+            PostSaveProcessing(e.Model, e.WasUntitled, OptionsStorage.Current.PdfACreateAlways, OptionsStorage.Current.PdfAValidationMode);
         }
         #endregion
 
@@ -393,7 +390,7 @@ namespace BelsaTra.Program
 
             bool oldLogging = this.app.AppData.EnableLogging;
 
-            About about = new About(app, (BelsaTra.App.Capabilities)capabilities, "www.pdfvendor.example", "http://www.pdfvendor.example/products.htm?product=" + capabilities.SolidApplication.ToString(), "http://www.pdfvendor.example/documentation.htm?product=" + capabilities.SolidApplication.ToString());
+            About about = new About(app, capabilities, "www.pdfvendor.example", "http://www.pdfvendor.example/products.htm?product=" + capabilities.SolidApplication.ToString(), "http://www.pdfvendor.example/documentation.htm?product=" + capabilities.SolidApplication.ToString());
             about.ShowDialog(this);
             bool newLogging = this.app.AppData.EnableLogging;
             if (oldLogging != newLogging)
@@ -616,7 +613,7 @@ namespace BelsaTra.Program
                 {
                     try
                     {
-                        wasAutoRotated = (int)image.WasAutoRotated;
+                        wasAutoRotated = image.WasAutoRotated;
                     }
                     catch (Exception exception)
                     {
@@ -679,7 +676,7 @@ namespace BelsaTra.Program
 
             // find where to insert new files
             int pagePosition = this.thumbnailsView.Model.PageCount;
-            if (((PagesModelBase)(this.thumbnailsView.Model)).Selection.Count > 0)
+            if (this.thumbnailsView.Model.Selection.Count > 0)
             {
                 pagePosition = this.thumbnailsView.Model.Selection[0];
             }
@@ -689,8 +686,7 @@ namespace BelsaTra.Program
             {
                 int oldPageCount = this.thumbnailsView.Model.PageCount;
                 OpenThumbnailsFile(path, pagePosition, false);
-                int deltaPageCount = this.thumbnailsView.Model.PageCount - oldPageCount;
-                pagePosition = pagePosition + deltaPageCount;
+                pagePosition += this.thumbnailsView.Model.PageCount - oldPageCount;
             }
             EnableCommands();
 
@@ -707,7 +703,7 @@ namespace BelsaTra.Program
             openFileDialog.Filter = filter;
 
             int pagePosition = this.thumbnailsView.Model.PageCount;
-            if (((PagesModelBase)(this.thumbnailsView.Model)).Selection.Count > 0)
+            if (this.thumbnailsView.Model.Selection.Count > 0)
             {
                 pagePosition = this.thumbnailsView.Model.Selection[0];
             }
@@ -720,8 +716,7 @@ namespace BelsaTra.Program
                     int oldPageCount = this.thumbnailsView.Model.PageCount;
                     OpenThumbnailsFile(path, pagePosition, false);
                     this.lastImportFolder = Path.GetDirectoryName(path);
-                    int deltaPageCount = this.thumbnailsView.Model.PageCount - oldPageCount;
-                    pagePosition = pagePosition + deltaPageCount;
+                    pagePosition += this.thumbnailsView.Model.PageCount - oldPageCount;
                 }
 
                 scanOptimization = ImageType.Text;

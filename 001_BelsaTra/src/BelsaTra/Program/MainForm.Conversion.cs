@@ -404,8 +404,7 @@ namespace BelsaTra.Program
 				langs = SolidFramework.Imaging.Ocr.Languages;
 			}
 
-			var form = BelsaTra.App.Options.OptionsForm.Create(this.capabilities, defaultPanel, visiblePanels, global::BelsaTra.Program.Properties.Resources.options_feature_image, langs);
-			var result = form.ShowDialog(this);
+			var result = BelsaTra.App.Options.OptionsForm.Create(this.capabilities, defaultPanel, visiblePanels, global::BelsaTra.Program.Properties.Resources.options_feature_image, langs).ShowDialog(this);
 			if (result == System.Windows.Forms.DialogResult.OK)
 			{
 				// If language code has changed then we must restart
@@ -636,8 +635,7 @@ namespace BelsaTra.Program
 
 			foreach (SolidFramework.Model.Pdf.Pages.Transaction transaction in model.UndoStack)
 			{
-				SolidFramework.Model.Pdf.Pages.Operation operation = transaction.Operation;
-				QuickToolStripSplitButtonUndo.DropDownItems.Add(operation.Name);
+				QuickToolStripSplitButtonUndo.DropDownItems.Add(transaction.Operation.Name);
 			}
 		}
 
@@ -678,9 +676,7 @@ namespace BelsaTra.Program
 			QuickToolStripSplitButtonRedo.DropDownItems.Clear();
 			foreach (SolidFramework.Model.Pdf.Pages.Transaction transaction in model.RedoStack)
 			{
-				SolidFramework.Model.Pdf.Pages.Operation operation = transaction.Operation;
-
-				QuickToolStripSplitButtonRedo.DropDownItems.Add(operation.Name);
+				QuickToolStripSplitButtonRedo.DropDownItems.Add(transaction.Operation.Name);
 			}
 		}
 

@@ -68,8 +68,7 @@ namespace BelsaTra.Program {
 				solidProcess.ConvertTo(pdfPath, true);
 				this.solidProcess = null;
 				if (converter.Results.Count != 1 || (converter.Results[0].Status != ConversionStatus.Ok && converter.Results[0].Status != ConversionStatus.OkButHasWarnings)) {
-					string mesg = string.Format("Failed to construct tags for {0}.", Path.GetFileName(pdfPath));
-					SolidMessageBox.Show(this, mesg, app.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+					SolidMessageBox.Show(this, string.Format("Failed to construct tags for {0}.", Path.GetFileName(pdfPath)), app.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					return false;
 				}
 			}
@@ -118,13 +117,11 @@ namespace BelsaTra.Program {
 					}
 					this.PopUIUpdate(true);
 					if (converter.Report.MissingStructTreeRoot) {
-						string mesg = string.Format(@global.TaggedByUs,
-												Path.GetFileName(pdfPath), app.ProductName, Utilities.ValidationModeToString(mode));
-						SolidMessageBox.Show(this, mesg, app.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+						SolidMessageBox.Show(this, string.Format(@global.TaggedByUs,
+												Path.GetFileName(pdfPath), app.ProductName, Utilities.ValidationModeToString(mode)), app.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					}
 				} else {
-					string mesg = string.Format(@global.FailedToRevalidateAs, Path.GetFileName(pdfPath), Utilities.ValidationModeToString(mode));
-					SolidMessageBox.Show(this, mesg, app.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+					SolidMessageBox.Show(this, string.Format(@global.FailedToRevalidateAs, Path.GetFileName(pdfPath), Utilities.ValidationModeToString(mode)), app.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					this.RemovePDFA();
 				}
 				this.solidProcess = null;
@@ -192,11 +189,10 @@ namespace BelsaTra.Program {
 				if (inputPath == "") {
 					inputPath = Path.GetTempPath();
 				}
-				string outputDirectory = OptionsStorage.GetOutputDirectory(OptionsStorage.Current.CreateTargetFolderList,
-				                                                           OptionsStorage.Current.CreateCurrentSelectedFolder,
-				                                                           Path.GetDirectoryName(inputPath),
-				                                                           pdfViewer1.Model.IsUntitled);
-				fileDialog.InitialDirectory = outputDirectory;
+				fileDialog.InitialDirectory = OptionsStorage.GetOutputDirectory(OptionsStorage.Current.CreateTargetFolderList,
+				                                                                OptionsStorage.Current.CreateCurrentSelectedFolder,
+				                                                                Path.GetDirectoryName(inputPath),
+				                                                                pdfViewer1.Model.IsUntitled);
 			}
 
 			if (fileDialog.ShowDialog() != DialogResult.OK) {
@@ -216,9 +212,8 @@ namespace BelsaTra.Program {
 				return;
 			}
 
-			int index = fileDialog.FilterIndex;
 			ValidationMode mode = ValidationMode.Unknown;
-			switch (index) {
+			switch (fileDialog.FilterIndex) {
 				case 1:
 					if (pdfViewer1.Model.ClaimedValidationMode != ValidationMode.Unknown) {
 						this.RemovePDFA();
@@ -254,17 +249,15 @@ namespace BelsaTra.Program {
 			if (!isSaveAs) {
 				if (mode != ValidationMode.Unknown) {
 					if (pdfViewer1.Model.ReadOnlyInfo != null && pdfViewer1.Model.ReadOnlyInfo.AuthenticationMode == AuthenticationModeType.Owner) {
-						string mesg = string.Format(@global.PdfAConversionFailureErrorProtected,
-						                            Path.GetFileName(pdfViewer1.Model.OriginalPath), Utilities.ValidationModeToString(mode));
-						SolidMessageBox.Show(this, mesg, app.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+						SolidMessageBox.Show(this, string.Format(@global.PdfAConversionFailureErrorProtected,
+						                                         Path.GetFileName(pdfViewer1.Model.OriginalPath), Utilities.ValidationModeToString(mode)), app.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					} else {
 						this.RevalidatePDFA(mode);
 					}
 				} else if (OptionsStorage.Current.PdfTagged) {
 					if (pdfViewer1.Model.ReadOnlyInfo != null && pdfViewer1.Model.ReadOnlyInfo.AuthenticationMode == AuthenticationModeType.Owner) {
-						string mesg = string.Format(@global.PdfAConversionFailureErrorProtected,
-						                            Path.GetFileName(pdfViewer1.Model.OriginalPath), Utilities.ValidationModeToString(mode));
-						SolidMessageBox.Show(this, mesg, app.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+						SolidMessageBox.Show(this, string.Format(@global.PdfAConversionFailureErrorProtected,
+						                                         Path.GetFileName(pdfViewer1.Model.OriginalPath), Utilities.ValidationModeToString(mode)), app.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					} else {
 						this.RevalidateTagged();
 					}
@@ -467,8 +460,7 @@ namespace BelsaTra.Program {
 				if (('A' <= b && b <= 'Z') || ('a' <= b && b <= 'z') || ('0' <= b && b <= '9') || b == '-' || b == '_' || b == '.' || b == '~') {
 					bytes.Add(b);
 				} else {
-					string s = "%" + ((int)b).ToString("X2");
-					bytes.AddRange(System.Text.Encoding.UTF8.GetBytes(s));
+					bytes.AddRange(System.Text.Encoding.UTF8.GetBytes("%" + ((int)b).ToString("X2")));
 				}
 			}
 			return System.Text.Encoding.UTF8.GetString(bytes.ToArray());
@@ -539,8 +531,7 @@ namespace BelsaTra.Program {
 						left += (int)pdfPage.PdfVisibleBox.X;
 						top += (int)pdfPage.PdfVisibleBox.Y;
 					}
-					SelectedArea area = new SelectedArea(selection.Page.CurrentIndex + 1, left, top, width, height);
-					areas.Add(area);
+					areas.Add(new SelectedArea(selection.Page.CurrentIndex + 1, left, top, width, height));
 				}
 			}
 			return areas;

@@ -40,8 +40,7 @@ namespace BelsaTra.Program
             }
 
             string sourceDirectory = Path.GetDirectoryName(paths[0]);
-            List<string> targetFolderList = OptionsStorage.Current.CreateTargetFolderList;
-            string targetDirectory = OptionsStorage.GetOutputDirectory(targetFolderList, OptionsStorage.Current.CreateCurrentSelectedFolder, sourceDirectory, false);
+            string targetDirectory = OptionsStorage.GetOutputDirectory(OptionsStorage.Current.CreateTargetFolderList, OptionsStorage.Current.CreateCurrentSelectedFolder, sourceDirectory, false);
 
             GetDroppableTypes();
 
@@ -101,8 +100,7 @@ namespace BelsaTra.Program
                                     saveFileDialog.Filter = @global.ImportFileFilter;
                                     saveFileDialog.InitialDirectory = System.IO.Path.GetDirectoryName(fileName);
                                     saveFileDialog.FileName = System.IO.Path.GetFileName(fileName);
-                                    DialogResult dialogResult = saveFileDialog.ShowDialog();
-                                    switch (dialogResult)
+                                    switch (saveFileDialog.ShowDialog())
                                     {
                                         case DialogResult.OK: //Return the file name
                                             fileName = saveFileDialog.FileName;
@@ -176,9 +174,7 @@ namespace BelsaTra.Program
             }
             if (convertStatusResults.Count > 0)
             {
-                bool createAlways = OptionsStorage.Current.PdfACreateAlways;
-                ValidationMode mode = OptionsStorage.Current.PdfAValidationMode;
-                convertStatusResults = PostProcessPDF(convertStatusResults, createAlways, mode);
+                convertStatusResults = PostProcessPDF(convertStatusResults, OptionsStorage.Current.PdfACreateAlways, OptionsStorage.Current.PdfAValidationMode);
             }
             return convertStatusResults;
         }
@@ -527,9 +523,7 @@ namespace BelsaTra.Program
 
             
             pdfViewer1.DisableConformancePanel = true;
-            bool createAlways = OptionsStorage.Current.PdfACreateAlways;
-            ValidationMode mode = OptionsStorage.Current.PdfAValidationMode;
-            combineResults = PostProcessPDF(pdfViewer1.OriginalPath, ConversionStatus.SUCCESS, createAlways, mode);
+            combineResults = PostProcessPDF(pdfViewer1.OriginalPath, ConversionStatus.SUCCESS, OptionsStorage.Current.PdfACreateAlways, OptionsStorage.Current.PdfAValidationMode);
             pdfViewer1.Model.IsUntitled = true;
             pdfViewer1.Silent = false;
             pdfViewer1.Show();
@@ -903,8 +897,7 @@ namespace BelsaTra.Program
                 {
                     DisableCommands();
                     //Save file
-                    bool result = pdfViewer1.Save(pdfViewer1.Model.OriginalPath, false);
-                    if (result == false)
+                    if (pdfViewer1.Save(pdfViewer1.Model.OriginalPath, false) == false)
                     {
                         //cannot overwrite file because it is in use
                         EnableCommands();
@@ -949,8 +942,7 @@ namespace BelsaTra.Program
                 {
                     if (result.Count == 1 && result.ContainsValue(ConversionStatus.FAILED_VALIDATION) == true)
                     {
-                        string message = string.Format(global::BelsaTra.Program.@global.FailedToSaveAs, Path.GetFileName(path), BelsaTra.App.Options.OptionsStorage.Current.PdfAValidationMode.ToString());
-                        SolidMessageBox.Show(this, message, app.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        SolidMessageBox.Show(this, string.Format(global::BelsaTra.Program.@global.FailedToSaveAs, Path.GetFileName(path), BelsaTra.App.Options.OptionsStorage.Current.PdfAValidationMode.ToString()), app.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     }
                     else
                     {

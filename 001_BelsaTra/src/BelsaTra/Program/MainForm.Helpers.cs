@@ -443,8 +443,7 @@ namespace BelsaTra.Program
                 mustProceed = this.PromptForPDFOptions(notPdfs) == DialogResult.OK;
                 if (mustProceed)
                 {
-                    Dictionary<String, ConversionStatus> nonPdfResults = this.CreatePDF(notPdfs);
-                    foreach (KeyValuePair<string, ConversionStatus> kvp in nonPdfResults)
+                    foreach (KeyValuePair<string, ConversionStatus> kvp in this.CreatePDF(notPdfs))
                     {
                         if (kvp.Value == ConversionStatus.Ok)
                         {
@@ -594,8 +593,7 @@ namespace BelsaTra.Program
                         this.solidProcess.ConvertTo(curPath, true);
                         this.solidProcess = null;
 
-                        int consequences = pdfConv.Results.Count;
-                        pdfStatus[curPath] = consequences == 1 ? pdfConv.Results[0].Status : ConversionStatus.Unknown;
+                        pdfStatus[curPath] = pdfConv.Results.Count == 1 ? pdfConv.Results[0].Status : ConversionStatus.Unknown;
                     }
                 }
 

@@ -83,9 +83,7 @@ namespace BelsaTra.Program
                     supportBuilder.AppendLine("                  " + support.Trim());
                 supportBuilder.AppendLine();
                 
-                string supportText = supportBuilder.ToString();
-                supportText = supportText.Replace("\r\n", "\n");
-                Logging.Instance.WriteLine(supportText);
+                Logging.Instance.WriteLine(supportBuilder.ToString().Replace("\r\n", "\n"));
             }
             this.ribbonControlAdv1.AllowCollapse = false;
 
@@ -309,8 +307,7 @@ namespace BelsaTra.Program
             {
                 this.startupControl.UnlockButton.Visible = true;
                 this.startupControl.UnlockButton.Enabled = true;
-                string unlockText = String.Format(global.UnlockProduct, app.ProductName);
-                startupControl.UnlockButton.Text = unlockText;
+                startupControl.UnlockButton.Text = String.Format(global.UnlockProduct, app.ProductName);
             }
 			
 			if (capabilities.SolidApplication == SolidApplication.PDFtoISO19005Converter || this.OfficeCalledType != OfficeCalledType.None)

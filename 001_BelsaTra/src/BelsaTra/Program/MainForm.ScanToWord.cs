@@ -577,8 +577,7 @@ namespace BelsaTra.Program
             {
                 if (this.InvokeRequired)
                 {
-                    SetScanCallback d = new SetScanCallback(this.DoScanningImport);
-                    this.Invoke(d, new object[] { e.Image });
+                    this.Invoke(new SetScanCallback(this.DoScanningImport), new object[] { e.Image });
                 }
                 else
                 {
@@ -589,8 +588,7 @@ namespace BelsaTra.Program
             {
                 if (this.InvokeRequired)
                 {
-                    ScanEndedCallback d = new ScanEndedCallback(this.ScanEnded);
-                    this.Invoke(d, new object[] { true, e });
+                    this.Invoke(new ScanEndedCallback(this.ScanEnded), new object[] { true, e });
                 }
                 else
                 {
@@ -617,9 +615,8 @@ namespace BelsaTra.Program
                     default: reason = global.ScanErrorUnknown; break;
                 }
 
-                string msg = string.Format(global.ScannerError, reason);
                 SolidMessageBox.Show(this,
-                    msg
+                    string.Format(global.ScannerError, reason)
                     , BelsaTra.Program.Properties.Resources.AppTitle
                     , MessageBoxButtons.OK
                     , MessageBoxIcon.Error);
@@ -668,7 +665,7 @@ namespace BelsaTra.Program
                     {
                         try
                         {
-                            wasrotated = (int)image.WasAutoRotated;
+                            wasrotated = image.WasAutoRotated;
                         }
                         catch (Exception ex)
                         {
@@ -709,7 +706,7 @@ namespace BelsaTra.Program
                     {
                         try
                         {
-                            wasrotated = (int)image.WasAutoRotated;
+                            wasrotated = image.WasAutoRotated;
                         }
                         catch (Exception ex)
                         {

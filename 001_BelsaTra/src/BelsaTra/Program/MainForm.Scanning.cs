@@ -149,8 +149,7 @@ namespace BelsaTra.Program
         private void DoScanningWork()
         {
             // Update the key value for the selected scanner
-            string scannerName = scanners.SelectedScanner.Name;
-            UpdateSelectedScannerRegistry(scannerName);
+            UpdateSelectedScannerRegistry(scanners.SelectedScanner.Name);
 
             DisableCommands();
             scanners.Start();

@@ -111,10 +111,7 @@ namespace BelsaTra.Program
                                 graphics.InterpolationMode =
                                     System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic
                                     ;
-                                Rectangle rectangle =
-                                    new Rectangle(0, 0, width, height)
-                                    ;
-                                graphics.DrawImage(converterImage, rectangle);
+                                graphics.DrawImage(converterImage, new Rectangle(0, 0, width, height));
                                 graphics.Dispose();
                             }
                         }
@@ -232,13 +229,7 @@ namespace BelsaTra.Program
             SetConverter(ConverterType.PDFtoWord);
             UpdateUI();
             ToolStripConvertButton_DropDownOpening(null, null);
-            Rectangle buttonBounds =
-                ToolStripConvertButton.DropDownButtonBounds
-                ;
-            Control control =
-                ToolStripConvertButton.GetCurrentParent()
-                ;
-            this.ToolStripConvertButton.DropDown.Show(control, 0, 0);
+            this.ToolStripConvertButton.DropDown.Show(ToolStripConvertButton.GetCurrentParent(), 0, 0);
             ToolStripConvertButton.Select();
         }
 
@@ -377,7 +368,7 @@ namespace BelsaTra.Program
                     ;
                 copyStrip.Name = "myCopyStripMenuItem";
                 copyStrip.Tag = "Custom";
-                copyStrip.ShortcutKeys = (System.Windows.Forms.Keys)(System.Windows.Forms.Keys.C | System.Windows.Forms.Keys.Control);
+                copyStrip.ShortcutKeys = Keys.C | Keys.Control;
                 copyStrip.Size = new System.Drawing.Size(174, 22);
                 copyStrip.Text = global.Copy_command;
                 copyStrip.Enabled = pageOperation;
@@ -552,13 +543,12 @@ namespace BelsaTra.Program
             {
                 currentDirectory = System.IO.Path.GetDirectoryName(pdfViewer1.OriginalPath);
             }
-            string initialDirectory = OptionsStorage.GetOutputDirectory(
+            saveFileDialog.InitialDirectory = OptionsStorage.GetOutputDirectory(
                 OptionsStorage.Current.TargetFolderList,
                 OptionsStorage.Current.CurrentSelectedFolder,
                 currentDirectory,
                 pdfViewer1.Model.IsUntitled
                 );
-            saveFileDialog.InitialDirectory = initialDirectory;
             saveFileDialog.FileName = string.Format(global.PagesFromFile_FileName, System.IO.Path.GetFileName(pdfViewer1.OriginalPath)
             );
             if (saveFileDialog.ShowDialog() == DialogResult.Cancel)
@@ -596,12 +586,9 @@ namespace BelsaTra.Program
             MainForm main =
                 arguments as MainForm
             ;
-            string path =
-                main.extractPath
-                ;
             try
             {
-                main.pdfViewer1.Model.Save(path, true);
+                main.pdfViewer1.Model.Save(main.extractPath, true);
             }
             catch (Exception ex)
             {
@@ -717,10 +704,7 @@ namespace BelsaTra.Program
                     ;
                 if(data.BadItem)
                 {
-                    string bad =
-                        data.Path
-                        ;
-                    if (path.ToUpperInvariant() == bad.ToUpperInvariant())
+                    if (path.ToUpperInvariant() == data.Path.ToUpperInvariant())
                     {
                         //Do not retry something that has already failed
                         return;
@@ -749,10 +733,7 @@ namespace BelsaTra.Program
                         SolidFramework.Forms.FileListData data =
                             (m as System.Windows.Forms.ListViewItem).Tag as SolidFramework.Forms.FileListData
                             ;
-                        string item =
-                            data.Path.ToUpperInvariant()
-                            ;
-                        if (item == upperPath)
+                        if (data.Path.ToUpperInvariant() == upperPath)
                         {
                             found =
                                 true

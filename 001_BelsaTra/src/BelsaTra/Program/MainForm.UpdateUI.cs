@@ -84,13 +84,13 @@ namespace BelsaTra.Program
             {
                 bool enableUndo = this.pdfViewer1.CanUndo;
                 this.QuickToolStripSplitButtonUndo.Enabled = enableUndo;
-                Transaction undoOperation = enableUndo ? ((PagesModelBase)this.pdfViewer1.Model).UndoStack[0] : null;
+                Transaction undoOperation = enableUndo ? this.pdfViewer1.Model.UndoStack[0] : null;
                 this.QuickToolStripSplitButtonUndo.ToolTipText = enableUndo ? string.Format(global.Undo_with_operation, undoOperation.Operation.Name) : global.Undo_command;
                 AdjustToolTip(this.QuickToolStripSplitButtonUndo, Keys.Control | Keys.Z);
 
                 bool enableRedo = this.pdfViewer1.CanRedo;
                 this.QuickToolStripSplitButtonRedo.Enabled = enableRedo;
-                Transaction redoOperation = enableRedo ? ((PagesModelBase)this.pdfViewer1.Model).RedoStack[0] : null;
+                Transaction redoOperation = enableRedo ? this.pdfViewer1.Model.RedoStack[0] : null;
                 this.QuickToolStripSplitButtonRedo.ToolTipText = enableRedo ? string.Format(global.Redo_with_operation, redoOperation.Operation.Name) : global.Redo_command;
                 AdjustToolTip(this.QuickToolStripSplitButtonRedo, Keys.Control | Keys.Y);
 
@@ -100,7 +100,7 @@ namespace BelsaTra.Program
                 // Some other controls concerned with page rotation
                 if (this.pdfViewer1.Model != null)
                 {
-                    bool enableRotation = ((PagesModelBase)this.pdfViewer1.Model).GetOperation(ModelOperation.Rotate).Enabled;
+                    bool enableRotation = this.pdfViewer1.Model.GetOperation(ModelOperation.Rotate).Enabled;
                     this.ToolStripButtonRotateLeft.Enabled = enableRotation;
                     this.ToolStripButtonRotateRight.Enabled = enableRotation;
                 }
@@ -112,9 +112,9 @@ namespace BelsaTra.Program
             }
 
             // Save
-            this.MenuPanelButtonSave.Enabled = this.pdfViewer1.Modified || (this.ThumbnailsOnly == true && this.thumbnailsView.Model != null && ((PagesModelBase)this.thumbnailsView.Model).PageCount > 0);
+            this.MenuPanelButtonSave.Enabled = this.pdfViewer1.Modified || (this.ThumbnailsOnly == true && this.thumbnailsView.Model != null && this.thumbnailsView.Model.PageCount > 0);
             this.MenuPanelButtonSaveAs.Enabled = pageCount > 0;
-            this.MenuPanelButtonClose.Enabled = pageCount > 0 || (this.ThumbnailsOnly == true && this.thumbnailsView.Model != null && ((PagesModelBase)this.thumbnailsView.Model).PageCount > 0);
+            this.MenuPanelButtonClose.Enabled = pageCount > 0 || (this.ThumbnailsOnly == true && this.thumbnailsView.Model != null && this.thumbnailsView.Model.PageCount > 0);
             this.MenuPanelButtonCloseAll.Enabled = pageCount > 0;
 
             // Properties
@@ -124,7 +124,7 @@ namespace BelsaTra.Program
             this.MenuPanelButtonPrint.Enabled = false;
             if (this.pdfViewer1.Model != null)
             {
-                ReadOnlyInfo readOnly = ((PagesModelBase)this.pdfViewer1.Model).ReadOnlyInfo;
+                ReadOnlyInfo readOnly = this.pdfViewer1.Model.ReadOnlyInfo;
                 if (readOnly.AuthenticationMode != AuthenticationModeType.User)
                 {
                     this.MenuPanelButtonPrint.Enabled = true;
@@ -153,9 +153,9 @@ namespace BelsaTra.Program
             {
                 this.ToolStripButtonSearch.Enabled = true;
                 this.ToolStripButtonSelectAll.Enabled = true;
-                this.ToolStripButtonPaste.Enabled = !((PagesModelBase)this.pdfViewer1.Model).ReadOnly && this.capabilities.PdfViewerEditable && this.pdfViewer1.Thumbnails.CanPaste();
-                this.ToolStripButtonCut.Enabled = !((PagesModelBase)this.pdfViewer1.Model).ReadOnly && this.capabilities.PdfViewerEditable && this.pdfViewer1.Thumbnails.CanCut();
-                this.ToolStripButtonCopy.Enabled = this.pdfViewer1.Thumbnails.CanCopy() || (((PagesModelBase)this.pdfViewer1.Model).PageSelections != null && ((PagesModelBase)this.pdfViewer1.Model).PageSelections.Count > 0);
+                this.ToolStripButtonPaste.Enabled = !this.pdfViewer1.Model.ReadOnly && this.capabilities.PdfViewerEditable && this.pdfViewer1.Thumbnails.CanPaste();
+                this.ToolStripButtonCut.Enabled = !this.pdfViewer1.Model.ReadOnly && this.capabilities.PdfViewerEditable && this.pdfViewer1.Thumbnails.CanCut();
+                this.ToolStripButtonCopy.Enabled = this.pdfViewer1.Thumbnails.CanCopy() || (this.pdfViewer1.Model.PageSelections != null && this.pdfViewer1.Model.PageSelections.Count > 0);
             }
 
             // Tab ConvertTab
@@ -383,7 +383,7 @@ namespace BelsaTra.Program
                     this.ToolStripPanelDataOptions.Visible = false;
 
                     // Set the highlighted option panels
-                    SelectDPICombo(this.ToolStripComboBoxImageDPI, (int)OptionsStorage.Current.ImageDPI);
+                    SelectDPICombo(this.ToolStripComboBoxImageDPI, OptionsStorage.Current.ImageDPI);
                     this.ToolStripRadioButtonImageImages.Checked = OptionsStorage.Current.ExtractImages;
                     this.ToolStripRadioButtonImagePages.Checked = !OptionsStorage.Current.ExtractImages;
                     this.ToolStripComboBoxImageDPI.Visible = this.ToolStripRadioButtonImagePages.Checked;
@@ -473,20 +473,20 @@ namespace BelsaTra.Program
             if (this.ThumbnailsOnly == true)
             {
                 // Manage undo and redo, different for thumbs view
-                this.QuickToolStripSplitButtonUndo.Enabled = this.thumbnailsView.Model != null && ((PagesModelBase)this.thumbnailsView.Model).GetOperation(ModelOperation.Undo).Enabled;
-                this.QuickToolStripSplitButtonRedo.Enabled = this.thumbnailsView.Model != null && ((PagesModelBase)this.thumbnailsView.Model).GetOperation(ModelOperation.Redo).Enabled;
+                this.QuickToolStripSplitButtonUndo.Enabled = this.thumbnailsView.Model != null && this.thumbnailsView.Model.GetOperation(ModelOperation.Undo).Enabled;
+                this.QuickToolStripSplitButtonRedo.Enabled = this.thumbnailsView.Model != null && this.thumbnailsView.Model.GetOperation(ModelOperation.Redo).Enabled;
 
                 // The rest of the controls that are concerned with rotation
-                this.QuickToolStripButtonSaveAs.Enabled = this.thumbnailsView.Model != null && ((PagesModelBase)this.thumbnailsView.Model).PageCount > 0;
-                bool enableRotation = this.thumbnailsView.Model != null && ((PagesModelBase)this.thumbnailsView.Model).GetOperation(ModelOperation.Rotate).Enabled;
+                this.QuickToolStripButtonSaveAs.Enabled = this.thumbnailsView.Model != null && this.thumbnailsView.Model.PageCount > 0;
+                bool enableRotation = this.thumbnailsView.Model != null && this.thumbnailsView.Model.GetOperation(ModelOperation.Rotate).Enabled;
                 this.ToolStripButtonRotateRight.Enabled = enableRotation;
                 this.ToolStripButtonRotateLeft.Enabled = enableRotation;
 
                 // Scan controls
-                this.toolStripSavetoWord.Enabled = this.thumbnailsView.Model != null && ((PagesModelBase)this.thumbnailsView.Model).PageCount > 0;
+                this.toolStripSavetoWord.Enabled = this.thumbnailsView.Model != null && this.thumbnailsView.Model.PageCount > 0;
 
                 // Scan Save
-                if (this.thumbnailsView.Model != null && ((PagesModelBase)this.thumbnailsView.Model).PageCount > 0)
+                if (this.thumbnailsView.Model != null && this.thumbnailsView.Model.PageCount > 0)
                 {
                     this.QuickToolStripButtonSaveAs.Enabled = true;
                 }
@@ -496,7 +496,7 @@ namespace BelsaTra.Program
                 }
 
                 // Scan copy cut
-                if (this.thumbnailsView.Model != null && ((PagesModelBase)this.thumbnailsView.Model).Selection.Count > 0)
+                if (this.thumbnailsView.Model != null && this.thumbnailsView.Model.Selection.Count > 0)
                 {
                     this.ToolStripButtonScanCopy.Enabled = true;
                     this.ToolStripButtonScanCut.Enabled = true;

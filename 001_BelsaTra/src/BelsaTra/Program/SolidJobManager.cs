@@ -441,8 +441,7 @@ namespace BelsaTra.Program {
 		}
 
 		private string GetKnownPassword(string path) {
-			ListViewItem currentItem = null;
-			return GetKnownPassword(path, out currentItem);
+			return GetKnownPassword(path, out _);
 		}
 
 		private string GetKnownPassword(string path, out ListViewItem currentItem) {
@@ -764,16 +763,15 @@ namespace BelsaTra.Program {
 						case ConverterType.PDFtoPDFA:
 							if (OptionsStorage.Current.PdfAAddSearchableLayer) {
 								if (OptionsStorage.Current.PdfAValidationMode == ValidationMode.None) {
-									ToSearchablePdfJobEnvelope cp = new ToSearchablePdfJobEnvelope {
+									jobEnvelope = new ToSearchablePdfJobEnvelope {
 										OcrLanguage = OptionsStorage.Current.OcrLanguageID,
 										OcrImageCompression = OptionsStorage.Current.PdfACompression,
 										Password = jobInfo.KnownPassword,
 										CreateTagged = OptionsStorage.Current.PdfTagged,
 									};
-									jobEnvelope = cp;
 								}
 								else {
-									ToSearchablePdfAJobEnvelope cp = new ToSearchablePdfAJobEnvelope {
+									jobEnvelope = new ToSearchablePdfAJobEnvelope {
 										OcrLanguage = OptionsStorage.Current.OcrLanguageID,
 										OcrImageCompression = OptionsStorage.Current.PdfACompression,
 										ValidationMode = OptionsStorage.Current.PdfAValidationMode,
@@ -781,25 +779,22 @@ namespace BelsaTra.Program {
 										TextWatermark = this.Owner.GetTrialTextWatermark(),
 										CreateTagged = OptionsStorage.Current.PdfTagged,
 									};
-									jobEnvelope = cp;
 								}
 							}
 							else {
 								if (OptionsStorage.Current.PdfAValidationMode == ValidationMode.None) {
-									ToPdfJobEnvelope cp = new ToPdfJobEnvelope {
+									jobEnvelope = new ToPdfJobEnvelope {
 										Password = jobInfo.KnownPassword,
 										CreateTagged = OptionsStorage.Current.PdfTagged,
 									};
-									jobEnvelope = cp;
 								}
 								else {
-									ToPdfAJobEnvelope cp = new ToPdfAJobEnvelope {
+									jobEnvelope = new ToPdfAJobEnvelope {
 										ValidationMode = OptionsStorage.Current.PdfAValidationMode,
 										Password = jobInfo.KnownPassword,
 										TextWatermark = this.Owner.GetTrialTextWatermark(),
 										CreateTagged = OptionsStorage.Current.PdfTagged,
 									};
-									jobEnvelope = cp;
 								}
 							}
 							break;
@@ -1028,7 +1023,7 @@ namespace BelsaTra.Program {
 							pi.ConversionType = imageType;
 							pi.OutputType = OptionsStorage.Current.ExtractFileFormatSelection;
 							if (imageType == ImageConversionType.PageToImage)
-								pi.PageDPI = (int)OptionsStorage.Current.ImageDPI;
+								pi.PageDPI = OptionsStorage.Current.ImageDPI;
 							
 							jobEnvelope = pi;
 							break;
@@ -1076,7 +1071,7 @@ namespace BelsaTra.Program {
 			
 			if (e.JobEnvelope == null) return;
 
-			JobInformation jobInfo = ((e.JobEnvelope.CustomData as JobInformation));
+			JobInformation jobInfo = (e.JobEnvelope.CustomData as JobInformation);
 			bool showStatus = true;
 			
 			JobStatus newStatus = e.JobEnvelope.Status;
@@ -1097,7 +1092,7 @@ namespace BelsaTra.Program {
 					else if (e.JobEnvelope.Status == JobStatus.Password) {
 						showStatus = false;
 						lock (this.passwordJobInformationList) {
-							this.passwordJobInformationList.Add((e.JobEnvelope.CustomData as JobInformation));
+							this.passwordJobInformationList.Add(jobInfo);
                             this.UpdateListStatus(jobInfo.Item, e.JobEnvelope.Status, string.Empty);
 						}
 					}
@@ -1118,7 +1113,7 @@ namespace BelsaTra.Program {
 					else if (e.JobEnvelope.Status == JobStatus.Password) {
 						showStatus = false;
 						lock (this.passwordJobInformationList) {
-							this.passwordJobInformationList.Add((e.JobEnvelope.CustomData as JobInformation));
+							this.passwordJobInformationList.Add(jobInfo);
 							this.UpdateListStatus(jobInfo.Item, e.JobEnvelope.Status, string.Empty);
 						}
 					}
@@ -1144,7 +1139,7 @@ namespace BelsaTra.Program {
 					else if (e.JobEnvelope.Status == JobStatus.Password) {
 						showStatus = false;
 						lock (this.passwordJobInformationList) {
-							this.passwordJobInformationList.Add((e.JobEnvelope.CustomData as JobInformation));
+							this.passwordJobInformationList.Add(jobInfo);
 							this.UpdateListStatus(jobInfo.Item, e.JobEnvelope.Status, string.Empty);
 						}
 					}
@@ -1159,7 +1154,7 @@ namespace BelsaTra.Program {
 						else if (e.JobEnvelope.Status == JobStatus.Password) {
 							showStatus = false;
 							lock (this.passwordJobInformationList) {
-								this.passwordJobInformationList.Add((e.JobEnvelope.CustomData as JobInformation));
+								this.passwordJobInformationList.Add(jobInfo);
 								this.UpdateListStatus(jobInfo.Item, e.JobEnvelope.Status, string.Empty);
 							}
 						}
@@ -1189,7 +1184,7 @@ namespace BelsaTra.Program {
 										Utilities.FileCopy(sourcePath, destinationPath, true);
 									}
 									catch (System.IO.PathTooLongException) {
-										new MainForm.ShowErrorMessageCallback(Owner.ShowErrorMessage).Invoke(destinationPath + ": The specified path exceeded the system-defined maximum length!");
+										Owner.ShowErrorMessage(destinationPath + ": The specified path exceeded the system-defined maximum length!");
 										e.JobEnvelope.Dispose();
 										return;
 									}
@@ -1199,7 +1194,7 @@ namespace BelsaTra.Program {
 						else if (e.JobEnvelope.Status == JobStatus.Password) {
 							showStatus = false;
 							lock (this.passwordJobInformationList) {
-								this.passwordJobInformationList.Add((e.JobEnvelope.CustomData as JobInformation));
+								this.passwordJobInformationList.Add(jobInfo);
 								this.UpdateListStatus(jobInfo.Item, e.JobEnvelope.Status, string.Empty);
 							}
 						}

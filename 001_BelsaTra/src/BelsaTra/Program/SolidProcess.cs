@@ -228,7 +228,7 @@ namespace BelsaTra.Program
                             while (enumerator.MoveNext())
                             {
                                 var item = (_Document)enumerator.Current;
-                                (item as _Document).Close(ref saveOption, ref missing, ref missing);
+                                item.Close(ref saveOption, ref missing, ref missing);
                                 System.Runtime.InteropServices.Marshal.ReleaseComObject(item);
                             }
                         }
@@ -249,7 +249,7 @@ namespace BelsaTra.Program
         {
             var p = arguments as SolidProcess;
             currentProcess = p;
-            using (ThreadLock t = new ThreadLock())
+            using (new ThreadLock())
             {
                 p.Converter.Progress += new EventHandler<ProgressEventArgs>(Converter_Progress);
                 p.Converter.ConvertTo(p.Path, p.Overwrite);
